@@ -1,0 +1,10 @@
+namespace PelroRex.Lib.Model {
+    
+    /**
+     * プロポーズ
+     */
+    public struct ProposeData {
+        /** プロポーズID */
+        public int pId;
+    }
+}

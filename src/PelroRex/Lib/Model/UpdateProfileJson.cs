@@ -1,0 +1,25 @@
+using System;
+
+namespace PelroRex.Lib.Model {
+
+    /**
+     * 更新用Json
+     */
+    [Serializable]
+    public struct UpdateProfileJson {
+        /** 実行結果 */
+        public int ResultCode;
+        /** 実行結果詳細 */
+        public int ResultDetail;
+        /** じしゅさん固有ID（交換したらあたえる） */
+        public string UserCode;
+        /** プロフィールアバターデータ */
+        public string ProfileAvatarData;
+        /** プロフィール用あいさつ文言コード */
+        public string ProfileAddressCode;
+        /** サーバ日時 */
+        public string ServerDate;
+        /** 実行時間 */
+        public int c;
+    }
+}
