@@ -31,6 +31,13 @@ namespace PelroRex.Lib.Events
 			}
 		}
 		/// <summary>
+		/// Reports the result with no data.
+		/// </summary>
+		public void Invoke(bool success)
+		{
+			Invoke(success, null);
+		}
+		/// <summary>
 		/// Each argument is followed by a comma, including the last; a call with no arguments gives
 		/// an empty string, not "null".
 		/// </summary>

@@ -38,6 +38,23 @@ namespace PelroRex.Lib.Model
 		public byte[] binVisit;
 		public string toyKey;
 		public string code;
+        /// <summary>
+        /// じしゅさんIDのGUI表示用
+        /// </summary>
+        public string GuiCode {
+            // Formats the seven-character code for display as three characters, a hyphen, then
+            // four, e.g. "1234567" becomes "123-4567".
+            get {
+                // A null code throws on Length here, so code must be set before this is read.
+                string gcode = code;
+                // Codes of any other length are returned unchanged, so only seven-character codes
+                // get the hyphen.
+                if (gcode.Length != 7) {
+                    return gcode;
+                }
+                return gcode.Insert(3, "-");
+            }
+        }
 
 		/// <summary>
 		/// A new user is a guest NPC with a single id-0 character and empty lists; the avatar, pet

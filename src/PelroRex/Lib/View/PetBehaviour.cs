@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using PelroRex.Lib.Events;
-using PelroRex.Lib.Data;
 using PelroRex.Lib.Utils;
-using PelroRex.Lib.Files;
 using PelroRex.Lib.Model;
 
 namespace PelroRex.Lib.View

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngineEx;
 
 namespace PelroRex.UI.Dialogs
 {
