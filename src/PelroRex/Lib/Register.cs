@@ -63,7 +63,9 @@ namespace PelroRex.Lib
                 ManagerObject.instance.app.version += ".d";
             }
 
-            string selectServer = "https://appserver.example/";
+            // The server's base address is a setting (GAME_SERVER), with the shipped address as
+            // its default.
+            string selectServer = System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "https://appserver.example/";
             ManagerObject.instance.app.package = "com.example.toyapp";
             ManagerObject.instance.app.appId = "android";
 
@@ -72,7 +74,7 @@ namespace PelroRex.Lib
 
             ManagerObject.instance.webUrl = selectServer + "page/";
             
-            string apiURL = "https://appserver.example/api/meets.php";
+            string apiURL = selectServer + "api/meets.php";
             ManagerObject.instance.apiUrl = apiURL;
             
             string apiKEY = "YOUR_API_KEY";
@@ -84,6 +86,10 @@ namespace PelroRex.Lib
             // null.
             ManagerObject.instance.connect = gameObject.GetComponent<ConnectManager>();
             ManagerObject.instance.sound = gameObject.GetComponent<SoundManager>();
+            if (debugobject != null)
+            {
+                ManagerObject.instance.debug = debugobject.GetComponent<IDebugger>();
+            }
             
             // 各種設定で必要な情報取得
             ManagerObject.instance.app.userId = PlayerPrefs.GetInt("UserId", 0);

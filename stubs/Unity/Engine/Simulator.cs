@@ -19,13 +19,16 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<KeyValuePair<float, Object>> doomed = new List<KeyValuePair<float, Object>>();
-        internal static readonly List<Action> frameActions = new List<Action>();
+        // Requests in flight finish within the frame, so a run's simulated time doesn't depend on the network.
+        internal static readonly List<System.Threading.Tasks.Task> inflight = new List<System.Threading.Tasks.Task>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>Runs one frame: Start, Update, coroutines, LateUpdate, then queued destroys and scene loads.</summary>
         public static void Frame()
         {
             frame++;
+            System.Threading.Tasks.Task.WaitAll(inflight.ToArray(), TimeSpan.FromSeconds(60));
+            inflight.Clear();
             Time.deltaTime = step;
             now += step;
             List<MonoBehaviour> current = live.Where(b => !b.destroyed && b.onEnabledCalled).OrderBy(Order).ToList();
@@ -34,7 +37,6 @@ namespace UnityEngine
             foreach (Coroutine c in routines.ToList()) { c.Step(); }
             routines.RemoveAll(c => c.done);
             foreach (MonoBehaviour b in current) { if (Alive(b)) { b.Message("LateUpdate", null); } }
-            foreach (Action a in frameActions.ToList()) { a(); }
             foreach (var d in doomed.ToList())
             {
                 if (d.Key <= now) { doomed.Remove(d); Kill(d.Value); }
@@ -138,11 +140,17 @@ namespace UnityEngine
             foreach (Transform child in t.children) { MarkTree(child); }
         }
 
+        /// <summary>The root objects of every loaded scene, those kept by DontDestroyOnLoad last: what a host shows.</summary>
+        public static List<GameObject> Roots()
+        {
+            return SceneManager.Loaded().SelectMany(s => s.roots).Where(g => !g.destroyed).ToList();
+        }
+
         /// <summary>Drops every object, scene and timer: a fresh engine, for a new run in the same process.</summary>
         public static void Reset()
         {
-            foreach (MonoBehaviour b in live.ToList()) { b.StopAllCoroutines(); }
-            live.Clear(); routines.Clear(); doomed.Clear(); frameActions.Clear();
+            foreach (GameObject root in Roots()) { Kill(root); }
+            live.Clear(); routines.Clear(); doomed.Clear(); inflight.Clear();
             SceneManager.Clear();
         }
     }
@@ -236,7 +244,9 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
+        internal Func<bool> check;
+        bool done;
+        public bool isDone { get { return done || (check != null && check()); } internal set { done = value; } }
         public float progress { get { return isDone ? 1f : 0f; } }
         public bool allowSceneActivation = true;
     }

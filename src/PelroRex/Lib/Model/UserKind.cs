@@ -9,6 +9,8 @@ namespace PelroRex.Lib.Model {
         /** 他じしゅさん */
         ANOTHER = 1,
         /** じぶん */
-        MYSELF = 2
+        MYSELF = 2,
+        /** 本拠地（おもちゃ本体） */
+        BASE = 3
     }
 }

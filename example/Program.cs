@@ -1,0 +1,138 @@
+// The example host: does what Unity does for this project and no more. It builds the scenes,
+// runs frames in simulated time and reads one command a line from standard input.
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using PelroRex.Lib;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static class Program
+    {
+        const string Help = "commands: click <object> | type <object> <text> | wait <seconds> | show | change <Scene> | quit";
+
+        public static void Main(string[] args)
+        {
+            Console.OutputEncoding = Encoding.UTF8;
+            Scenes.RegisterAll();
+            // With a scene name, that scene plays alone with its TestRegister object, as the editor does.
+            SceneManager.Load(args.Length > 0 ? args[0] : "Title");
+            Console.WriteLine(Help);
+
+            var lines = new BlockingCollection<string>();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null) { lines.Add(line); }
+                lines.CompleteAdding();
+            }) { IsBackground = true }.Start();
+
+            while (!Application.isQuitting)
+            {
+                if (lines.TryTake(out string line))
+                {
+                    if (!Command(line.Trim())) { break; }
+                }
+                else if (lines.IsCompleted) { break; }
+                else
+                {
+                    Simulator.Frame();
+                    Thread.Sleep((int)(Simulator.step * 1000));
+                }
+            }
+        }
+
+        /// <summary>Runs one command; false ends the host.</summary>
+        public static bool Command(string line)
+        {
+            string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) { return true; }
+            try
+            {
+                switch (words[0])
+                {
+                    case "quit": return false;
+                    case "wait": Simulator.Run(float.Parse(words[1])); break;
+                    case "show": Console.Write(Show()); break;
+                    case "click": Click(Find(words[1])); break;
+                    case "type": Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty); break;
+                    case "change": ManagerObject.instance.view.change(words[1]); break;
+                    default: Console.WriteLine(Help); break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+            {
+                Console.WriteLine("? " + e.Message + "\n" + Help);
+            }
+            return true;
+        }
+
+        static GameObject Find(string name)
+        {
+            GameObject go = Simulator.Roots().SelectMany(r => All(r.transform)).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            if (go == null) { throw new ArgumentException("no active object " + name); }
+            return go;
+        }
+
+        static System.Collections.Generic.IEnumerable<GameObject> All(Transform t)
+        {
+            yield return t.gameObject;
+            foreach (Transform c in t) { foreach (GameObject g in All(c)) { yield return g; } }
+        }
+
+        static void Click(GameObject go)
+        {
+            Button button = go.GetComponent<Button>();
+            Toggle toggle = go.GetComponent<Toggle>();
+            if (button != null)
+            {
+                if (button.interactable) { button.onClick.Invoke(); } else { Console.WriteLine(go.name + " is not interactable"); }
+            }
+            else if (toggle != null) { toggle.isOn = !toggle.isOn; }
+            else if (!ExecuteEvents.Execute<IPointerClickHandler>(go, null, (h, d) => h.OnPointerClick(new PointerEventData(null)))) { Console.WriteLine(go.name + " takes no click"); }
+        }
+
+        static void Type(GameObject go, string text)
+        {
+            InputField input = go.GetComponent<InputField>();
+            if (input == null) { throw new ArgumentException(go.name + " is no input field"); }
+            input.text = text;
+            input.onEndEdit.Invoke(text);
+        }
+
+        /// <summary>The active objects of the loaded scenes, with their texts and states.</summary>
+        public static string Show()
+        {
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < SceneManager.sceneCount; i++) { sb.Append("[" + SceneManager.GetSceneAt(i).name + "] "); }
+            sb.AppendLine();
+            foreach (GameObject root in Simulator.Roots()) { Show(sb, root.transform, 0); }
+            return sb.ToString();
+        }
+
+        static void Show(StringBuilder sb, Transform t, int depth)
+        {
+            if (!t.gameObject.activeSelf) { return; }
+            sb.Append(new string(' ', depth * 2)).Append(t.name);
+            Text text = t.GetComponent<Text>();
+            if (text != null && text.text != string.Empty) { sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"'); }
+            InputField input = t.GetComponent<InputField>();
+            if (input != null) { sb.Append(" [").Append(input.text).Append(']'); }
+            Button button = t.GetComponent<Button>();
+            if (button != null) { sb.Append(button.interactable ? " (button)" : " (button, off)"); }
+            Toggle toggle = t.GetComponent<Toggle>();
+            if (toggle != null) { sb.Append(toggle.isOn ? " (on)" : " (off)"); }
+            Image image = t.GetComponent<Image>();
+            if (image != null && image.sprite != null) { sb.Append(" <").Append(image.sprite.name).Append('>'); }
+            if (image != null && image.fillAmount < 1f) { sb.Append(" fill ").Append(image.fillAmount.ToString("0.00")); }
+            sb.AppendLine();
+            foreach (Transform c in t) { Show(sb, c, depth + 1); }
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using PelroRex.Lib;
+using PelroRex.Lib.Model;
+using PelroRex.Lib.Net;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class ConnectTests : ServerFixture
+    {
+        object[] SignIn()
+        {
+            AppData app = ManagerObject.instance.app;
+            return Send("GetInit", app.userId, app.version, app.keycode);
+        }
+
+        GameObject ErrorScreen() { return GameObject.Find("Register").transform.Find("SystemError").gameObject; }
+
+        [Fact]
+        public void SignInStoresLoginAndProfile()
+        {
+            StartRegister();
+            object[] answer = SignIn();
+            Assert.Equal(new object[] { true, 0 }, answer);
+            AppData app = ManagerObject.instance.app;
+            Assert.True(app.userId > 0);
+            Assert.NotEmpty(app.loginCode);
+            Assert.Equal(16, app.customerNo.Length);
+            Assert.Equal(app.userId, PlayerPrefs.GetInt("UserId"));
+            Assert.Equal(app.keycode, PlayerPrefs.GetString("AppKey"));
+            Assert.Equal(3, PlayerPrefs.GetInt("SeVolume"));
+            Player player = ManagerObject.instance.player;
+            Assert.Equal(app.userId, player.id);
+            Assert.Equal(7, player.code.Length);
+            Assert.Equal(1101, player.avatar.body);
+            Assert.False(ErrorScreen().activeSelf);
+
+            // The saved key signs the same user in again.
+            int id = app.userId;
+            Assert.Equal(new object[] { true, 0 }, SignIn());
+            Assert.Equal(id, ManagerObject.instance.app.userId);
+        }
+
+        [Fact]
+        public void BuildMismatchStoresNothing()
+        {
+            server.build = "2";
+            StartRegister();
+            Assert.Equal(new object[] { true, 1 }, SignIn());
+            Assert.Equal(0, ManagerObject.instance.app.userId);
+            Assert.Null(ManagerObject.instance.app.loginCode);
+            Assert.False(PlayerPrefs.HasKey("UserId"));
+        }
+
+        [Fact]
+        public void RefusedKeyShowsTheErrorScreen()
+        {
+            PlayerPrefs.SetInt("UserId", 10001);
+            PlayerPrefs.SetString("AppKey", "10001.never-issued");
+            StartRegister();
+            Assert.Null(SignIn());
+            Assert.True(ErrorScreen().activeSelf);
+            Assert.True(ErrorScreen().transform.Find("MaintenanceLogo").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AssetListThenCached()
+        {
+            StartRegister();
+            SignIn();
+            ConnectManager cm = GameObject.Find("Register").GetComponent<ConnectManager>();
+            bool done = false;
+            cm.StartCoroutine(Load(cm, () => done = true));
+            Simulator.RunUntil(() => done, 30);
+            Dictionary<string, string[]> fresh = cm.getNewAssets();
+            Assert.Contains("audio/se/se11", fresh.Keys);
+            Assert.Equal("se11", fresh["audio/se/se11"][0]);
+            Assert.True(cm.getNewSize() > 0);
+            Assert.Contains(cm.getSeAssetNames(), a => a[0] == "audio/se/se11");
+            Assert.Contains(cm.getBgmAssetNames(), a => a[0] == "audio/bgm/bgm01");
+
+            object[] clip = Send("GetAudioClip", "audio/se/se11", "se11");
+            Assert.Equal(true, clip[0]);
+            Assert.Equal("se11", ((AudioClip)clip[1]).name);
+            Assert.DoesNotContain("audio/se/se11", cm.getNewAssets().Keys);
+        }
+
+        static System.Collections.IEnumerator Load(ConnectManager cm, System.Action done)
+        {
+            yield return cm.init();
+            done();
+        }
+
+        [Fact]
+        public void DeleteToySavesTheList()
+        {
+            StartRegister();
+            ManagerObject.instance.app.toys.Add(new ToyData { id = 1, uuid = "a" });
+            ManagerObject.instance.app.toys.Add(new ToyData { id = 2, uuid = "b" });
+            Assert.Equal(true, Send("DeleteToy", 1)[0]);
+            var saved = PelroRex.Lib.Utils.PlayerPrefsUtils.Deserialize<List<ToyData>>(PlayerPrefs.GetString("toyList"));
+            Assert.Equal(new[] { "b" }, saved.ConvertAll(t => t.uuid));
+        }
+    }
+}
