@@ -3,6 +3,8 @@
 // and wiring the buttons to the script methods they call.
 using System.Collections.Generic;
 using PelroRex.Lib;
+using PelroRex.Lib.Events;
+using PelroRex.Title;
 using PelroRex.Lib.Net;
 using PelroRex.Lib.Sounds;
 using PelroRex.Lib.View;
@@ -19,7 +21,127 @@ namespace Example
         /// <summary>Registers every scene's builder; Title first (build index 0).</summary>
         public static void RegisterAll()
         {
-            SceneManager.Register("Title", () => RegisterObject());
+            SceneManager.Register("Title", Title);
+            SceneManager.Register("Home", Home);
+        }
+
+        /// <summary>
+        /// The object a scene carries for playing it alone: TestRegister with the driver components
+        /// it takes by interface (it removes itself when the app already runs).
+        /// </summary>
+        static void TestRegisterObject()
+        {
+            GameObject test = Obj("TestRegister");
+            test.AddComponent<ViewManagerDriver>();
+            test.AddComponent<ConnectManagerDriver>();
+            test.AddComponent<SoundManagerDriver>();
+            test.AddComponent<TestRegister>();
+        }
+
+        static Camera MainCamera()
+        {
+            Camera camera = Add<Camera>("Main Camera");
+            camera.tag = "MainCamera";
+            return camera;
+        }
+
+        static GameObject Panel(string name, GameObject parent, bool active = false) { return Obj(name, parent, active); }
+
+        /// <summary>The web view panel a web viewer references: its root, sample text and the view.</summary>
+        static T WebViewer<T>(T viewer, Camera camera) where T : Component
+        {
+            GameObject root = Obj("WebViewRoot", viewer.gameObject);
+            ((RectTransform)root.transform).sizeDelta = new Vector2(1152, 662);
+            Set(viewer, "maincamera", camera);
+            Set(viewer, "webviewRoot", root);
+            Set(viewer, "samletext", Text("SampleText", root, "sample"));
+            Set(viewer, "webview", Obj("WebView", root, false, typeof(RectTransform), typeof(WebViewObject)));
+            return viewer;
+        }
+
+        /// <summary>
+        /// The debug window: DebugBehaviour with its log, command and status panels under the
+        /// status bar (StatusBehaviour), kept across scenes.
+        /// </summary>
+        static GameObject DebugWindow(GameObject reg)
+        {
+            GameObject status = Obj("Status");
+            GameObject debug = Obj("Debug", status);
+            DebugBehaviour db = debug.AddComponent<DebugBehaviour>();
+            db.window = Obj("DebugWindow", debug);
+            Button("DebugButton", status, db.clickDebug);
+            Button("CopyButton", db.window, db.OnCopy);
+
+            DebugPanel1 p1 = Add<DebugPanel1>("LogPanel", db.window);
+            p1.putlog = Text("LogText", p1.gameObject);
+            p1.scrollRect = p1.gameObject.AddComponent<ScrollRect>();
+            DebugPanel2 p2 = Add<DebugPanel2>("CommandPanel", db.window);
+            p2.logt = Text("CommandLog", p2.gameObject);
+            p2.inputf = Add<InputField>("CommandInput", p2.gameObject);
+            p2.webapi = reg;
+            Button("ExecButton", p2.gameObject, p2.OnExec);
+            DebugPanel3 p3 = Add<DebugPanel3>("StatusPanel", db.window);
+            p3.configtext = Text("StatusText", p3.gameObject);
+            db.panels = new[] { p1.gameObject, p2.gameObject, p3.gameObject };
+            for (int i = 0; i < db.panels.Length; i++)
+            {
+                int index = i;
+                Button("Tab" + (i + 1), db.window, () => db.clickTab(index));
+            }
+
+            Set(status.AddComponent<StatusBehaviour>(), "views", new[] { Panel("StatusView", status, true) });
+            Set(status.GetComponent<StatusBehaviour>(), "debugv", debug);
+            return debug;
+        }
+
+        /// <summary>
+        /// Title, the program's start: the Register object, the debug window, and the Title canvas
+        /// with TitleMain and its views in ViewKind order.
+        /// </summary>
+        static void Title()
+        {
+            Camera camera = MainCamera();
+            GameObject reg = RegisterObject();
+            Set(reg.GetComponent<Register>(), "debugobject", DebugWindow(reg));
+
+            GameObject canvas = Obj("TitleCanvas");
+            TitleMain title = canvas.AddComponent<TitleMain>();
+            GameObject[] views = new GameObject[8];
+            for (int i = 0; i < views.Length; i++) { views[i] = Panel("View" + (i + 1), canvas); }
+
+            View2 tap = views[1].AddComponent<View2>();
+            Set(tap, "handler", canvas.AddComponent<GameEventHandler>());
+            Set(tap, "verText", Text("VersionText", views[1]));
+            Set(tap, "tapstart", Button("TapStart", views[1], title.clickview).gameObject);
+
+            View3 dl = views[2].AddComponent<View3>();
+            Set(dl, "targetObject", canvas);
+            Set(dl, "logtext1", Text("TotalSize", views[2]));
+            Set(dl, "logtext2", Text("LoadedSize", views[2]));
+            Set(dl, "bar", Image("ProgressBar", views[2]).gameObject);
+
+            Text("NoConnectMessage", views[3], "通信できません");
+            Button("NoConnectYes", views[3], () => title.clickbutton("yes"));
+            Button("NoConnectNo", views[3], () => title.clickbutton("no"));
+
+            Set(views[6].AddComponent<View7>(), "subtext", Text("SizeText", views[6]));
+            Button("ConfirmYes", views[6], () => title.clickbutton("yes"));
+            Button("ConfirmNo", views[6], () => title.clickbutton("no"));
+
+            WebViewer(views[7].AddComponent<View8>(), camera);
+            Button("Agree", views[7], () => title.clickbutton("doui"));
+            Set(title, "views", views);
+        }
+
+        /// <summary>Home: the web view panel (Home.View1) and what it references.</summary>
+        static void Home()
+        {
+            Camera camera = MainCamera();
+            TestRegisterObject();
+            GameObject canvas = Obj("HomeCanvas");
+            PelroRex.Home.View1 view = WebViewer(Add<PelroRex.Home.View1>("HomeWebView", canvas), camera);
+            Set(view, "titles", new[] { Panel("NewsTitle", view.gameObject), Panel("BbsTitle", view.gameObject), Panel("HelpTitle", view.gameObject) });
+            Set(view, "buttons", new[] { Panel("HomeButton", view.gameObject), Panel("BackButton", view.gameObject) });
         }
 
         static GameObject LoadingCover(string name, GameObject parent)

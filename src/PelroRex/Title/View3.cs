@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using PelroRex.Lib.Text;
-using PelroRex.Lib.Events.Data;
 
 namespace PelroRex.Title
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using PelroRex.Lib.Text;
 
 namespace PelroRex.Title
 {

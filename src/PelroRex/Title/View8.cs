@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using PelroRex.Lib.Sounds;
 using PelroRex.Lib.Events;
-using PelroRex.Lib.Text;
 
 namespace PelroRex.Title
 {

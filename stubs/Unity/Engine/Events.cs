@@ -15,7 +15,14 @@ namespace UnityEngine.Events
         internal List<Delegate> listeners = new List<Delegate>();
         public void RemoveAllListeners() { listeners.Clear(); }
         public int GetListenerCount() { return listeners.Count; }
-        protected void Call(params object[] args) { foreach (Delegate d in listeners.ToList()) { d.DynamicInvoke(args); } }
+        protected void Call(params object[] args)
+        {
+            foreach (Delegate d in listeners.ToList())
+            {
+                try { d.DynamicInvoke(args); }
+                catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            }
+        }
 
         // A copied object's event calls the copies of the objects its listeners belong to.
         internal UnityEventBase CloneFor(Func<object, object> remap)

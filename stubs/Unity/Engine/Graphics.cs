@@ -65,3 +65,36 @@ namespace UnityEngine
         public static int height = 1334;
     }
 }
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+                {
+                    Camera c = go.GetComponent<Camera>();
+                    if (c != null && c.enabled) { return c; }
+                }
+                return null;
+            }
+        }
+        public float depth;
+        public float orthographicSize = 5f;
+        public TransparencySortMode transparencySortMode;
+        public Vector3 transparencySortAxis;
+        /// <summary>Plain: world units are screen pixels around the camera's position.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position) { return position - transform.position + new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray(position - new Vector3(Screen.width / 2f, Screen.height / 2f, 0) + transform.position, Vector3.forward); }
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+    }
+}

@@ -416,7 +416,14 @@ namespace UnityEngine
         {
             MethodInfo m = Simulator.FindMethod(GetType(), method, args == null ? 0 : args.Length);
             if (m == null) { return null; }
-            object r = m.Invoke(this, m.GetParameters().Length == 0 ? null : args);
+            object r;
+            try { r = m.Invoke(this, m.GetParameters().Length == 0 ? null : args); }
+            catch (TargetInvocationException ex)
+            {
+                // As in Unity, an exception in a message is logged and the frame goes on.
+                Debug.LogException(ex.InnerException);
+                return null;
+            }
             if (r is IEnumerator e) { return StartCoroutine(e); }
             return r;
         }

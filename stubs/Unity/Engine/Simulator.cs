@@ -210,7 +210,16 @@ namespace UnityEngine
             while (stack.Count > 0)
             {
                 IEnumerator e = stack.Peek();
-                if (!e.MoveNext())
+                bool more;
+                try { more = e.MoveNext(); }
+                catch (Exception ex)
+                {
+                    // As in Unity, an exception ends the coroutine and is logged; the game goes on.
+                    Debug.LogException(ex);
+                    Stop();
+                    return;
+                }
+                if (!more)
                 {
                     stack.Pop();
                     continue;

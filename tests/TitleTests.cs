@@ -1,0 +1,103 @@
+using System.Linq;
+using Example;
+using PelroRex.Lib;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class TitleTests : ServerFixture
+    {
+        static void Do(params string[] commands)
+        {
+            foreach (string c in commands) { Program.Command(c); }
+        }
+
+        static bool Active(string name) { return GameObject.Find(name) != null; }
+
+        static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
+
+        void Start()
+        {
+            SceneManager.Load("Title");
+            Do("wait 1");
+        }
+
+        [Fact]
+        public void StartUpDownloadsAndGoesHome()
+        {
+            Start();
+            Assert.Equal("Version.1.0.0", Text("VersionText"));
+            Do("click TapStart", "wait 5");
+            Assert.StartsWith("ファイルサイズ： ", Text("SizeText"));
+            Do("click ConfirmYes", "wait 1");
+            Assert.True(Active("View3"));
+            Do("wait 15");
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+            Assert.Equal("bgm01", GameObject.Find("BgmSource").GetComponent<AudioSource>().clip.name);
+            Assert.Contains("newasset load complete", ((PelroRex.Title.DebugBehaviour)ManagerObject.instance.debug).panels[0].GetComponent<PelroRex.Title.DebugPanel1>().getLog());
+
+            // A new run finds the bundles cached and goes straight on.
+            Simulator.Reset();
+            ManagerObject.instance = null;
+            Start();
+            Do("click TapStart", "wait 8");
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void OtherBuildStopsAtNoConnection()
+        {
+            server.build = "9";
+            Start();
+            Do("click TapStart", "wait 5");
+            Assert.True(Active("NoConnectNo"));
+            Do("wait 10");
+            Assert.Equal("Title", SceneManager.GetActiveScene().name);
+            Do("click NoConnectNo");
+            Assert.True(Application.isQuitting);
+        }
+
+        [Fact]
+        public void RefusedLoginShowsErrorAndReboots()
+        {
+            PlayerPrefs.SetInt("UserId", 5);
+            PlayerPrefs.SetString("AppKey", "5.never-issued");
+            Start();
+            Do("click TapStart", "wait 5");
+            Assert.True(Active("MaintenanceLogo"));
+            Do("click RebootButton", "wait 1");
+            Assert.Equal("Title", SceneManager.GetActiveScene().name);
+            Assert.Single(GameObject.FindGameObjectsWithTag("GameController"));
+            Assert.True(Active("TapStart"));
+        }
+
+        [Fact]
+        public void DebugCommands()
+        {
+            Start();
+            Do("click TapStart", "wait 5", "click ConfirmYes", "wait 15", "click DebugButton", "click Tab2");
+            string Run(string command)
+            {
+                Do("type CommandInput " + command, "click ExecButton", "wait 1");
+                return Text("CommandLog");
+            }
+            Assert.Equal("sound play se 11\ncommand complete.", Run("splay -s 11"));
+            Assert.Equal("debug code set 3\ncommand complete.", Run("dcset 3"));
+            Assert.Equal(3, ManagerObject.instance.app.debugCode);
+            Assert.StartsWith("exec api c46\nsuccess:True\n{\"c\":46,\"ResultCode\":0", Run("api 46"));
+            Assert.Equal("exec api c99\nfailed:\ncommand complete.", Run("api 99"));
+            Assert.Equal("sound play ", Run("splay -s"));
+            Run("set chara 1 1,20,21,22,23,1,2,3,0");
+            Assert.Equal(new[] { 20, 21, 22, 23 }, ManagerObject.instance.player.chara1.parts);
+            Assert.Equal("set chara\ncommand failed\ncommand complete.", Run("set chara 1"));
+
+            Do("click Tab3");
+            Assert.StartsWith("app:1.0.0\nappcode=" + ManagerObject.instance.app.keycode, Text("StatusText"));
+            Do("click CopyButton");
+            Assert.Equal(Text("StatusText"), GUIUtility.systemCopyBuffer);
+        }
+    }
+}
