@@ -48,8 +48,9 @@ namespace UnityEngine.SceneManagement
         /// <summary>Registers a scene: its builder creates the scene's objects (the host's part).</summary>
         public static void Register(string name, Action build)
         {
-            builders.RemoveAll(b => b.Key == name);
-            builders.Add(new KeyValuePair<string, Action>(name, build));
+            int index = builders.FindIndex(b => b.Key == name);
+            if (index >= 0) { builders[index] = new KeyValuePair<string, Action>(name, build); }
+            else { builders.Add(new KeyValuePair<string, Action>(name, build)); }
         }
 
         internal static void Clear()
