@@ -5,7 +5,10 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Collections.Generic;
 using PelroRex.Lib;
+using PelroRex.Lib.Events;
+using PelroRex.Lib.Model;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -15,7 +18,8 @@ namespace Example
 {
     public static class Program
     {
-        const string Help = "commands: click <object> | type <object> <text> | wait <seconds> | show | change <Scene> | quit";
+        const string Help = "commands: click <object> | type <object> <text> | wait <seconds> | show | change <Scene> | call <Label> [args] | quit";
+        static object last;
 
         public static void Main(string[] args)
         {
@@ -63,6 +67,7 @@ namespace Example
                     case "click": Click(Find(words[1])); break;
                     case "type": Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty); break;
                     case "change": ManagerObject.instance.view.change(words[1]); break;
+                    case "call": Call(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
                     default: Console.WriteLine(Help); break;
                 }
             }
@@ -71,6 +76,72 @@ namespace Example
                 Console.WriteLine("? " + e.Message + "\n" + Help);
             }
             return true;
+        }
+
+        /// <summary>
+        /// Sends a GameCall through the connector and prints the reply. Args: numbers, words,
+        /// true/false, null, player, and user:N, friend:N or request:N from the previous reply.
+        /// </summary>
+        static void Call(string[] words)
+        {
+            object[] args = words.Skip(2).Select(Arg).ToArray();
+            GameCall call = new GameCall(words[1], args);
+            call.AddListener((ok, data) =>
+            {
+                last = data;
+                Console.WriteLine("reply " + words[1] + " " + ok + ": " + Describe(data, 0));
+            });
+            ManagerObject.instance.connect.send(call);
+        }
+
+        static object Arg(string word)
+        {
+            int n;
+            string[] pick = word.Split(':');
+            if (int.TryParse(word, out n)) { return n; }
+            if (word == "true" || word == "false") { return word == "true"; }
+            if (word == "null") { return null; }
+            if (word == "player") { return ManagerObject.instance.player; }
+            if (pick.Length == 2 && int.TryParse(pick[1], out n))
+            {
+                FriendData? friends = last as FriendData?;
+                switch (pick[0])
+                {
+                    case "user": return Users(last)[n];
+                    case "friend": return friends.Value.appfriends.Concat(friends.Value.toyfriends).ElementAt(n);
+                    case "request": return friends.Value.applys[n];
+                }
+            }
+            return word;
+        }
+
+        /// <summary>The users in a reply: a user list, town actions, friend data or party seats.</summary>
+        static List<User> Users(object reply)
+        {
+            if (reply is IEnumerable<User> users) { return users.ToList(); }
+            if (reply is object[] parts) { return parts.SelectMany(Users).ToList(); }
+            if (reply is List<TownActionData> actions) { return actions.Select(a => a.data).OfType<User>().ToList(); }
+            if (reply is FriendData f) { return f.appfriends.Concat(f.toyfriends).Concat(f.applys.Select(a => a.user)).ToList(); }
+            if (reply is PartyData p) { return p.members.Select(m => m.user).ToList(); }
+            return new List<User>();
+        }
+
+        static string Describe(object o, int depth)
+        {
+            string pad = "\n" + new string(' ', depth * 2 + 2);
+            switch (o)
+            {
+                case null: return "null";
+                case string str: return str;
+                case User u: return "user " + u.id + " " + u.code + " " + u.nickname + " " + u.utype + " chara " + (u.chara1 == null ? "-" : u.chara1.id + "/" + u.chara1.sex) + (u.chara2 == null ? "" : " " + u.chara2.id);
+                case TamaChara c: return "chara " + c.id + " " + c.cname + " sex " + c.sex + " parts " + string.Join(",", c.parts) + " palettes " + string.Join(",", c.colors);
+                case System.Collections.IEnumerable list:
+                    int i = 0;
+                    return "[" + string.Concat(list.Cast<object>().Select(x => pad + (i++) + ": " + Describe(x, depth + 1))) + "]";
+            }
+            Type t = o.GetType();
+            if (t.IsPrimitive || t.IsEnum || depth > 3) { return o.ToString(); }
+            return "{" + string.Concat(t.GetFields().Select(f => pad + f.Name + " = " + Describe(f.GetValue(o), depth + 1))) + "}";
         }
 
         static GameObject Find(string name)

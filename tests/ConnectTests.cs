@@ -9,12 +9,6 @@ namespace Tests
 {
     public class ConnectTests : ServerFixture
     {
-        object[] SignIn()
-        {
-            AppData app = ManagerObject.instance.app;
-            return Send("GetInit", app.userId, app.version, app.keycode);
-        }
-
         GameObject ErrorScreen() { return GameObject.Find("Register").transform.Find("SystemError").gameObject; }
 
         [Fact]

@@ -41,6 +41,33 @@ namespace Tests
             ((PelroRex.Lib.View.ViewManager)ManagerObject.instance.view).init();
         }
 
+        protected object[] SignIn()
+        {
+            PelroRex.Lib.Model.AppData app = ManagerObject.instance.app;
+            return Send("GetInit", app.userId, app.version, app.keycode);
+        }
+
+        /// <summary>Posts to the server as another user's app would; the answer as MiniJSON reads it.</summary>
+        protected System.Collections.Generic.Dictionary<string, object> Post(params object[] fields)
+        {
+            var form = new System.Collections.Generic.Dictionary<string, string>();
+            for (int i = 0; i < fields.Length; i += 2) { form[(string)fields[i]] = fields[i + 1].ToString(); }
+            using (var client = new System.Net.Http.HttpClient())
+            {
+                string text = client.PostAsync(server.prefix + "api/meets.php", new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+                return (System.Collections.Generic.Dictionary<string, object>)MiniJSON.Json.Deserialize(text);
+            }
+        }
+
+        /// <summary>Another user, signed in: id, login code and user code.</summary>
+        protected (int id, string z, string code) Other()
+        {
+            var login = Post("c", 11, "u", 0, "q", "");
+            int id = (int)(long)login["UserId"];
+            string z = (string)login["LoginCode"];
+            return (id, z, (string)Post("c", 46, "u", id, "z", z)["UserCode"]);
+        }
+
         /// <summary>Sends a call and runs frames until it answers; null when it never does.</summary>
         protected object[] Send(string label, params object[] args)
         {

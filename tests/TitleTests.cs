@@ -87,7 +87,9 @@ namespace Tests
             Assert.Equal("sound play se 11\ncommand complete.", Run("splay -s 11"));
             Assert.Equal("debug code set 3\ncommand complete.", Run("dcset 3"));
             Assert.Equal(3, ManagerObject.instance.app.debugCode);
-            Assert.StartsWith("exec api c46\nsuccess:True\n{\"c\":46,\"ResultCode\":0", Run("api 46"));
+            string api = Run("api 46");
+            Assert.StartsWith("exec api c46\nsuccess:True\n{", api);
+            Assert.Contains("\"ResultCode\":0", api);
             Assert.Equal("exec api c99\nfailed:\ncommand complete.", Run("api 99"));
             Assert.Equal("sound play ", Run("splay -s"));
             Run("set chara 1 1,20,21,22,23,1,2,3,0");

@@ -62,12 +62,12 @@ namespace PelroRex.Lib.Model
         //初期化Json
         public void init(Dictionary<string, object> dict)
         {
-            // Every key must be present and hold the cast type, or the cast throws; the flags
-            // count as set only for the exact string "1".
-            this.fid = (int)dict["family_id"];
-            this.deathCount = (int)dict["dead_cnt"];
-            this.generation = (int)dict["gen_cnt"];
-            this.sex = (int)dict["gender"];
+            // Every key must be present; numbers arrive as MiniJSON longs, and the flags count as
+            // set only for the exact string "1".
+            this.fid = (int)(long)dict["family_id"];
+            this.deathCount = (int)(long)dict["dead_cnt"];
+            this.generation = (int)(long)dict["gen_cnt"];
+            this.sex = (int)(long)dict["gender"];
             this.marriage = (string)dict["marriage_flag"] == "1" ? true : false;
             this.twins = (string)dict["twins_flag"] == "1" ? true : false;
             this.death = (string)dict["death_flag"] == "1" ? true : false;

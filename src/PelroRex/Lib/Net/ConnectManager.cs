@@ -1375,6 +1375,9 @@ namespace PelroRex.Lib.Net {
 				var flist = (Dictionary<string, object>)dictionary["AppApplyList"];
 				createflist<FriendData.ApplyUser>(1,flist,ref fdata.applys);
 			}
+			// The friend limits count toy friends in friends1 and app friends in friends2.
+			ManagerObject.instance.player.friends1 = new List<User>(fdata.toyfriends);
+			ManagerObject.instance.player.friends2 = new List<User>(fdata.appfriends);
 			call.Invoke(true,fdata);
 		}
 		private void uinitchara(string toykey, string chastr, ref User user) {

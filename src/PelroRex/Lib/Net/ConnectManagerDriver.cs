@@ -178,6 +178,86 @@ namespace PelroRex.Lib.Net {
 			call.Invoke(true, data);
 		}
 
+		// ================== 実績・プロフィール ==================
+
+		/// <summary>
+		/// The achievements (Resources achieves) the player has reached: each counts friends (kind
+		/// 1), family trees (2), album characters (3) or profiles (4). Null when none is reached.
+		/// </summary>
+		protected IEnumerator GetAchieves(GameCall call) {
+			Player player = ManagerObject.instance.player;
+			int[] counts = { 0, player.friends1.Count + player.friends2.Count, player.ftrees.Count, player.calbums.Count, player.profiles.Count };
+			List<AchieveData> list = new List<AchieveData>();
+			var dictionary = (Dictionary<string, object>)Json.Deserialize(((TextAsset)Resources.Load("achieves")).text);
+			foreach (var item in (List<object>)dictionary["achieves"]) {
+				var achieve = (Dictionary<string, object>)item;
+				int akind = (int)(long)achieve["akind"];
+				if (counts[akind] >= (long)achieve["count"]) {
+					AchieveData data = new AchieveData();
+					data.aid = (int)(long)achieve["aid"];
+					data.akind = akind;
+					data.atitle = (string)achieve["atitle"];
+					data.reward.kind = 2;
+					data.reward.gpt = (int)(long)achieve["gpt"];
+					list.Add(data);
+				}
+			}
+			call.Invoke(true, list.Count > 0 ? list.ToArray() : null);
+			yield break;
+		}
+
+		/// <summary>
+		/// Each user keeps the other's profile: a profile already kept is replaced, a new one is
+		/// added while there is room (maxProfiles). False when either had no room.
+		/// </summary>
+		protected IEnumerator ExchangeProfile(GameCall call) {
+			User user1 = (User)call.parameter[0];
+			User user2 = (User)call.parameter[1];
+			bool kept1 = keepprofile(user1, user2, true);
+			bool kept2 = keepprofile(user2, user1, true);
+			call.Invoke(kept1 && kept2);
+			yield break;
+		}
+
+		/// <summary>
+		/// Replaces the profiles the two users already keep of each other; false when neither kept one.
+		/// </summary>
+		protected IEnumerator UpdateProfile(GameCall call) {
+			User user1 = (User)call.parameter[0];
+			User user2 = (User)call.parameter[1];
+			bool kept1 = keepprofile(user1, user2, false);
+			bool kept2 = keepprofile(user2, user1, false);
+			call.Invoke(kept1 || kept2);
+			yield break;
+		}
+
+		private static bool keepprofile(User owner, User user, bool add) {
+			int index = owner.profiles.FindIndex(u => u.id == user.id);
+			if (index >= 0) {
+				owner.profiles[index] = user;
+				return true;
+			}
+			if (add && owner.profiles.Count < owner.maxProfiles) {
+				owner.profiles.Add(user);
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The answer to a proposal (player, its chara index, user, its chara index): yes when the
+		/// user can marry (a toy user, MIX2, as at the party) and the two characters' sexes differ.
+		/// </summary>
+		protected IEnumerator GetPropose(GameCall call) {
+			User user1 = (User)call.parameter[0];
+			User user2 = (User)call.parameter[2];
+			TamaChara chara1 = user1.GetCharaAt((int)call.parameter[1]);
+			TamaChara chara2 = user2.GetCharaAt((int)call.parameter[3]);
+			bool answer = user2.utype == UserType.MIX2 && chara1 != null && chara2 != null && chara1.sex != chara2.sex;
+			call.Invoke(true, answer);
+			yield break;
+		}
+
 		// ================== おもちゃ ==================
 
 		/// <summary>

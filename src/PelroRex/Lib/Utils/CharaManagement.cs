@@ -56,11 +56,12 @@ namespace PelroRex.Lib.Utils
         }
 
         /// <summary>
-        /// 1 when the character's head takes the second palette, else 0: version 30 characters with an odd id.
+        /// 1 when the character's head takes the second palette, else 0: characters with an odd id,
+        /// in every version.
         /// </summary>
         public static int getHeadColorId(int version, int charaId)
         {
-            return (version >= 30 && charaId % 2 == 1) ? 1 : 0;
+            return (charaId % 2 == 1) ? 1 : 0;
         }
     }
 }
