@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using PelroRex.Lib;
 using PelroRex.Lib.Events;
 using PelroRex.Title;
+using PelroRex.ToyLink;
 using PelroRex.Lib.Net;
 using PelroRex.Lib.Sounds;
 using PelroRex.Lib.View;
@@ -23,6 +24,7 @@ namespace Example
         {
             SceneManager.Register("Title", Title);
             SceneManager.Register("Home", Home);
+            SceneManager.Register("ToyLink", ToyLink);
         }
 
         /// <summary>
@@ -35,6 +37,7 @@ namespace Example
             test.AddComponent<ViewManagerDriver>();
             test.AddComponent<ConnectManagerDriver>();
             test.AddComponent<SoundManagerDriver>();
+            test.AddComponent<BLEManagerStub>();
             test.AddComponent<TestRegister>();
         }
 
@@ -133,6 +136,90 @@ namespace Example
             Set(title, "views", views);
         }
 
+        /// <summary>
+        /// ToyLink: ToyLinkMain with its fifteen views in the order its states index them, the
+        /// dialogs' buttons wired to clickbutton labels, and ToyLinkEventController.
+        /// </summary>
+        static void ToyLink()
+        {
+            Camera camera = MainCamera();
+            TestRegisterObject();
+            GameObject canvas = Obj("ToyLinkCanvas");
+            ToyLinkMain main = canvas.AddComponent<ToyLinkMain>();
+            main.handler = canvas.AddComponent<GameEventHandler>();
+            ToyLinkEventHandler events = canvas.AddComponent<ToyLinkEventHandler>();
+            GameObject[] views = new GameObject[15];
+            for (int i = 0; i < views.Length; i++) { views[i] = Panel("View" + (i + 1), canvas); }
+            UnityEngine.Events.UnityAction<string> click = main.clickbutton;
+
+            PelroRex.ToyLink.View1 top = views[0].AddComponent<PelroRex.ToyLink.View1>();
+            Set(top, "btn1", Button("ByeMix1", views[0], () => click("byemix1")));
+            Set(top, "btn2", Button("CallMix1", views[0], () => click("callmix1")));
+            Button("CallMix2", views[0], () => click("callmix2"));
+            Button("ReturnMix2", views[1], () => click("returnmix2"));
+            Button("ResetMix2", views[1], () => click("resetmix2"));
+            Button("Tsushin", views[2], () => click("tsushin"));
+            Button("ToyList", views[2], () => click("tkakunin"));
+            Set(views[3].AddComponent<View4>(), "btn1", Obj("Connecting", views[3]));
+            for (int i = 4; i <= 5; i++)
+            {
+                View5 charas = views[i].AddComponent<View5>();
+                Set(charas, "chara1", Chara("Chara" + (i + 1) + "_1", views[i]));
+                Set(charas, "chara2", Chara("Chara" + (i + 1) + "_2", views[i]));
+            }
+            ToyLinkEventController controller = views[4].AddComponent<ToyLinkEventController>();
+            Set(controller, "ch1_1", views[4].transform.Find("Chara5_1").gameObject);
+            Set(controller, "ch1_2", views[4].transform.Find("Chara5_2").gameObject);
+            Button("ReturnYes", views[6], () => click("yes"));
+            Button("Retry", views[7], main.clickRetry);
+
+            View11 list = views[10].AddComponent<View11>();
+            GameObject[] toys = new GameObject[3], spaces = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                int index = i;
+                toys[i] = Button("Toy" + (i + 1), views[10], () => list.touchToy(index)).gameObject;
+                Text("TitleText", toys[i]);
+                spaces[i] = Panel("Space" + (i + 1), views[10], true);
+            }
+            Set(list, "handler", events);
+            Set(list, "toys", toys);
+            Set(list, "spaces", spaces);
+
+            View12 pass = views[11].AddComponent<View12>();
+            InputField[] inputs = new InputField[4];
+            for (int i = 0; i < inputs.Length; i++)
+            {
+                inputs[i] = Add<InputField>("Pass" + (i + 1), views[11]);
+                inputs[i].onEndEdit.AddListener(text => pass.InputUpdate());
+            }
+            Set(pass, "inputs", inputs);
+            Set(pass, "btns", new[] { Button("PassClear", views[11], pass.touchFirst), Button("PassEnter", views[11], () => click("ptouroku")) });
+
+            View13 dialog = views[12].AddComponent<View13>();
+            GameObject[] texts = new GameObject[8];
+            for (int i = 0; i < texts.Length; i++) { texts[i] = Text("Confirm" + (i + 1), views[12], "confirm " + (i + 1)).gameObject; }
+            Text("TitleText", texts[3]);
+            GameObject yesno = Obj("DialogYesNo", views[12]);
+            Button("DialogYes", yesno, () => click("yes"));
+            Button("DialogNo", yesno, () => click("no"));
+            Set(dialog, "texts", texts);
+            Set(dialog, "btns", new[] { yesno, Button("DialogOk", views[12], () => click("yes")).gameObject });
+
+            View14 message = views[13].AddComponent<View14>();
+            GameObject[] messages = new GameObject[5];
+            for (int i = 0; i < messages.Length; i++) { messages[i] = Text("Message" + (i + 1), views[13], "message " + (i + 1)).gameObject; }
+            Set(message, "texts", messages);
+            Set(message, "btns", new[] { Button("MessageClose", views[13], main.clickClose).gameObject, Button("MessageCheck", views[13], () => click("check")).gameObject });
+
+            WebViewer(views[14].AddComponent<PelroRex.ToyLink.HelpView>(), camera);
+            Toggle("HelpCheck", views[14], main.checkedhelpview);
+            Button("HelpClose", views[14], main.removehelpview);
+            foreach (int i in new[] { 0, 1, 4, 5, 8 }) { Button("Close" + (i + 1), views[i], main.clickClose); }
+            foreach (int i in new[] { 2, 6, 7, 9, 10, 11 }) { Button("Back" + (i + 1), views[i], main.clickBack); }
+            Set(main, "views", views);
+        }
+
         /// <summary>Home: the web view panel (Home.View1) and what it references.</summary>
         static void Home()
         {
@@ -185,6 +272,8 @@ namespace Example
             cm.viewm = vm;
             Set(cm, "mixTimer", timer);
             reg.AddComponent<ApiExecutor>();
+            BLEManager ble = reg.AddComponent<BLEManager>();
+            ble.childprefab = Simulator.Prefab(Obj("BLEReadChild", null, true, typeof(Transform), typeof(BLEReadChild)));
 
             SoundManager sm = reg.AddComponent<SoundManager>();
             Set(sm, "mixer", new AudioMixer { name = "Master" });

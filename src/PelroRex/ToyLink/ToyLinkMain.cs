@@ -1,9 +1,7 @@
 using UnityEngine;
 using PelroRex.Lib;
 using PelroRex.Lib.Events;
-using PelroRex.Lib.Animation;
 using PelroRex.Lib.Model;
-using PelroRex.Lib.Controller;
 using UnityEngine.UI;
 using DG.Tweening;
 
@@ -18,7 +16,7 @@ namespace PelroRex.ToyLink {
 	    public GameEventHandler handler;
 	    [SerializeField]private GameObject[] views = null;
 
-        private PeripheralJson mperijson = null;
+        private PeripheralJson mperijson;
 
         //変数
         private object[] mparam = null;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using PelroRex.Lib;
-using PelroRex.Lib.Util;
 using PelroRex.Lib.Model;
 using PelroRex.Lib.Events;
 

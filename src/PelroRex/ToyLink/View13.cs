@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using PelroRex.Lib.Util;
 using PelroRex.Lib.Model;
 
 namespace PelroRex.ToyLink {

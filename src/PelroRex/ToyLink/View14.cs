@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using PelroRex.Lib.Util;
 using PelroRex.Lib.Model;
 
 namespace PelroRex.ToyLink {

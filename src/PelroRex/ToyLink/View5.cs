@@ -1,5 +1,4 @@
 using UnityEngine;
-using PelroRex.Lib.Util;
 using PelroRex.Lib.View;
 using PelroRex.Lib.Model;
 

@@ -140,10 +140,9 @@ namespace UnityEngine
 
         internal void MoveTo(SceneData s)
         {
-            if (scene == s) { return; }
             scene.roots.Remove(this);
             scene = s;
-            s.roots.Add(this);
+            if (!s.roots.Contains(this)) { s.roots.Add(this); }
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

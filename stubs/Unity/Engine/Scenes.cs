@@ -28,6 +28,8 @@ namespace UnityEngine.SceneManagement
         static readonly List<KeyValuePair<string, Action>> builders = new List<KeyValuePair<string, Action>>();
         internal static readonly List<SceneData> loaded = new List<SceneData>();
         internal static SceneData dontDestroy = new SceneData { name = "DontDestroyOnLoad" };
+        // Prefabs: objects kept outside the scenes, as assets.
+        internal static readonly SceneData assets = new SceneData { name = "Assets" };
         static SceneData active;
         static SceneData loading;
         static readonly List<Action> pending = new List<Action>();

@@ -21,6 +21,8 @@ namespace UnityEngine
         static readonly List<KeyValuePair<float, Object>> doomed = new List<KeyValuePair<float, Object>>();
         // Requests in flight finish within the frame, so a run's simulated time doesn't depend on the network.
         internal static readonly List<System.Threading.Tasks.Task> inflight = new List<System.Threading.Tasks.Task>();
+        // Native plug-ins' messages, delivered at the start of a frame.
+        internal static readonly List<Action> frameHooks = new List<Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>Runs one frame: Start, Update, coroutines, LateUpdate, then queued destroys and scene loads.</summary>
@@ -31,6 +33,7 @@ namespace UnityEngine
             inflight.Clear();
             Time.deltaTime = step;
             now += step;
+            foreach (Action hook in frameHooks.ToList()) { hook(); }
             List<MonoBehaviour> current = live.Where(b => !b.destroyed && b.onEnabledCalled).OrderBy(Order).ToList();
             foreach (MonoBehaviour b in current) { if (!b.started && Alive(b)) { b.started = true; b.Message("Start", null); } }
             foreach (MonoBehaviour b in current) { if (Alive(b)) { b.Message("Update", null); } }
@@ -140,6 +143,13 @@ namespace UnityEngine
             foreach (Transform child in t.children) { MarkTree(child); }
         }
 
+        /// <summary>Keeps the object outside the scenes, as a prefab asset that Instantiate copies.</summary>
+        public static GameObject Prefab(GameObject go)
+        {
+            go.MoveTo(SceneManager.assets);
+            return go;
+        }
+
         /// <summary>The root objects of every loaded scene, those kept by DontDestroyOnLoad last: what a host shows.</summary>
         public static List<GameObject> Roots()
         {
@@ -150,7 +160,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject root in Roots()) { Kill(root); }
-            live.Clear(); routines.Clear(); doomed.Clear(); inflight.Clear();
+            live.Clear(); routines.Clear(); doomed.Clear(); inflight.Clear(); frameHooks.Clear();
             SceneManager.Clear();
         }
     }
