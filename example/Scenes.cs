@@ -158,6 +158,7 @@ namespace Example
             Button("CallMix2", views[0], () => click("callmix2"));
             Button("ReturnMix2", views[1], () => click("returnmix2"));
             Button("ResetMix2", views[1], () => click("resetmix2"));
+            Button("Relink", views[1], () => click("callmix2"));
             Button("Tsushin", views[2], () => click("tsushin"));
             Button("ToyList", views[2], () => click("tkakunin"));
             Set(views[3].AddComponent<View4>(), "btn1", Obj("Connecting", views[3]));

@@ -92,7 +92,7 @@ namespace Tests
             StartRegister();
             ManagerObject.instance.app.toys.Add(new ToyData { id = 1, uuid = "a" });
             ManagerObject.instance.app.toys.Add(new ToyData { id = 2, uuid = "b" });
-            Assert.Equal(true, Send("DeleteToy", 1)[0]);
+            Assert.Equal(true, Send("DeleteToy", 0)[0]);
             var saved = PelroRex.Lib.Utils.PlayerPrefsUtils.Deserialize<List<ToyData>>(PlayerPrefs.GetString("toyList"));
             Assert.Equal(new[] { "b" }, saved.ConvertAll(t => t.uuid));
         }

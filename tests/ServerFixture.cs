@@ -68,6 +68,23 @@ namespace Tests
             return (id, z, (string)Post("c", 46, "u", id, "z", z)["UserCode"]);
         }
 
+        /// <summary>Runs the example's commands, as a player types them.</summary>
+        protected static void Do(params string[] commands)
+        {
+            foreach (string c in commands) { Example.Program.Command(c); }
+        }
+
+        protected static bool Active(string name) { return GameObject.Find(name) != null; }
+
+        protected static string Text(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
+
+        /// <summary>Title's start-up to Home, as the example runs it.</summary>
+        protected void StartToHome()
+        {
+            SceneManager.Load("Title");
+            Do("wait 1", "click TapStart", "wait 5", "click ConfirmYes", "wait 15");
+        }
+
         /// <summary>Sends a call and runs frames until it answers; null when it never does.</summary>
         protected object[] Send(string label, params object[] args)
         {

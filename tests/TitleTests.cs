@@ -10,15 +10,6 @@ namespace Tests
 {
     public class TitleTests : ServerFixture
     {
-        static void Do(params string[] commands)
-        {
-            foreach (string c in commands) { Program.Command(c); }
-        }
-
-        static bool Active(string name) { return GameObject.Find(name) != null; }
-
-        static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-
         void Start()
         {
             SceneManager.Load("Title");
@@ -42,6 +33,7 @@ namespace Tests
             // A new run finds the bundles cached and goes straight on.
             Simulator.Reset();
             ManagerObject.instance = null;
+            Example.Scenes.RegisterAll();
             Start();
             Do("click TapStart", "wait 8");
             Assert.Equal("Home", SceneManager.GetActiveScene().name);

@@ -57,7 +57,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void Clear()
         {
-            loaded.Clear(); pending.Clear();
+            loaded.Clear(); pending.Clear(); builders.Clear();
             dontDestroy = new SceneData { name = "DontDestroyOnLoad" };
             active = null; loading = null;
         }

@@ -156,7 +156,7 @@ namespace UnityEngine
             return SceneManager.Loaded().SelectMany(s => s.roots).Where(g => !g.destroyed).ToList();
         }
 
-        /// <summary>Drops every object, scene and timer: a fresh engine, for a new run in the same process.</summary>
+        /// <summary>Drops every object, scene, scene builder and timer: a fresh engine, for a new run in the same process.</summary>
         public static void Reset()
         {
             foreach (GameObject root in Roots()) { Kill(root); }

@@ -261,11 +261,11 @@ namespace PelroRex.Lib.Net {
 		// ================== おもちゃ ==================
 
 		/// <summary>
-		/// Removes the toy with the id from app.toys and saves the list.
+		/// Removes the toy at the list index from app.toys and saves the list.
 		/// </summary>
 		protected IEnumerator DeleteToy(GameCall call) {
 			int nid = (int)call.parameter[0];
-			ManagerObject.instance.app.toys.RemoveAll(toy => toy.id == nid);
+			ManagerObject.instance.app.toys.RemoveAt(nid);
 			savetoy();
 			call.Invoke(true);
 			yield break;
