@@ -104,6 +104,12 @@ namespace Tests
             Assert.Equal(UserType.MIX, player.utype);
             Assert.True(Active("MixTimer"));
             Assert.InRange(GameObject.Find("MixTimer").GetComponent<PelroRex.Lib.View.MixTimer>().GetCount(), 290, 300);
+
+            // Saying goodbye to the mix character resets it and stops the timer.
+            Do("click Close5", "wait 3", "change ToyLink", "wait 3", "click ByeMix1", "click DialogOk", "wait 3");
+            Assert.True(Active("View9"));
+            Assert.False(Active("MixTimer"));
+            Assert.Equal(UserType.GEST, player.utype);
         }
 
         [Fact]
