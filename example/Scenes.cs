@@ -6,6 +6,8 @@ using PelroRex.Lib;
 using PelroRex.Lib.Events;
 using PelroRex.Title;
 using PelroRex.ToyLink;
+using PelroRex.Town;
+using System.Linq;
 using PelroRex.Lib.Net;
 using PelroRex.Lib.Sounds;
 using PelroRex.Lib.View;
@@ -25,6 +27,8 @@ namespace Example
             SceneManager.Register("Title", Title);
             SceneManager.Register("Home", Home);
             SceneManager.Register("ToyLink", ToyLink);
+            SceneManager.Register("Town", Town);
+            SceneManager.Register("GestGate", GestGate);
         }
 
         /// <summary>
@@ -219,6 +223,141 @@ namespace Example
             foreach (int i in new[] { 0, 1, 4, 5, 8 }) { Button("Close" + (i + 1), views[i], main.clickClose); }
             foreach (int i in new[] { 2, 6, 7, 9, 10, 11 }) { Button("Back" + (i + 1), views[i], main.clickBack); }
             Set(main, "views", views);
+        }
+
+        /// <summary>
+        /// A figure in town: TownUser with its characters (CharaAct, two characters tagged Chara with
+        /// their colliders) and its pet (PetAct with its collider).
+        /// </summary>
+        static TownUser TownFigure(string name, string charasName, TownEventHandler handler)
+        {
+            GameObject root = Obj(name, null, true, typeof(Transform));
+            TownUser user = root.AddComponent<TownUser>();
+            GameObject charas = Obj(charasName, root, true, typeof(Transform));
+            user.charaAct = charas.AddComponent<CharaAct>();
+            Set(charas.AddComponent<Clickcon>(), "handler", handler);
+            CharaBehaviour c1 = Chara(name + "Chara1", charas, false), c2 = Chara(name + "Chara2", charas, false);
+            c1.tag = c2.tag = "Chara";
+            Set(user.charaAct, "ch1", c1);
+            Set(user.charaAct, "ch2", c2);
+            for (int i = 1; i <= 2; i++)
+            {
+                GameObject col = Obj(name + "Collider" + i, charas, true, typeof(Transform), typeof(Collider), typeof(CharaCollider));
+                Set(user.charaAct, "col" + i, col);
+            }
+            GameObject pet = Obj(name + "Pet", root, true, typeof(Transform));
+            user.petAct = pet.AddComponent<PetAct>();
+            PetBehaviour pb = Pet(name + "PetBody", pet);
+            pb.tag = "Pet";
+            Set(user.petAct, "pet", pb);
+            Obj(name + "PetCollider", pet, true, typeof(Transform), typeof(Collider), typeof(PetCollider));
+            return user;
+        }
+
+        /// <summary>
+        /// Town: TownMain with its cover, windows (0 notify list, 3 stamps, 4 move confirm, 5
+        /// alerts), the NPC sheet, the player's figure, the camera (CameraBehaviour), the stamp and
+        /// figure prefabs, Notification, and the buttons of the town's screen.
+        /// </summary>
+        static void Town()
+        {
+            Camera camera = MainCamera();
+            TestRegisterObject();
+            TownEventHandler handler = Add<TownEventHandler>("TownEvents");
+            GameObject canvas = Obj("TownCanvas");
+            TownMain main = canvas.AddComponent<TownMain>();
+            main.cover = Panel("Cover", canvas, true);
+            main.npclist = Resources.Load<Entity_NpcList>("npclist");
+            main.TownUserParent = Obj("TownUsers", null, true, typeof(Transform));
+            main.tplayer = TownFigure("Player", "PlayerCharas", handler);
+            main.TownUserPrefab = Simulator.Prefab(TownFigure("TownUser", "Charas", handler).gameObject);
+
+            GameObject stamp = Obj("Stamp", null, true, typeof(Transform));
+            StampAct act = stamp.AddComponent<StampAct>();
+            Set(act, "stampsps", Sprites("stamp", 14));
+            Set(act, "stamprender", stamp.AddComponent<SpriteRenderer>());
+            main.StampPrefab = Simulator.Prefab(stamp);
+
+            GameObject[] windows = new GameObject[6];
+            for (int i = 0; i < windows.Length; i++) { windows[i] = Panel("Window" + (i + 1), canvas); }
+            NotifyList notify = windows[0].AddComponent<NotifyList>();
+            notify.handler = handler;
+            notify.listBase = Obj("InfoList", windows[0]);
+            InfoAct info = Add<InfoAct>("InfoItem", null);
+            info.chb = Chara("InfoChara", info.gameObject);
+            info.txtInfo = Text("InfoText", info.gameObject);
+            info.btnMove = Button("InfoMove", info.gameObject, info.clickButton);
+            notify.InfoItemPrefab = Simulator.Prefab(info.gameObject);
+            Button("NotifyClose", windows[0], notify.clickClose);
+
+            StampDialog stamps = windows[3].AddComponent<StampDialog>();
+            Set(stamps, "handler", handler);
+            Set(stamps, "buttons", new[] { Button("LookFriend", windows[3], () => stamps.tapButton("lookfriend")).gameObject, Button("LookAll", windows[3], () => stamps.tapButton("lookall")).gameObject });
+            for (int i = 1; i <= 14; i++)
+            {
+                int id = i;
+                Button("Stamp" + i, windows[3], () => stamps.tapStamp(id));
+            }
+            Button("StampErase", windows[3], () => stamps.tapButton("erase"));
+            Button("StampClose", windows[3], () => stamps.tapButton("close"));
+
+            TownConfirm confirm = windows[4].AddComponent<TownConfirm>();
+            Set(confirm, "handler", handler);
+            Set(confirm, "objs", new[] { Text("MoveMessage", windows[4], "ともだちの みーつパークに いく？").gameObject });
+            Button("MoveYes", windows[4], () => confirm.tapButton("yes"));
+            Button("MoveNo", windows[4], () => confirm.tapButton("no"));
+
+            TownAlert alert = windows[5].AddComponent<TownAlert>();
+            Set(alert, "handler", handler);
+            string[] alerts = { "ともだちが いないよ", "みーつパークが いっぱいだよ", "おとなに なってから きてね", "ぱーてぃは まだ ひらいてないよ" };
+            Set(alert, "objs", alerts.Select((a, i) => Text("Alert" + (i + 1), windows[5], a).gameObject).ToArray());
+            Button("AlertClose", windows[5], () => alert.tapButton("close"));
+            main.windows = windows;
+
+            main.notifiy = Add<Notification>("Notification", canvas);
+            main.notifiy.content = Obj("NotifyBalloon", main.notifiy.gameObject);
+            main.notifiy.Fukidashi = Text("Fukidashi", main.notifiy.content);
+            Button("NotifyButton", canvas, () => main.clickButton("notify"));
+            Button("StampButton", canvas, () => main.clickButton("stamp"));
+            Button("PartyButton", canvas, () => main.clickButton("party"));
+            Button("HomeButton", canvas, () => main.chageScene("Home"));
+            Uicont ui = canvas.AddComponent<Uicont>();
+            ui.enset = Panel("Enset", canvas);
+            ui.enset_p = Panel("EnsetP", canvas);
+
+            GameObject mask = Obj("Mask", canvas);
+            mask.AddComponent<Maskscript>().tamatikon = Obj("Tamatikon", mask);
+            CameraBehaviour cb = camera.gameObject.AddComponent<CameraBehaviour>();
+            cb.handler = handler;
+            cb.Cover = main.cover;
+            cb.Mask = mask;
+            cb.arrowL = Obj("ArrowL", canvas, false, typeof(RectTransform), typeof(ChTouch));
+            cb.arrowR = Obj("ArrowR", canvas, false, typeof(RectTransform), typeof(ChTouch));
+            cb.cam = camera;
+            cb.tplayer = main.tplayer;
+            GameObject gate = Obj("PartyGate", null, true, typeof(Transform));
+            gate.transform.position = new Vector3(20, 0, -1);
+            Set(cb, "partyGate", gate);
+            camera.gameObject.AddComponent<town_objpush>().Mask = mask;
+            camera.gameObject.AddComponent<PelroRex.Town.PostEffect>().wipeCircle = new Material { name = "WipeCircle" };
+            Obj("UICamera", null, true, typeof(Transform), typeof(UIcamera));
+            main.cb = cb;
+        }
+
+        /// <summary>The guest gate: GestGateMain with GateView (its open and close objects, three buttons, the character).</summary>
+        static void GestGate()
+        {
+            MainCamera();
+            TestRegisterObject();
+            GameObject canvas = Obj("GateCanvas");
+            GestGateMain main = canvas.AddComponent<GestGateMain>();
+            GateView view = Add<GateView>("GateView", canvas);
+            foreach (string door in new[] { "openc1", "openc2", "closec1", "closec2" }) { Set(view, door, Obj(door, view.gameObject)); }
+            Set(view, "btn1", Button("GateNo", view.gameObject, main.clickNo));
+            Set(view, "btn2", Button("GateYes", view.gameObject, main.clickYes));
+            Set(view, "btn3", Button("GateBack", view.gameObject, main.clickBack));
+            Set(view, "charaBehaviour", Chara("GuestChara", view.gameObject));
+            Set(main, "mview", view);
         }
 
         /// <summary>Home: the web view panel (Home.View1) and what it references.</summary>

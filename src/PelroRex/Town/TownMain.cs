@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
 using PelroRex.Lib;
-using PelroRex.Lib.Util;
 using PelroRex.Lib.Events;
 using PelroRex.Lib.Model;
 using PelroRex.Lib.View;

@@ -98,3 +98,93 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
     }
 }
+
+namespace UnityEngine
+{
+    public class Material : Object { }
+
+    public class RenderTexture : Texture { }
+
+    public static class Graphics
+    {
+        /// <summary>Nothing is drawn: the source is taken as the destination's picture.</summary>
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        /// <summary>Plain bounds: a point on the collider's position.</summary>
+        public Vector3 ClosestPointOnBounds(Vector3 position) { return transform.position; }
+    }
+
+    public struct RaycastHit
+    {
+        public Transform transform;
+        public Vector3 point;
+    }
+
+    public static class Physics
+    {
+        /// <summary>Nothing is drawn or placed in a physics world here, so a ray hits nothing.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+    }
+
+    /// <summary>The pointer, as the host sets it.</summary>
+    public static class Input
+    {
+        public static Vector3 mousePosition;
+        public static int touchCount;
+        public static bool[] buttons = new bool[3], down = new bool[3], up = new bool[3];
+        public static bool GetMouseButton(int button) { return buttons[button]; }
+        public static bool GetMouseButtonDown(int button) { return down[button]; }
+        public static bool GetMouseButtonUp(int button) { return up[button]; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public int fullPathHash;
+        public float normalizedTime;
+    }
+
+    /// <summary>Records the states played and the triggers set; a state plays for one second.</summary>
+    public class Animator : Behaviour
+    {
+        public readonly List<string> triggers = new List<string>();
+        int state;
+        float started;
+        public void SetTrigger(string name) { triggers.Add(name); started = Time.time; }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; started = Time.time - normalizedTime; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { fullPathHash = state, normalizedTime = Time.time - started };
+        }
+    }
+
+    /// <summary>The legacy Animation: a clip plays for one second after the object is enabled.</summary>
+    public class Animation : Behaviour
+    {
+        internal float started = -1;
+        public bool IsPlaying(string name) { return started >= 0 && Time.time - started < 1f; }
+        public void Play() { started = Time.time; }
+    }
+
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { isPlaying = false; }
+    }
+}
+
+namespace UnityEngine.U2D
+{
+    public class SpriteAtlas : Object { }
+}

@@ -96,7 +96,7 @@ namespace UnityEngine
             }
         }
 
-        static readonly JsonSerializerSettings settings = new JsonSerializerSettings
+        internal static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
             ContractResolver = new Fields(),
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
@@ -118,7 +118,13 @@ namespace UnityEngine
             string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
             string found = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             if (found == null) { return null; }
-            o = new TextAsset(File.ReadAllBytes(found)) { name = Path.GetFileName(path) };
+            if (typeof(ScriptableObject).IsAssignableFrom(typeof(T)))
+            {
+                // A ScriptableObject asset: its serialized fields, kept as JSON.
+                o = (Object)JsonConvert.DeserializeObject(File.ReadAllText(found), typeof(T), JsonUtility.settings);
+            }
+            else { o = new TextAsset(File.ReadAllBytes(found)); }
+            o.name = Path.GetFileName(path);
             cache[path] = o;
             return o as T;
         }

@@ -143,8 +143,8 @@ namespace UnityEngine
         public T LoadAsset<T>(string name) where T : Object
         {
             Object o;
-            if (typeof(T) == typeof(Sprite)) { o = Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f)); }
-            else if (typeof(T) == typeof(Texture2D)) { o = new Texture2D(1, 1); }
+            if (typeof(T) == typeof(Sprite)) { o = Sprite.Create(new Texture2D(16, 16) { name = name }, new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f)); }
+            else if (typeof(T) == typeof(Texture2D)) { o = new Texture2D(16, 16); }
             else if (typeof(T) == typeof(TextAsset)) { o = new TextAsset(string.Empty); }
             else { o = (Object)Activator.CreateInstance(typeof(T), true); }
             o.name = name;
