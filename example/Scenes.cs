@@ -29,6 +29,7 @@ namespace Example
             SceneManager.Register("ToyLink", ToyLink);
             SceneManager.Register("Town", Town);
             SceneManager.Register("GestGate", GestGate);
+            SceneManager.Register("MachiCon", TestRegisterObject);
         }
 
         /// <summary>
