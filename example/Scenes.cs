@@ -29,7 +29,7 @@ namespace Example
             SceneManager.Register("ToyLink", ToyLink);
             SceneManager.Register("Town", Town);
             SceneManager.Register("GestGate", GestGate);
-            SceneManager.Register("MachiCon", TestRegisterObject);
+            SceneManager.Register("MachiCon", MachiCon);
         }
 
         /// <summary>
@@ -359,6 +359,82 @@ namespace Example
             Set(view, "btn3", Button("GateBack", view.gameObject, main.clickBack));
             Set(view, "charaBehaviour", Chara("GuestChara", view.gameObject));
             Set(main, "mview", view);
+        }
+
+        static T Part<T>(string name, GameObject parent, GameObject controller) where T : Component
+        {
+            T part = Add<T>(name, parent);
+            Set(part, "controller", controller);
+            return part;
+        }
+
+        /// <summary>
+        /// MachiCon, the party show: Macicon_controller with its parts (curtain, phase, consultation,
+        /// confession, countdown, cut-in, endings, commentary), the four tables, the eight
+        /// participants and the bubbles and hearts it makes. The clips' animation events: the phase
+        /// card shows its text (Phase.showAnimationText), the confession card ends (Kokuhaku.kokuhaku_end).
+        /// </summary>
+        static void MachiCon()
+        {
+            MainCamera();
+            TestRegisterObject();
+            GameObject stage = Obj("MachiCon");
+            Macicon_controller show = stage.AddComponent<Macicon_controller>();
+
+            Curtain curtain = Add<Curtain>("Curtain", stage);
+            curtain.curtain = Obj("CurtainCloth", curtain.gameObject);
+            show.carten_obj = curtain.gameObject;
+
+            Phase phase = Part<Phase>("Phase", stage, stage);
+            phase.count_sp = Sprites("phasecount", 3);
+            phase.pt_star = Obj("Stars", phase.gameObject, true, typeof(Transform), typeof(ParticleSystem));
+            phase.gObject = Obj("StarCenter", phase.gameObject);
+            phase.count_obj = Image("PhaseCount", phase.gameObject).gameObject;
+            phase.gameObject.AddComponent<Animation>();
+            phase.gameObject.AddComponent<Animator>().AddEvent("phase", 1f, phase.showAnimationText);
+            show.phase_obj = phase.gameObject;
+
+            Soudan soudan = Part<Soudan>("Soudan", stage, stage);
+            soudan.serifu = Text("Serifu", soudan.gameObject);
+            soudan.lines = new[] { "すきな たべものは なあに？", "やすみの ひは なにを してる？", "どんな ひとが すき？" };
+            show.soudan_obj = soudan.gameObject;
+
+            PelroRex.MachiCon.Kokuhaku kokuhaku = Part<PelroRex.MachiCon.Kokuhaku>("Kokuhaku", stage, stage);
+            kokuhaku.gameObject.AddComponent<Animator>().AddEvent("", 2f, kokuhaku.kokuhaku_end);
+            show.kokuhaku_obj = kokuhaku.gameObject;
+
+            Title title = Part<Title>("CountdownTitle", stage, stage);
+            title.UIobj = Image("CountRing", title.gameObject);
+            title.countimg = Image("CountNumber", title.gameObject);
+            title.sprite = Sprites("count", 11);
+            title.roop = true;
+            title.gameObject.AddComponent<Animator>();
+            show.title_obj = title.gameObject;
+
+            show.cutinscript = Part<Cutin>("Cutin", stage, stage);
+            show.cutin_obj = show.cutinscript.gameObject;
+            show.koku_okscript = Part<Kokuhaku_Ok>("KokuhakuOk", stage, stage);
+            Evend evend = Add<Evend>("Evend", stage);
+            evend.couple = Text("Couple", evend.gameObject, "カップル せいりつ！").gameObject;
+            evend.couple.SetActive(false);
+            evend.closing = Text("Closing", evend.gameObject, "おしまい").gameObject;
+            evend.closing.SetActive(false);
+            show.evend_obj = evend.gameObject;
+            show.jikkyou_obj = Text("Commentary", stage, "みーつパーク ぱーてぃ").gameObject;
+
+            for (int i = 1; i <= 4; i++)
+            {
+                Set(show, "table" + i, Obj("Table" + i, stage, true, typeof(Transform)));
+                foreach (string side in new[] { "m", "w" })
+                {
+                    Set(show, "ch" + i + "_" + side, Obj("Guest" + i + side, stage, true, typeof(Transform), typeof(SpriteRenderer), typeof(Animator)));
+                }
+            }
+            show.f_name = Simulator.Prefab(Obj("NameBubble", null, true, typeof(Transform), typeof(SpriteRenderer)));
+            show.f_hart = Simulator.Prefab(Obj("HeartBubble", null, true, typeof(Transform), typeof(SpriteRenderer)));
+            show.f_cake = Simulator.Prefab(Obj("CakeBubble", null, true, typeof(Transform), typeof(SpriteRenderer)));
+            show.loveobj = Simulator.Prefab(Obj("LoveHeart", null, true, typeof(Transform), typeof(SpriteRenderer)));
+            show.lovept = Simulator.Prefab(Obj("LoveParticle", null, true, typeof(Transform), typeof(SpriteRenderer), typeof(ParticleSystem)));
         }
 
         /// <summary>Home: the web view panel (Home.View1) and what it references.</summary>

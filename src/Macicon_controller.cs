@@ -3,6 +3,7 @@ using UnityEngine;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
+using PelroRex.MachiCon;
 
 public class Macicon_controller : MonoBehaviour
 {
@@ -562,11 +563,10 @@ public class Macicon_controller : MonoBehaviour
   void kekka()//告白の結果
   {
     fukidasi((target_n_m[kokuhakucount] + 4), "name", 5);
-    kokuhakuseikou = target_n_w[target_n_m[kokuhakucount]];//告白した女の子と指名された男の子が一致したら
-
     kokuhakuseikou = target_n_m[kokuhakucount];
 
-    if(kokuhakuseikou == target_n_m[kokuhakucount])
+    //告白した女の子が指名した男の子と告白者が一致したら
+    if(target_n_w[kokuhakuseikou] == kokuhakucount)
     {
       GameObject lovept_obj = Instantiate(loveobj, new Vector3(ch_w_kpos[kokuhakuseikou].x + 23, ch_w_kpos[kokuhakuseikou].y + 3, ch_w_kpos[kokuhakuseikou].z), Quaternion.identity);//---ハートを出現する
       GameObject loveobj_inst = Instantiate(lovept, new Vector3(ch_w_kpos[kokuhakuseikou].x + 23, ch_w_kpos[kokuhakuseikou].y + 3, ch_w_kpos[kokuhakuseikou].z), Quaternion.identity);//---ハートを出現する

@@ -1,6 +1,7 @@
 // Stand-in for Unity's graphics, animation, physics and input types: plain data that keeps what the
 // scripts set (sprites, pixels, renderer flags, animator triggers), nothing is drawn.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -151,17 +152,57 @@ namespace UnityEngine
         public float normalizedTime;
     }
 
-    /// <summary>Records the states played and the triggers set; a state plays for one second.</summary>
+    /// <summary>
+    /// Keeps the state played and the triggers set (nothing is drawn). The host adds the clips'
+    /// animation events: each runs a time after its trigger is set, or after the object is enabled.
+    /// </summary>
     public class Animator : Behaviour
     {
-        public readonly List<string> triggers = new List<string>();
+        public string lastTrigger { get; private set; }
+        public readonly Dictionary<string, int> triggerCounts = new Dictionary<string, int>();
         int state;
         float started;
-        public void SetTrigger(string name) { triggers.Add(name); started = Time.time; }
+        readonly List<KeyValuePair<string, KeyValuePair<float, Action>>> events = new List<KeyValuePair<string, KeyValuePair<float, Action>>>();
+        readonly List<KeyValuePair<float, Action>> due = new List<KeyValuePair<float, Action>>();
+        bool wasActive;
+
+        public void SetTrigger(string name)
+        {
+            lastTrigger = name;
+            triggerCounts.TryGetValue(name, out int n);
+            triggerCounts[name] = n + 1;
+            Fire(name);
+        }
         public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; started = Time.time - normalizedTime; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo { fullPathHash = state, normalizedTime = Time.time - started };
+        }
+
+        /// <summary>An animation event: the action runs time seconds after the trigger ("" for the object being enabled).</summary>
+        public void AddEvent(string trigger, float time, Action action)
+        {
+            events.Add(new KeyValuePair<string, KeyValuePair<float, Action>>(trigger, new KeyValuePair<float, Action>(time, action)));
+            if (!Simulator.frameHooks.Contains(Tick)) { Simulator.frameHooks.Add(Tick); }
+        }
+
+        void Fire(string trigger)
+        {
+            foreach (var e in events) { if (e.Key == trigger) { due.Add(new KeyValuePair<float, Action>(Time.time + e.Value.Key, e.Value.Value)); } }
+        }
+
+        void Tick()
+        {
+            if (destroyed) { Simulator.frameHooks.Remove(Tick); return; }
+            bool active = gameObject.activeInHierarchy;
+            if (active && !wasActive) { started = Time.time; Fire(""); }
+            // A disabled object's clip stops, and its pending events with it.
+            if (!active) { due.Clear(); }
+            wasActive = active;
+            foreach (var d in due.ToArray())
+            {
+                if (d.Key <= Time.time && active) { due.Remove(d); d.Value(); }
+            }
         }
     }
 
