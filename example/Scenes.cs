@@ -30,6 +30,12 @@ namespace Example
             SceneManager.Register("Town", Town);
             SceneManager.Register("GestGate", GestGate);
             SceneManager.Register("MachiCon", MachiCon);
+            SceneManager.Register("Profile_town", ProfileTown);
+            SceneManager.Register("Profile_exchange", ProfileExchange);
+            SceneManager.Register("Propose", Propose);
+            // Their scripts are not in this repository: empty scenes.
+            SceneManager.Register("Marriage", TestRegisterObject);
+            SceneManager.Register("MarriageDate", TestRegisterObject);
         }
 
         /// <summary>
@@ -435,6 +441,66 @@ namespace Example
             show.f_cake = Simulator.Prefab(Obj("CakeBubble", null, true, typeof(Transform), typeof(SpriteRenderer)));
             show.loveobj = Simulator.Prefab(Obj("LoveHeart", null, true, typeof(Transform), typeof(SpriteRenderer)));
             show.lovept = Simulator.Prefab(Obj("LoveParticle", null, true, typeof(Transform), typeof(SpriteRenderer), typeof(ParticleSystem)));
+        }
+
+        /// <summary>Profile_town: another user's avatar, characters and names; close, exchange and propose.</summary>
+        static void ProfileTown()
+        {
+            TestRegisterObject();
+            GameObject canvas = Obj("ProfileCanvas");
+            testprofilemain main = canvas.AddComponent<testprofilemain>();
+            main.handler = canvas.AddComponent<GameEventHandler>();
+            Set(main, "avatar", Avatar("ProfileAvatar", canvas));
+            Set(main, "chara1", Chara("ProfileChara1", canvas));
+            Set(main, "chara2", Chara("ProfileChara2", canvas));
+            Set(main, "textcn", Text("CharaNames", canvas));
+            Set(main, "textun", Text("UserName", canvas));
+            Button("ProfileClose", canvas, main.onClickClose);
+            Button("ProfileExchange", canvas, main.onClickProfileExchange);
+            Button("ProfilePropose", canvas, main.onClickPropose);
+        }
+
+        /// <summary>
+        /// Profile_exchange: ProfExcBehaviour with its camera, the four characters and the end text;
+        /// EventController called by the exchange clip's events (walk, stop, glad, idle, end).
+        /// </summary>
+        static void ProfileExchange()
+        {
+            TestRegisterObject();
+            Camera camera = Add<Camera>("ExchangeCamera");
+            GameObject canvas = Obj("ExchangeCanvas");
+            ProfExcBehaviour main = canvas.AddComponent<ProfExcBehaviour>();
+            GameEventHandler handler = canvas.AddComponent<GameEventHandler>();
+            PelroRex.Profile2.EventController events = canvas.AddComponent<PelroRex.Profile2.EventController>();
+            Set(main, "mcamera", camera);
+            Set(main, "handler", handler);
+            Set(events, "handler", handler);
+            foreach (string ch in new[] { "ch1_1", "ch1_2", "ch2_1", "ch2_2" })
+            {
+                CharaBehaviour chara = Chara("Exchange" + ch, canvas);
+                Set(main, ch, chara);
+                Set(events, ch, chara);
+            }
+            Set(main, "endText", Text("EndText", canvas));
+            Animator clip = canvas.AddComponent<Animator>();
+            clip.AddEvent("", 0.5f, () => events.PrintEvent("walk"));
+            clip.AddEvent("", 3f, () => events.PrintEvent("stop"));
+            clip.AddEvent("", 3.5f, () => events.PrintEvent("glad"));
+            clip.AddEvent("", 5f, () => events.PrintEvent("idle"));
+            clip.AddEvent("", 6f, () => events.PrintEvent("end"));
+        }
+
+        /// <summary>Propose: testproposemain with the proposal clip (5 s) and the clouds.</summary>
+        static void Propose()
+        {
+            TestRegisterObject();
+            GameObject canvas = Obj("ProposeCanvas");
+            testproposemain main = canvas.AddComponent<testproposemain>();
+            main.handler = canvas.AddComponent<GameEventHandler>();
+            Animator anim = canvas.AddComponent<Animator>();
+            anim.length = 5f;
+            Set(main, "anim", anim);
+            for (int i = 1; i <= 3; i++) { Obj("Cloud" + i, canvas, true, typeof(RectTransform), typeof(PelroRex.Propose.Cloud)).transform.position = new Vector3(-120 + i * 60, 30 + i * 10, 0); }
         }
 
         /// <summary>Home: the web view panel (Home.View1) and what it references.</summary>

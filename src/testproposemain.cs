@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using PelroRex.Lib;
 using PelroRex.Lib.View;
-using PelroRex.Lib.Conf;
 using PelroRex.Lib.Model;
 using PelroRex.Lib.Net;
 using PelroRex.Lib.Utils;

@@ -153,15 +153,18 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps the state played and the triggers set (nothing is drawn). The host adds the clips'
-    /// animation events: each runs a time after its trigger is set, or after the object is enabled.
+    /// Keeps the state played and the triggers set (nothing is drawn); a state starts when the
+    /// animator is made, or played. The host adds the clips' animation events: each runs a time
+    /// after its trigger is set, or after the object is enabled.
     /// </summary>
     public class Animator : Behaviour
     {
         public string lastTrigger { get; private set; }
         public readonly Dictionary<string, int> triggerCounts = new Dictionary<string, int>();
         int state;
-        float started;
+        float started = Time.time;
+        /// <summary>The length of the clip playing, in seconds; the host sets it.</summary>
+        public float length = 1f;
         readonly List<KeyValuePair<string, KeyValuePair<float, Action>>> events = new List<KeyValuePair<string, KeyValuePair<float, Action>>>();
         readonly List<KeyValuePair<float, Action>> due = new List<KeyValuePair<float, Action>>();
         bool wasActive;
@@ -176,7 +179,7 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer, float normalizedTime) { state = stateNameHash; started = Time.time - normalizedTime; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { fullPathHash = state, normalizedTime = Time.time - started };
+            return new AnimatorStateInfo { fullPathHash = state, normalizedTime = (Time.time - started) / length };
         }
 
         /// <summary>An animation event: the action runs time seconds after the trigger ("" for the object being enabled).</summary>

@@ -46,6 +46,9 @@ namespace UnityEngine
             }
             live.RemoveAll(b => b.destroyed);
             SceneManager.ProcessLoads();
+            // Coroutines waiting on a load that just finished go on now, before the new scene's Start.
+            foreach (Coroutine c in routines.ToList()) { if (c.WaitsOnLoad()) { c.Step(); } }
+            routines.RemoveAll(c => c.done);
         }
 
         /// <summary>Runs frames for the given simulated seconds.</summary>
@@ -196,6 +199,7 @@ namespace UnityEngine
         }
 
         internal bool Holds(IEnumerator e) { return ReferenceEquals(first, e); }
+        internal bool WaitsOnLoad() { return waiting is AsyncOperation a && a.isDone; }
         internal void Stop() { done = true; owner.routines.Remove(this); }
 
         bool Waiting()
