@@ -33,6 +33,9 @@ namespace Example
             SceneManager.Register("Profile_town", ProfileTown);
             SceneManager.Register("Profile_exchange", ProfileExchange);
             SceneManager.Register("Propose", Propose);
+            SceneManager.Register("Achieves", Achieves);
+            SceneManager.Register("Discover", Discover);
+            SceneManager.Register("Setting", Setting);
             // Their scripts are not in this repository: empty scenes.
             SceneManager.Register("Marriage", TestRegisterObject);
             SceneManager.Register("MarriageDate", TestRegisterObject);
@@ -501,6 +504,48 @@ namespace Example
             anim.length = 5f;
             Set(main, "anim", anim);
             for (int i = 1; i <= 3; i++) { Obj("Cloud" + i, canvas, true, typeof(RectTransform), typeof(PelroRex.Propose.Cloud)).transform.position = new Vector3(-120 + i * 60, 30 + i * 10, 0); }
+        }
+
+        /// <summary>Achieves: SceneCore_Achievements with the list window prefab and its element prefab.</summary>
+        static void Achieves()
+        {
+            TestRegisterObject();
+            GameObject canvas = Obj("AchievesCanvas");
+            PelroRex.Achieve.AchievementListElement element = Add<PelroRex.Achieve.AchievementListElement>("AchievementListElement", null);
+            Set(element, "AchievementNameText", Text("AchievementName", element.gameObject));
+            Set(element, "BGImage", element.gameObject.AddComponent<Image>());
+            PelroRex.Achieve.AchievementListWindow window = Add<PelroRex.Achieve.AchievementListWindow>("AchievementListWindow", null);
+            Set(window, "ElementPrefab", Simulator.Prefab(element.gameObject).GetComponent<PelroRex.Achieve.AchievementListElement>());
+            Set(window, "ElementsParent", Obj("Elements", window.gameObject).transform);
+            Button("WindowClose", window.gameObject, window.Close);
+            Set(canvas.AddComponent<PelroRex.Achieve.SceneCore_Achievements>(), "AchievementListWindowPrefab", Simulator.Prefab(window.gameObject).GetComponent<PelroRex.Achieve.AchievementListWindow>());
+        }
+
+        /// <summary>Discover: SceneCore_GPS and TitleWindow with its search button.</summary>
+        static void Discover()
+        {
+            TestRegisterObject();
+            GameObject canvas = Obj("DiscoverCanvas");
+            canvas.AddComponent<PelroRex.Discover.SceneCore_GPS>();
+            PelroRex.Discover.TitleWindow window = Add<PelroRex.Discover.TitleWindow>("TitleWindow", canvas);
+            Set(window, "SearchButton", Add<Button>("SearchButton", window.gameObject));
+        }
+
+        /// <summary>Setting: the settings top (Setting.View1) and the help pages (Setting.HelpView), buttons 1-4 opening them.</summary>
+        static void Setting()
+        {
+            Camera camera = MainCamera();
+            TestRegisterObject();
+            GameObject canvas = Obj("SettingCanvas");
+            Add<PelroRex.Setting.View1>("SettingTop", canvas);
+            PelroRex.Setting.HelpView help = WebViewer(Add<PelroRex.Setting.HelpView>("SettingHelp", canvas), camera);
+            string[] titles = { "ヘルプ", "リンク", "おといあわせ", "りようきやく" };
+            Set(help, "titles", titles.Select((t, i) => Text("HelpTitle" + (i + 1), help.gameObject, t).gameObject).ToArray());
+            for (int i = 1; i <= 4; i++)
+            {
+                int hid = i;
+                Button("HelpButton" + i, canvas, () => help.init(hid));
+            }
         }
 
         /// <summary>Home: the web view panel (Home.View1) and what it references.</summary>
