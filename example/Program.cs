@@ -64,7 +64,7 @@ namespace Example
                     case "quit": return false;
                     case "wait": Simulator.Run(float.Parse(words[1])); break;
                     case "show": Console.Write(Show()); break;
-                    case "click": Click(Find(words[1])); break;
+                    case "click": Click(Find(line.Substring(6).Trim())); break;
                     case "type": Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty); break;
                     case "change": ManagerObject.instance.view.change(words[1]); break;
                     case "call": Call(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;

@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using PelroRex.Lib;
 using PelroRex.Lib.Events;
+using PelroRex.Lib.Model;
 using PelroRex.Title;
 using PelroRex.ToyLink;
 using PelroRex.Town;
@@ -29,23 +30,26 @@ namespace Example
             SceneManager.Register("ToyLink", ToyLink);
             SceneManager.Register("Town", Town);
             SceneManager.Register("GestGate", GestGate);
-            SceneManager.Register("MachiCon", MachiCon);
+            SceneManager.Register("MachiCon", () => { MachiCon(); });
             SceneManager.Register("Profile_town", ProfileTown);
             SceneManager.Register("Profile_exchange", ProfileExchange);
             SceneManager.Register("Propose", Propose);
             SceneManager.Register("Achieves", Achieves);
             SceneManager.Register("Discover", Discover);
             SceneManager.Register("Setting", Setting);
+            SceneManager.Register("Test", Test);
+            SceneManager.Register("AvatarTest", AvatarTest);
+            SceneManager.Register("BLESample", BLESample);
             // Their scripts are not in this repository: empty scenes.
-            SceneManager.Register("Marriage", TestRegisterObject);
-            SceneManager.Register("MarriageDate", TestRegisterObject);
+            SceneManager.Register("Marriage", () => TestRegisterObject());
+            SceneManager.Register("MarriageDate", () => TestRegisterObject());
         }
 
         /// <summary>
         /// The object a scene carries for playing it alone: TestRegister with the driver components
         /// it takes by interface (it removes itself when the app already runs).
         /// </summary>
-        static void TestRegisterObject()
+        static GameObject TestRegisterObject()
         {
             GameObject test = Obj("TestRegister");
             test.AddComponent<ViewManagerDriver>();
@@ -53,6 +57,7 @@ namespace Example
             test.AddComponent<SoundManagerDriver>();
             test.AddComponent<BLEManagerStub>();
             test.AddComponent<TestRegister>();
+            return test;
         }
 
         static Camera MainCamera()
@@ -136,6 +141,9 @@ namespace Example
             Set(dl, "logtext1", Text("TotalSize", views[2]));
             Set(dl, "logtext2", Text("LoadedSize", views[2]));
             Set(dl, "bar", Image("ProgressBar", views[2]).gameObject);
+            Download runner = views[2].AddComponent<Download>();
+            runner.Ch = (RectTransform)Image("DownloadChara", views[2]).transform;
+            runner.speed = 0.05f;
 
             Text("NoConnectMessage", views[3], "通信できません");
             Button("NoConnectYes", views[3], () => title.clickbutton("yes"));
@@ -248,6 +256,7 @@ namespace Example
             Set(charas.AddComponent<Clickcon>(), "handler", handler);
             CharaBehaviour c1 = Chara(name + "Chara1", charas, false), c2 = Chara(name + "Chara2", charas, false);
             c1.tag = c2.tag = "Chara";
+            foreach (CharaBehaviour c in new[] { c1, c2 }) { c.gameObject.AddComponent<Collider>(); c.gameObject.AddComponent<ColliderBehaviour>(); }
             Set(user.charaAct, "ch1", c1);
             Set(user.charaAct, "ch2", c2);
             for (int i = 1; i <= 2; i++)
@@ -259,6 +268,7 @@ namespace Example
             user.petAct = pet.AddComponent<PetAct>();
             PetBehaviour pb = Pet(name + "PetBody", pet);
             pb.tag = "Pet";
+            pb.gameObject.AddComponent<Collider>();
             Set(user.petAct, "pet", pb);
             Obj(name + "PetCollider", pet, true, typeof(Transform), typeof(Collider), typeof(PetCollider));
             return user;
@@ -324,7 +334,7 @@ namespace Example
             Button("AlertClose", windows[5], () => alert.tapButton("close"));
             main.windows = windows;
 
-            main.notifiy = Add<Notification>("Notification", canvas);
+            main.notifiy = Add<PelroRex.Town.Notification>("Notification", canvas);
             main.notifiy.content = Obj("NotifyBalloon", main.notifiy.gameObject);
             main.notifiy.Fukidashi = Text("Fukidashi", main.notifiy.content);
             Button("NotifyButton", canvas, () => main.clickButton("notify"));
@@ -337,6 +347,7 @@ namespace Example
 
             GameObject mask = Obj("Mask", canvas);
             mask.AddComponent<Maskscript>().tamatikon = Obj("Tamatikon", mask);
+            mask.GetComponent<Maskscript>().tamatikon.AddComponent<global::town_objpush>().Mask = mask;
             CameraBehaviour cb = camera.gameObject.AddComponent<CameraBehaviour>();
             cb.handler = handler;
             cb.Cover = main.cover;
@@ -351,6 +362,7 @@ namespace Example
             camera.gameObject.AddComponent<town_objpush>().Mask = mask;
             camera.gameObject.AddComponent<PelroRex.Town.PostEffect>().wipeCircle = new Material { name = "WipeCircle" };
             Obj("UICamera", null, true, typeof(Transform), typeof(UIcamera));
+            camera.gameObject.AddComponent<MainCamera_town>().mainCamera = camera;
             main.cb = cb;
         }
 
@@ -368,6 +380,11 @@ namespace Example
             Set(view, "btn3", Button("GateBack", view.gameObject, main.clickBack));
             Set(view, "charaBehaviour", Chara("GuestChara", view.gameObject));
             Set(main, "mview", view);
+            Guest curtains = view.gameObject.AddComponent<Guest>();
+            curtains.caren_r = Obj("CurtainRight", view.gameObject);
+            curtains.caren_r.transform.localScale = new Vector3(-1, 1, 1);
+            curtains.caren_l = Obj("CurtainLeft", view.gameObject);
+            Obj("TouchMark", view.gameObject, true, typeof(RectTransform), typeof(global::ChTouch));
         }
 
         static T Part<T>(string name, GameObject parent, GameObject controller) where T : Component
@@ -385,7 +402,9 @@ namespace Example
         /// </summary>
         static void MachiCon()
         {
-            MainCamera();
+            Camera camera = MainCamera();
+            camera.gameObject.AddComponent<MainCamera>();
+            camera.gameObject.AddComponent<global::PostEffect>().wipeCircle = new Material { name = "Wipe" };
             TestRegisterObject();
             GameObject stage = Obj("MachiCon");
             Macicon_controller show = stage.AddComponent<Macicon_controller>();
@@ -548,6 +567,107 @@ namespace Example
             }
         }
 
+        /// <summary>
+        /// Test: TestMain with its register object (the driver connector and a real SoundManager),
+        /// thumbnails, character, avatar and pet views, gotchi, item and reward views, the wait panel
+        /// and the three inputs; its buttons.
+        /// </summary>
+        static void Test()
+        {
+            GameObject reg = Obj("TestRegister");
+            reg.AddComponent<ViewManagerDriver>();
+            reg.AddComponent<ConnectManagerDriver>();
+            reg.AddComponent<BLEManagerStub>();
+            Sound(reg);
+            reg.AddComponent<TestRegister>();
+            GameObject canvas = Obj("TestCanvas");
+            PelroRex.Test.TestMain main = canvas.AddComponent<PelroRex.Test.TestMain>();
+            Set(main, "register", reg);
+            main.thumbs = new[] { Image("Thumb1", canvas), Image("Thumb2", canvas), Image("Thumb3", canvas) };
+            main.charaimg = Chara("CharaImage", canvas).gameObject;
+            main.avatarimg = Avatar("AvatarImage", canvas).gameObject;
+            main.petimg = Pet("PetImage", canvas, true).gameObject;
+            main.chara = Chara("TestChara", canvas).gameObject;
+            main.avatar = Avatar("TestAvatar", canvas).gameObject;
+            main.pet = Pet("TestPet", canvas, true).gameObject;
+            GotchiBehaviour gotchi = Add<GotchiBehaviour>("GotchiView", canvas);
+            gotchi.gameObject.AddComponent<Image>();
+            Set(gotchi, "numImages", Enumerable.Range(1, 5).Select(i => Image("GotchiDigit" + i, gotchi.gameObject)).ToList());
+            Set(gotchi, "numSprites", Sprites("num", 10).ToList());
+            main.gotchiview = gotchi.gameObject;
+            ItemBehaviour item = Add<ItemBehaviour>("ItemView", canvas);
+            item.gameObject.AddComponent<Image>();
+            Set(item, "itemImage", Image("ItemImage", item.gameObject));
+            Set(item, "itemName", Text("ItemName", item.gameObject));
+            main.itemview = item.gameObject;
+            RewardBehaviour reward = Add<RewardBehaviour>("RewardView", canvas);
+            reward.gameObject.AddComponent<Image>();
+            Set(reward, "gotchiIcon", Sprite("gotchiIcon"));
+            ItemBehaviour rewardItem = Add<ItemBehaviour>("RewardItem", reward.gameObject);
+            rewardItem.gameObject.AddComponent<Image>();
+            Set(rewardItem, "itemImage", Image("RewardItemImage", rewardItem.gameObject));
+            Set(rewardItem, "itemName", Text("RewardItemName", rewardItem.gameObject));
+            GotchiBehaviour rewardGotchi = Add<GotchiBehaviour>("RewardGotchi", reward.gameObject);
+            rewardGotchi.gameObject.AddComponent<Image>();
+            Set(rewardGotchi, "numImages", Enumerable.Range(1, 5).Select(i => Image("RewardDigit" + i, rewardGotchi.gameObject)).ToList());
+            Set(rewardGotchi, "numSprites", Sprites("num", 10).ToList());
+            Set(reward, "itemView", rewardItem.gameObject);
+            Set(reward, "gotchiView", rewardGotchi.gameObject);
+            main.rewardview = reward.gameObject;
+            main.waitPanel = Panel("WaitPanel", canvas, true);
+            main.idin1 = Add<InputField>("CharaInput", canvas);
+            main.idin2 = Add<InputField>("AvatarInput", canvas);
+            main.idin3 = Add<InputField>("PetInput", canvas);
+            Button("ChangeChara", canvas, main.changechara);
+            Button("ChangePet", canvas, main.changepet);
+            Button("ChangeAvatar", canvas, main.changeavatar);
+            Button("PlaySe", canvas, () => main.playse(11));
+            Button("PlayJingle", canvas, () => main.playjingle(1));
+            foreach (string label in new[] { "idle", "walk", "glad1" })
+            {
+                Button("Chara_" + label, canvas, () => main.changeLabel(label));
+                Button("Pet_" + label, canvas, () => main.changePetLabel(label));
+            }
+            Button("Play", canvas, () => main.playpause(1));
+            Button("Pause", canvas, () => main.playpause(0));
+        }
+
+        /// <summary>The avatar test scene: AvatarTestMain with its atlas, and an avatar sized by ResizeByPixel.</summary>
+        static void AvatarTest()
+        {
+            MainCamera();
+            Add<AvatarTestMain>("AvatarTestMain").atlas = new UnityEngine.U2D.SpriteAtlas { name = "avatar" };
+            ResizeByPixel resize = Add<ResizeByPixel>("PixelAvatar");
+            resize.pixelSize = 4;
+        }
+
+        /// <summary>
+        /// The BLE sample screen: AppControllerBehaviour with its list panel, the row prefab
+        /// (AppControllerBehaviour and a title), texts, the objects it finds by name, and the
+        /// activity indicator.
+        /// </summary>
+        static void BLESample()
+        {
+            GameObject canvas = Obj("AppController");
+            AppControllerBehaviour app = canvas.AddComponent<AppControllerBehaviour>();
+            app.searchBleDevicesListResult = Panel("SearchResult", canvas, true);
+            app.searchBleDevicesButton = Add<Button>("Search Button", canvas).gameObject;
+            app.infoMessage = Text("Info Message", canvas).gameObject;
+            app.uploadMessage = Text("Upload Message", canvas).gameObject;
+            app.statusMessage = Text("Status Message", canvas).gameObject;
+            app.progressMessage = Text("Progress Message", canvas).gameObject;
+            app.buttonsPanel = Panel("Buttons Panel", app.searchBleDevicesListResult, true);
+            GameObject row = Obj("Device Button");
+            AppControllerBehaviour rowApp = row.AddComponent<AppControllerBehaviour>();
+            rowApp.buttonTitle = Text("Device Title", row).gameObject;
+            row.AddComponent<Button>().onClick.AddListener(rowApp.ExecuteBleDevicesListButtonAction);
+            app.buttonPrefab = Simulator.Prefab(row);
+            Add<InputField>("InputField", canvas);
+            foreach (string name in new[] { "PlaySpeech Button", "ReadData Button", "File Button", "SPI Button", "EEPROM Button" }) { Add<Button>(name, canvas); }
+            Text("File Path", canvas);
+            Image("Activity Indicator", canvas).gameObject.AddComponent<ActivityIndicatorUIBehavior>().animationSprites = Sprites("activity", 8);
+        }
+
         /// <summary>Home: the web view panel (Home.View1) and what it references.</summary>
         static void Home()
         {
@@ -557,6 +677,13 @@ namespace Example
             PelroRex.Home.View1 view = WebViewer(Add<PelroRex.Home.View1>("HomeWebView", canvas), camera);
             Set(view, "titles", new[] { Panel("NewsTitle", view.gameObject), Panel("BbsTitle", view.gameObject), Panel("HelpTitle", view.gameObject) });
             Set(view, "buttons", new[] { Panel("HomeButton", view.gameObject), Panel("BackButton", view.gameObject) });
+            global::Notification notice = Add<global::Notification>("InfoNotice", canvas);
+            notice.window = Obj("InfoWindow", notice.gameObject);
+            ((RectTransform)notice.window.transform).sizeDelta = new Vector2(600, 120);
+            notice.textobj = Text("InfoNoticeText", notice.window, "おしらせ").gameObject;
+            notice.img = notice.gameObject.AddComponent<Image>();
+            notice._on = Sprite("notice_on");
+            notice._off = Sprite("notice_off");
         }
 
         static GameObject LoadingCover(string name, GameObject parent)
@@ -603,6 +730,14 @@ namespace Example
             BLEManager ble = reg.AddComponent<BLEManager>();
             ble.childprefab = Simulator.Prefab(Obj("BLEReadChild", null, true, typeof(Transform), typeof(BLEReadChild)));
 
+            Sound(reg);
+            reg.AddComponent<Register>();
+            return reg;
+        }
+
+        /// <summary>SoundManager with its mixers, sources and preset clips.</summary>
+        static SoundManager Sound(GameObject reg)
+        {
             SoundManager sm = reg.AddComponent<SoundManager>();
             Set(sm, "mixer", new AudioMixer { name = "Master" });
             Set(sm, "mixer_sub", new AudioMixer { name = "Sub" });
@@ -612,9 +747,7 @@ namespace Example
             sm.jin_source = Add<AudioSource>("JingleSource", reg);
             sm.prisetSe = new List<AudioClip> { Clip("se11", 0.3f) };
             sm.prisetBgm = new List<AudioClip> { Clip("bgm01", 60f) };
-
-            reg.AddComponent<Register>();
-            return reg;
+            return sm;
         }
     }
 }

@@ -3,7 +3,6 @@ using PelroRex.Lib;
 using PelroRex.Lib.Events;
 using UnityEngine.EventSystems;
 using PelroRex.Lib.Model;
-using PelroRex.Lib.Conf;
 using PelroRex.Lib.Net;
 using PelroRex.Lib.View;
 using UnityEngine.UI;

@@ -64,7 +64,7 @@ namespace Tests
             Do("wait 5");
             Assert.EndsWith("が\nみーつパーク に きたよ！", Text("Fukidashi"));
             Do("wait 4");
-            Assert.Equal("", GameObject.Find("Notification").GetComponent<Notification>().Fukidashi.text);
+            Assert.Equal("", GameObject.Find("Notification").GetComponent<PelroRex.Town.Notification>().Fukidashi.text);
             Do("click NotifyButton");
             Assert.True(Active("InfoItem1"));
 

@@ -6,7 +6,6 @@ using PelroRex.Lib;
 using PelroRex.Lib.Events;
 using UnityEngine.EventSystems;
 using PelroRex.Lib.Model;
-using PelroRex.Lib.Conf;
 using PelroRex.Lib.Net;
 using PelroRex.Lib.View;
 using UnityEngine.UI;
@@ -102,13 +101,13 @@ namespace PelroRex.Test
 
 		public void playjingle(int id)
 		{
-			SoundManager t9 = ManagerObject.instance.sound;
+			SoundManager t9 = (SoundManager)ManagerObject.instance.sound;
 			t9.playJingle (id);
 		}
 
 		public void playse(int id)
 		{
-			SoundManager t9 = ManagerObject.instance.sound;
+			SoundManager t9 = (SoundManager)ManagerObject.instance.sound;
 			t9.playSe (id);
 		}
 
@@ -137,7 +136,7 @@ namespace PelroRex.Test
 
 		public void changeavatar()
 		{
-			SoundManager t9 = ManagerObject.instance.sound;
+			SoundManager t9 = (SoundManager)ManagerObject.instance.sound;
 			t9.playSe (1);
 			AvatarBehaviour t1 = avatar.GetComponent<AvatarBehaviour> ();
 			int t3;

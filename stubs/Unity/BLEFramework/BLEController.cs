@@ -62,7 +62,19 @@ namespace BLEFramework.Unity
             return true;
         }
 
-        public static void SendData(byte[] data) { SimulatedToy.Receive(data); }
+        public static void SendData(byte[] data)
+        {
+            SimulatedToy.sent.Add(data);
+            SimulatedToy.Receive(data);
+        }
+
+        // The firmware calls answer through messages to the sample screen's object, as the native side does.
+        public static void ChooseFirmwareCodeBinFile()
+        {
+            SimulatedToy.Later(1, () => SimulatedToy.Message("FilePathEvent", Path.Combine(Application.persistentDataPath, "firmware.bin")));
+        }
+        public static void StartSPIUpdate(string path) { SimulatedToy.Update("SPI", path); }
+        public static void StartEEPROMUpdate(string path) { SimulatedToy.Update("EEPROM", path); }
 
         public static void SendBufferData(byte[] data, int length)
         {
@@ -84,6 +96,10 @@ namespace BLEFramework.Unity
         public static bool silent = Environment.GetEnvironmentVariable("TOY_SILENT") == "1";
         /// <summary>The frames the toy was sent (start and data frames), oldest first.</summary>
         public static readonly List<byte[]> received = new List<byte[]>();
+        /// <summary>Everything sent with SendData, oldest first.</summary>
+        public static readonly List<byte[]> sent = new List<byte[]>();
+        /// <summary>The object the native side sends its messages to.</summary>
+        public static string messageTarget = "AppController";
         static byte[] memory;
         static List<byte> frame;
         static byte[] answer;
@@ -111,9 +127,35 @@ namespace BLEFramework.Unity
 
         static void Send(int frames, params byte[] data) { Later(frames, () => BLEControllerEventHandler.Received(data)); }
 
+        internal static void Message(string method, string value)
+        {
+            GameObject target = GameObject.Find(messageTarget);
+            if (target != null) { target.SendMessage(method, value); }
+        }
+
+        // A firmware update: the file is read and sent in 10 steps, reported as status and progress.
+        internal static void Update(string kind, string path)
+        {
+            if (path == null || !File.Exists(path))
+            {
+                Later(1, () => Message("updateStatus", kind + " update failed: no file"));
+                return;
+            }
+            byte[] firmware = File.ReadAllBytes(path);
+            Later(1, () => Message("updateStatus", kind + " update: " + firmware.Length + " bytes"));
+            for (int step = 1; step <= 10; step++)
+            {
+                int percent = step * 10;
+                Later(1 + step * 3, () => Message("updateProgress", percent + "%"));
+            }
+            Later(34, () => { received.Add(firmware); Message("updateStatus", kind + " update: done"); });
+        }
+
         internal static void Receive(byte[] data)
         {
             if (silent) { return; }
+            // A read (0x81) is answered with the toy's name.
+            if (data.Length == 1 && data[0] == 0x81) { Send(1, System.Text.Encoding.ASCII.GetBytes(Name)); return; }
             if (data.Length == 2 && data[0] == 0xf0 && data[1] == 0x8d) { frame = new List<byte>(); return; }
             if (data.Length == 2 && data[0] == 0xf0 && data[1] == 0xcd && frame != null)
             {
@@ -156,7 +198,7 @@ namespace BLEFramework.Unity
         /// <summary>Forgets what it was sent and what it was to answer, and answers again.</summary>
         public static void Reset()
         {
-            received.Clear(); queue.Clear(); frame = null; answer = null;
+            received.Clear(); sent.Clear(); queue.Clear(); frame = null; answer = null;
             Simulator.frameHooks.Remove(Tick);
             silent = Environment.GetEnvironmentVariable("TOY_SILENT") == "1";
         }

@@ -158,6 +158,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
+            if (c is Renderer || c is Collider || c is Camera) { Simulator.tracked.Add(c); }
             return c;
         }
 
@@ -174,6 +175,7 @@ namespace UnityEngine
             {
                 Component n = c.Copy(go);
                 if (n is Transform t) { go.transform = t; }
+                if (n is Renderer || n is Collider || n is Camera) { Simulator.tracked.Add(n); }
                 go.components.Add(n);
                 map[c] = n;
             }
@@ -394,7 +396,8 @@ namespace UnityEngine
         internal void Activate()
         {
             if (destroyed) { return; }
-            if (!awoken) { awoken = true; Message("Awake", null); }
+            // OnValidate: as when the editor loads the script, before Awake.
+            if (!awoken) { awoken = true; Message("OnValidate", null); Message("Awake", null); }
             if (enabled && !onEnabledCalled && gameObject.activeInHierarchy && !destroyed) { onEnabledCalled = true; Simulator.Track(this); Message("OnEnable", null); }
         }
         internal void Deactivate()

@@ -33,13 +33,18 @@ namespace UnityEngine
             inflight.Clear();
             Time.deltaTime = step;
             now += step;
-            foreach (Action hook in frameHooks.ToList()) { hook(); }
+            foreach (Action hook in frameHooks.ToList())
+            {
+                try { hook(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
             List<MonoBehaviour> current = live.Where(b => !b.destroyed && b.onEnabledCalled).OrderBy(Order).ToList();
             foreach (MonoBehaviour b in current) { if (!b.started && Alive(b)) { b.started = true; b.Message("Start", null); } }
             foreach (MonoBehaviour b in current) { if (Alive(b)) { b.Message("Update", null); } }
             foreach (Coroutine c in routines.ToList()) { c.Step(); }
             routines.RemoveAll(c => c.done);
             foreach (MonoBehaviour b in current) { if (Alive(b)) { b.Message("LateUpdate", null); } }
+            Messages();
             foreach (var d in doomed.ToList())
             {
                 if (d.Key <= now) { doomed.Remove(d); Kill(d.Value); }
@@ -79,6 +84,50 @@ namespace UnityEngine
         }
 
         static bool Alive(MonoBehaviour b) { return !b.destroyed && b.isActiveAndEnabled; }
+
+        // Renderers, colliders and cameras, for the messages the engine sends about them.
+        internal static readonly List<Component> tracked = new List<Component>();
+        static readonly HashSet<Renderer> visible = new HashSet<Renderer>();
+        const float TriggerReach = 1f;
+
+        static void Send(GameObject go, string message, params object[] args)
+        {
+            foreach (MonoBehaviour b in go.All<MonoBehaviour>().ToList()) { if (Alive(b)) { b.Message(message, args.Length == 0 ? null : args); } }
+        }
+
+        /// <summary>
+        /// Plainly, as Unity would: OnBecameVisible/OnBecameInvisible when a renderer starts or stops
+        /// being drawn, OnTriggerStay for colliders within reach of each other, OnRenderImage on the
+        /// cameras' scripts after each frame.
+        /// </summary>
+        static void Messages()
+        {
+            tracked.RemoveAll(c => c.destroyed);
+            foreach (Renderer r in tracked.OfType<Renderer>().ToList())
+            {
+                bool now = r.isVisible;
+                if (now == visible.Contains(r)) { continue; }
+                if (now) { visible.Add(r); Send(r.gameObject, "OnBecameVisible"); }
+                else { visible.Remove(r); Send(r.gameObject, "OnBecameInvisible"); }
+            }
+            List<Collider> colliders = tracked.OfType<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
+            Vector3[] at = colliders.Select(c => c.transform.position).ToArray();
+            Transform[] root = colliders.Select(c => c.transform.root).ToArray();
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    if (root[i] == root[j] || Vector3.Distance(at[i], at[j]) > TriggerReach) { continue; }
+                    Send(a.gameObject, "OnTriggerStay", b);
+                    Send(b.gameObject, "OnTriggerStay", a);
+                }
+            }
+            foreach (Camera cam in tracked.OfType<Camera>().Where(c => c.isActiveAndEnabled).ToList())
+            {
+                Send(cam.gameObject, "OnRenderImage", new RenderTexture(), new RenderTexture());
+            }
+        }
 
         internal static int Order(MonoBehaviour b)
         {
@@ -163,7 +212,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject root in Roots()) { Kill(root); }
-            live.Clear(); routines.Clear(); doomed.Clear(); inflight.Clear(); frameHooks.Clear();
+            live.Clear(); routines.Clear(); doomed.Clear(); inflight.Clear(); frameHooks.Clear(); tracked.Clear(); visible.Clear();
             SceneManager.Clear();
         }
     }

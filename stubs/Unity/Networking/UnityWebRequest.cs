@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Networking and Unity's asset bundles: requests run on HttpClient in the
 // background while frames go on; a bundle is what the server serves at its address, kept in a
 // cache folder under the data path, and an asset loaded from it is a blank placeholder of the asked
-// type and name (the game's art is not in this repository).
+// type and name (the game's art is not in this repository); so is a bundle missing from StreamingAssets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,7 +52,12 @@ namespace UnityEngine.Networking
         public Result result { get { return !isDone ? Result.InProgress : error == null ? Result.Success : responseCode == 0 ? Result.ConnectionError : Result.ProtocolError; } }
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
-        public UnityWebRequest(string url) { this.url = url; }
+        public UnityWebRequest(string url)
+        {
+            this.url = url;
+            // A local path (StreamingAssets) is read from the disk.
+            if (!url.StartsWith("http")) { localFile = url.StartsWith("file://") ? url.Substring(7) : url; }
+        }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
         public static UnityWebRequest Post(string uri, WWWForm formData) { return new UnityWebRequest(uri) { method = "POST", form = formData }; }
 
@@ -65,7 +70,10 @@ namespace UnityEngine.Networking
                 {
                     if (localFile != null)
                     {
-                        downloadHandler.bytes = File.ReadAllBytes(localFile);
+                        // A bundle the app ships in StreamingAssets is art: missing art is a blank placeholder.
+                        bool shipped = onBytes != null && localFile.StartsWith(Application.streamingAssetsPath);
+                        if (!File.Exists(localFile) && !shipped) { error = "Cannot open " + localFile; return; }
+                        downloadHandler.bytes = File.Exists(localFile) ? File.ReadAllBytes(localFile) : new byte[0];
                         onBytes?.Invoke(downloadHandler.bytes);
                         responseCode = 200;
                         return;
@@ -96,10 +104,11 @@ namespace UnityEngine.Networking
             DownloadHandlerAssetBundle handler = new DownloadHandlerAssetBundle();
             UnityWebRequest www = new UnityWebRequest(uri) { downloadHandler = handler };
             if (Caching.IsVersionCached(cachedBundle)) { www.localFile = Caching.Path(key); }
+            if (www.localFile != null && www.localFile != Caching.Path(key)) { key = null; }
             www.onBytes = body =>
             {
                 handler.bundle = new AssetBundle { name = cachedBundle.name };
-                Caching.Keep(key, body);
+                if (key != null) { Caching.Keep(key, body); }
                 return true;
             };
             return www;
