@@ -161,9 +161,7 @@ namespace Tests
         public void PartyRoomSeatsAndPairs()
         {
             Ready();
-            var b = Other();
-            string visit = PelroRex.Lib.Utils.ByteManagement.Bin2Base64url(((TextAsset)Resources.Load("visit_hutago1")).bytes);
-            Post("c", 44, "u", b.id, "z", b.z, "k", 4, "d", visit);
+            var b = ToyUser();
             foreach (int answer in new[] { 1, 2 })
             {
                 Post("c", 15, "u", b.id, "z", b.z, "g", 1, "f", 0);

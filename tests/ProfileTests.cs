@@ -19,9 +19,7 @@ namespace Tests
         public void ProfileExchangeAndProposal()
         {
             StartToHome();
-            var b = Other();
-            string visit = PelroRex.Lib.Utils.ByteManagement.Bin2Base64url(((TextAsset)Resources.Load("visit_hutago1")).bytes);
-            Post("c", 44, "u", b.id, "z", b.z, "k", 4, "d", visit);
+            var b = ToyUser();
             OpenProfile(b.code);
             Assert.True(SceneManager.GetSceneByName("Profile_town").IsValid());
             Assert.Equal("たまご", Text("UserName"));

@@ -68,6 +68,15 @@ namespace Tests
             return (id, z, (string)Post("c", 46, "u", id, "z", z)["UserCode"]);
         }
 
+        /// <summary>Another user whose characters come from a toy (MIX2): the sample visit.</summary>
+        protected (int id, string z, string code) ToyUser()
+        {
+            var b = Other();
+            string visit = PelroRex.Lib.Utils.ByteManagement.Bin2Base64url(((TextAsset)Resources.Load("visit_hutago1")).bytes);
+            Post("c", 44, "u", b.id, "z", b.z, "k", 4, "d", visit);
+            return b;
+        }
+
         /// <summary>Runs the example's commands, as a player types them.</summary>
         protected static void Do(params string[] commands)
         {

@@ -105,6 +105,18 @@ namespace Tests
         }
 
         [Fact]
+        public void MixCharacterPastItsTimerGoesHome()
+        {
+            StartToHome();
+            Assert.Equal(true, Send("PassIn", "あいうえおかきくけこさしすせそわ")[0]);
+            Do("change Town", "wait 10");
+            Assert.Equal("Town", SceneManager.GetActiveScene().name);
+            Do("change Home", "wait 300", "change Town", "wait 10");
+            Assert.Equal("Home", SceneManager.GetActiveScene().name);
+            Assert.Equal(UserType.GEST, player.utype);
+        }
+
+        [Fact]
         public void GuestGateSavesTheCharacter()
         {
             StartToHome();
