@@ -29,19 +29,15 @@ namespace UnityEngine
         }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
-        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-        public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
         public void Apply() { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+            return new Sprite { texture = texture, name = texture != null ? texture.name : "" };
         }
     }
 
@@ -57,7 +53,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
     public static class Screen
@@ -159,7 +154,6 @@ namespace UnityEngine
     /// </summary>
     public class Animator : Behaviour
     {
-        public string lastTrigger { get; private set; }
         public readonly Dictionary<string, int> triggerCounts = new Dictionary<string, int>();
         int state;
         float started = Time.time;
@@ -171,7 +165,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
             triggerCounts.TryGetValue(name, out int n);
             triggerCounts[name] = n + 1;
             Fire(name);

@@ -97,7 +97,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
@@ -168,7 +167,6 @@ namespace UnityEngine
             go.scene.roots.Remove(go);
             go.tag = tag;
             go.mactive = mactive;
-            go.layer = layer;
             map[this] = go;
             go.components.Clear();
             foreach (Component c in components)
@@ -191,7 +189,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type t) { return components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed); }
         internal IEnumerable<T> All<T>() { return components.Where(c => !c.destroyed).OfType<T>(); }
-        public T[] GetComponents<T>() { return All<T>().ToArray(); }
         public T GetComponentInChildren<T>()
         {
             T t = GetComponent<T>();
@@ -208,8 +205,6 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in All<MonoBehaviour>().ToList()) { b.Message(method, value == null ? null : new[] { value }); }
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string name)
         {
@@ -243,11 +238,7 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public void SendMessage(string method, object value = null) { gameObject.SendMessage(method, value); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
 
         internal virtual Component Copy(GameObject owner)
         {
@@ -292,7 +283,6 @@ namespace UnityEngine
         public Transform parent { get { return parentInternal; } set { SetParent(value, true); } }
         public Transform root { get { return parentInternal == null ? this : parentInternal.root; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 position
@@ -303,7 +293,6 @@ namespace UnityEngine
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 world = position;
@@ -323,9 +312,7 @@ namespace UnityEngine
             l.Remove(this);
             l.Insert(Math.Max(0, Math.Min(i, l.Count)), this);
         }
-        public int GetSiblingIndex() { return Siblings().IndexOf(this); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         List<Transform> Siblings() { return parentInternal != null ? parentInternal.children : gameObject.scene.roots.Select(g => g.transform).ToList(); }
 
         public Transform Find(string n)
@@ -355,7 +342,6 @@ namespace UnityEngine
         }
 
         public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
-        public void Translate(Vector3 v) { localPosition += v; }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -444,16 +430,10 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (Coroutine c in routines.ToList()) { if (c.methodName == methodName) { c.Stop(); } } }
         public void StopAllCoroutines() { foreach (Coroutine c in routines.ToList()) { c.Stop(); } }
 
-        public void Invoke(string methodName, float time) { StartCoroutine(Delay(methodName, time)); }
-        IEnumerator Delay(string methodName, float time) { yield return new WaitForSeconds(time); Message(methodName, null); }
-
         public static void print(object message) { Debug.Log(message); }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-    }
+    public class ScriptableObject : Object { }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class DefaultExecutionOrder : Attribute
@@ -468,5 +448,4 @@ namespace UnityEngine
         public string menuName { get; set; }
         public int order { get; set; }
     }
-    [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }

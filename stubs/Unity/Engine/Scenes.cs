@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
         public string name { get { return data?.name; } }
         public bool IsValid() { return data != null && SceneManager.loaded.Contains(data); }
-        public bool isLoaded { get { return IsValid(); } }
         public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.Where(g => !g.destroyed).ToArray(); }
     }
 

@@ -32,13 +32,10 @@ namespace UnityEngine
             get { return Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(AppContext.BaseDirectory, "userdata"); }
         }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isQuitting { get; private set; }
         public static void OpenURL(string url) { Console.WriteLine("Application.OpenURL: " + url); }
         public static void Quit() { isQuitting = true; Console.WriteLine("Application.Quit"); }
     }
-
-    public enum RuntimePlatform { Android, IPhonePlayer }
 
     public static class PlayerPrefs
     {
@@ -63,7 +60,6 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {

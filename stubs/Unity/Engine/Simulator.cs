@@ -222,7 +222,6 @@ namespace UnityEngine
         public static float deltaTime;
         public static float time { get { return Simulator.now; } }
         public static float realtimeSinceStartup { get { return Simulator.now; } }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static int frameCount { get { return Simulator.frame; } }
         public static float timeScale = 1f;
     }
@@ -304,8 +303,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -319,7 +316,5 @@ namespace UnityEngine
         internal Func<bool> check;
         bool done;
         public bool isDone { get { return done || (check != null && check()); } internal set { done = value; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation = true;
     }
 }

@@ -10,35 +10,27 @@ namespace UnityEngine.UI
         public Color color = Color.white;
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = string.Empty;
         public int fontSize = 14;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1f;
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-    }
-
     public struct ColorBlock
     {
-        public Color normalColor, disabledColor;
-        public static ColorBlock defaultColorBlock { get { return new ColorBlock { normalColor = Color.white, disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f) }; } }
+        public Color disabledColor;
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public ColorBlock colors = ColorBlock.defaultColorBlock;
+        public ColorBlock colors = new ColorBlock { disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f) };
     }
 
     public class Button : Selectable

@@ -21,7 +21,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         internal byte[] bytes;
-        public byte[] data { get { return bytes; } }
         public string text { get { return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 
@@ -47,10 +46,6 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public bool isDone { get { return task != null && task.IsCompleted; } }
         public float downloadProgress { get { return isDone ? 1f : 0.5f; } }
-        public bool isNetworkError { get { return isDone && error != null && responseCode == 0; } }
-        public bool isHttpError { get { return responseCode >= 400; } }
-        public Result result { get { return !isDone ? Result.InProgress : error == null ? Result.Success : responseCode == 0 ? Result.ConnectionError : Result.ProtocolError; } }
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
         public UnityWebRequest(string url)
         {
@@ -143,7 +138,6 @@ namespace UnityEngine
             File.WriteAllBytes(Path(key), body);
         }
         public static bool IsVersionCached(CachedAssetBundle cachedBundle) { return File.Exists(Path(cachedBundle.name + "@" + cachedBundle.hash)); }
-        public static bool ClearCache() { if (Directory.Exists(folder)) { Directory.Delete(folder, true); } return true; }
     }
 
     public class AssetBundle : Object
@@ -159,12 +153,5 @@ namespace UnityEngine
             o.name = name;
             return (T)o;
         }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest { asset = LoadAsset<T>(name), isDone = true }; }
-        public void Unload(bool unloadAllLoadedObjects) { }
-    }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        public Object asset;
     }
 }
