@@ -93,12 +93,10 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal SceneData scene;
         private bool mactive = true;
-        private bool mawoken;
         public string tag = "Untagged";
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
