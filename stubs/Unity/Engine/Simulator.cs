@@ -129,9 +129,13 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
+
         internal static int Order(MonoBehaviour b)
         {
-            return b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
+            Type t = b.GetType();
+            if (!orders.TryGetValue(t, out int order)) { orders[t] = order = t.GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0; }
+            return order;
         }
 
         internal static void Track(MonoBehaviour b) { if (!live.Contains(b)) { live.Add(b); } }
