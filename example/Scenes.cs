@@ -30,7 +30,7 @@ namespace Example
             SceneManager.Register("ToyLink", ToyLink);
             SceneManager.Register("Town", Town);
             SceneManager.Register("GestGate", GestGate);
-            SceneManager.Register("MachiCon", () => { MachiCon(); });
+            SceneManager.Register("MachiCon", MachiCon);
             SceneManager.Register("Profile_town", ProfileTown);
             SceneManager.Register("Profile_exchange", ProfileExchange);
             SceneManager.Register("Propose", Propose);
@@ -49,12 +49,12 @@ namespace Example
         /// The object a scene carries for playing it alone: TestRegister with the driver components
         /// it takes by interface (it removes itself when the app already runs).
         /// </summary>
-        static GameObject TestRegisterObject()
+        static GameObject TestRegisterObject(bool realSound = false)
         {
             GameObject test = Obj("TestRegister");
             test.AddComponent<ViewManagerDriver>();
             test.AddComponent<ConnectManagerDriver>();
-            test.AddComponent<SoundManagerDriver>();
+            if (realSound) { Sound(test); } else { test.AddComponent<SoundManagerDriver>(); }
             test.AddComponent<BLEManagerStub>();
             test.AddComponent<TestRegister>();
             return test;
@@ -568,18 +568,13 @@ namespace Example
         }
 
         /// <summary>
-        /// Test: TestMain with its register object (the driver connector and a real SoundManager),
+        /// Test: TestMain with its register object (the driver connector and a real SoundManager, which TestMain uses),
         /// thumbnails, character, avatar and pet views, gotchi, item and reward views, the wait panel
         /// and the three inputs; its buttons.
         /// </summary>
         static void Test()
         {
-            GameObject reg = Obj("TestRegister");
-            reg.AddComponent<ViewManagerDriver>();
-            reg.AddComponent<ConnectManagerDriver>();
-            reg.AddComponent<BLEManagerStub>();
-            Sound(reg);
-            reg.AddComponent<TestRegister>();
+            GameObject reg = TestRegisterObject(true);
             GameObject canvas = Obj("TestCanvas");
             PelroRex.Test.TestMain main = canvas.AddComponent<PelroRex.Test.TestMain>();
             Set(main, "register", reg);
