@@ -18,7 +18,7 @@ namespace Example
 {
     public static class Program
     {
-        const string Help = "commands: click <object> | type <object> <text> | wait <seconds> | show | change <Scene> | call <Label> [args] | quit";
+        const string Help = "commands: click <object> | type <object> <text> | wait <seconds> | show | change <Scene> | back | call <Label> [args] | quit";
         static object last;
 
         public static void Main(string[] args)
@@ -67,6 +67,7 @@ namespace Example
                     case "click": Click(Find(line.Substring(6).Trim())); break;
                     case "type": Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty); break;
                     case "change": ManagerObject.instance.view.change(words[1]); break;
+                    case "back": ManagerObject.instance.view.back(); break;
                     case "call": Call(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
                     default: Console.WriteLine(Help); break;
                 }

@@ -123,8 +123,7 @@ namespace Example
         static void Title()
         {
             Camera camera = MainCamera();
-            GameObject reg = RegisterObject();
-            Set(reg.GetComponent<Register>(), "debugobject", DebugWindow(reg));
+            RegisterObject();
 
             GameObject canvas = Obj("TitleCanvas");
             TitleMain title = canvas.AddComponent<TitleMain>();
@@ -696,9 +695,9 @@ namespace Example
         static AudioClip Clip(string name, float length) { return new AudioClip { name = name, length = length }; }
 
         /// <summary>
-        /// The object named Register, tagged GameController, holding the app's managers: Register,
-        /// ViewManager with its loading covers and error screen, ConnectManager, the API client and
-        /// SoundManager.
+        /// The object named Register, tagged GameController, holding the app's managers: Register
+        /// with the debug window, ViewManager with its loading covers and error screen,
+        /// ConnectManager, the API client and SoundManager.
         /// </summary>
         public static GameObject RegisterObject()
         {
@@ -726,7 +725,7 @@ namespace Example
             ble.childprefab = Simulator.Prefab(Obj("BLEReadChild", null, true, typeof(Transform), typeof(BLEReadChild)));
 
             Sound(reg);
-            reg.AddComponent<Register>();
+            Set(reg.AddComponent<Register>(), "debugobject", DebugWindow(reg));
             return reg;
         }
 

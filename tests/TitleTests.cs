@@ -64,6 +64,20 @@ namespace Tests
             Assert.Equal("Title", SceneManager.GetActiveScene().name);
             Assert.Single(GameObject.FindGameObjectsWithTag("GameController"));
             Assert.True(Active("TapStart"));
+            Assert.False(Active("SystemError"));
+            // The new Title starts from the kept Register and asks again.
+            Do("click TapStart", "wait 5");
+            Assert.True(Active("MaintenanceLogo"));
+        }
+
+        [Fact]
+        public void UnreachableServerShowsTheErrorScreenAlone()
+        {
+            server.Stop();
+            Start();
+            Do("click TapStart", "wait 5");
+            Assert.True(Active("SystemError"));
+            Assert.False(Active("NoConnectYes"));
         }
 
         [Fact]

@@ -86,10 +86,7 @@ namespace PelroRex.Lib
             // null.
             ManagerObject.instance.connect = gameObject.GetComponent<ConnectManager>();
             ManagerObject.instance.sound = gameObject.GetComponent<SoundManager>();
-            if (debugobject != null)
-            {
-                ManagerObject.instance.debug = debugobject.GetComponent<IDebugger>();
-            }
+            ManagerObject.instance.debug = debugobject.GetComponent<IDebugger>();
             
             // 各種設定で必要な情報取得
             ManagerObject.instance.app.userId = PlayerPrefs.GetInt("UserId", 0);

@@ -206,7 +206,8 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (SceneData s in SceneManager.Loaded())
+            // Objects kept by DontDestroyOnLoad first: a scene's second copy of a kept object is on its way out.
+            foreach (SceneData s in new[] { SceneManager.dontDestroy }.Concat(SceneManager.loaded).ToList())
             {
                 foreach (GameObject root in s.roots.ToList())
                 {

@@ -99,7 +99,11 @@ namespace UnityEngine
             Error = (s, e) => { e.ErrorContext.Handled = true; },
         };
 
-        public static T FromJson<T>(string json) { return string.IsNullOrEmpty(json) ? default(T) : JsonConvert.DeserializeObject<T>(json, settings); }
+        public static T FromJson<T>(string json)
+        {
+            if (string.IsNullOrEmpty(json)) { throw new ArgumentException("JSON parse error: The document is empty."); }
+            return JsonConvert.DeserializeObject<T>(json, settings);
+        }
         public static string ToJson(object obj) { return obj == null ? string.Empty : JsonConvert.SerializeObject(obj, settings); }
     }
 

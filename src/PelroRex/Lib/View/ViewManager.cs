@@ -83,6 +83,7 @@ namespace PelroRex.Lib.View
 		}
 		public void reboot()
 		{
+			syserr.SetActive(false);
 			SceneManager.LoadScene(0);
 		}
 		/// <summary>
