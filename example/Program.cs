@@ -81,7 +81,9 @@ namespace Example
 
         /// <summary>
         /// Sends a GameCall through the connector and prints the reply. Args: numbers, words,
-        /// true/false, null, player, and user:N, friend:N or request:N from the previous reply.
+        /// true/false, null, player, user:N, friend:N or request:N from the previous reply, seats
+        /// (the previous reply's party members), avatar:sex,body,face,hair,tops,bottoms and
+        /// asks:uid,result,uid,result.
         /// </summary>
         static void Call(string[] words)
         {
@@ -103,6 +105,18 @@ namespace Example
             if (word == "true" || word == "false") { return word == "true"; }
             if (word == "null") { return null; }
             if (word == "player") { return ManagerObject.instance.player; }
+            if (word == "seats") { return ((PartyData)last).members; }
+            if (pick[0] == "avatar" && pick.Length == 2)
+            {
+                TamaAvatar avatar = new TamaAvatar();
+                avatar.init(pick[1]);
+                return avatar;
+            }
+            if (pick[0] == "asks" && pick.Length == 2)
+            {
+                int[] v = pick[1].Split(',').Select(int.Parse).ToArray();
+                return new[] { new AskData { askUid = v[0], result = v[1] }, new AskData { askUid = v[2], result = v[3] } };
+            }
             if (pick.Length == 2 && int.TryParse(pick[1], out n))
             {
                 FriendData? friends = last as FriendData?;

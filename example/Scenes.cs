@@ -555,14 +555,16 @@ namespace Example
             Camera camera = MainCamera();
             TestRegisterObject();
             GameObject canvas = Obj("SettingCanvas");
-            Add<PelroRex.Setting.View1>("SettingTop", canvas);
-            PelroRex.Setting.HelpView help = WebViewer(Add<PelroRex.Setting.HelpView>("SettingHelp", canvas), camera);
+            GameObject top = Add<PelroRex.Setting.View1>("SettingTop", canvas).gameObject;
+            PelroRex.Setting.HelpView help = WebViewer(Add<PelroRex.Setting.HelpView>("SettingHelp", canvas, false), camera);
             string[] titles = { "ヘルプ", "リンク", "おといあわせ", "りようきやく" };
             Set(help, "titles", titles.Select((t, i) => Text("HelpTitle" + (i + 1), help.gameObject, t).gameObject).ToArray());
+            Button("HelpClose", help.gameObject, () => { help.gameObject.SetActive(false); top.SetActive(true); });
             for (int i = 1; i <= 4; i++)
             {
                 int hid = i;
-                Button("HelpButton" + i, canvas, () => help.init(hid));
+                // The help panel takes the place of the top panel, then shows its help.
+                Button("HelpButton" + i, top, () => { top.SetActive(false); help.gameObject.SetActive(true); help.init(hid); });
             }
         }
 

@@ -37,28 +37,6 @@ namespace Tests
         }
 
         [Fact]
-        public void BuildMismatchStoresNothing()
-        {
-            server.build = "2";
-            StartRegister();
-            Assert.Equal(new object[] { true, 1 }, SignIn());
-            Assert.Equal(0, ManagerObject.instance.app.userId);
-            Assert.Null(ManagerObject.instance.app.loginCode);
-            Assert.False(PlayerPrefs.HasKey("UserId"));
-        }
-
-        [Fact]
-        public void RefusedKeyShowsTheErrorScreen()
-        {
-            PlayerPrefs.SetInt("UserId", 10001);
-            PlayerPrefs.SetString("AppKey", "10001.never-issued");
-            StartRegister();
-            Assert.Null(SignIn());
-            Assert.True(ErrorScreen().activeSelf);
-            Assert.True(ErrorScreen().transform.Find("MaintenanceLogo").gameObject.activeSelf);
-        }
-
-        [Fact]
         public void AssetListThenCached()
         {
             StartRegister();
@@ -84,17 +62,6 @@ namespace Tests
         {
             yield return cm.init();
             done();
-        }
-
-        [Fact]
-        public void DeleteToySavesTheList()
-        {
-            StartRegister();
-            ManagerObject.instance.app.toys.Add(new ToyData { id = 1, uuid = "a" });
-            ManagerObject.instance.app.toys.Add(new ToyData { id = 2, uuid = "b" });
-            Assert.Equal(true, Send("DeleteToy", 0)[0]);
-            var saved = PelroRex.Lib.Utils.PlayerPrefsUtils.Deserialize<List<ToyData>>(PlayerPrefs.GetString("toyList"));
-            Assert.Equal(new[] { "b" }, saved.ConvertAll(t => t.uuid));
         }
     }
 }

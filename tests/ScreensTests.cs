@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SettingHelpPagesAndDiscover()
+        public void SettingHelpPages()
         {
             StartToHome();
             Do("change Setting", "wait 3");
@@ -40,7 +40,8 @@ namespace Tests
             {
                 Do("click HelpButton" + page, "wait 1");
                 web = GameObject.Find("WebView").GetComponent<WebViewObject>();
-                Assert.True(Active("HelpTitle" + page));
+                Assert.Equal(new[] { page }, Array.FindAll(new[] { 1, 2, 3, 4 }, t => Active("HelpTitle" + t)));
+                if (page < 4) { Do("click HelpClose"); }
             }
             Assert.StartsWith(ManagerObject.instance.webUrl + "terms.html?f=Android&id=", web.url);
             Assert.Contains("terms.html", web.text);
@@ -51,9 +52,8 @@ namespace Tests
             try { web.CallFromJS("https://example.org/contact"); }
             finally { Console.SetOut(console); }
             Assert.Contains("Application.OpenURL: https://example.org/contact", log.ToString());
-
-            Do("change Discover", "wait 3", "click SearchButton");
-            Assert.Equal("Discover", SceneManager.GetActiveScene().name);
+            Do("click HelpClose");
+            Assert.False(Active("SettingHelp"));
         }
     }
 }

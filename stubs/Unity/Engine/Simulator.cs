@@ -227,7 +227,6 @@ namespace UnityEngine
         public static float time { get { return Simulator.now; } }
         public static float realtimeSinceStartup { get { return Simulator.now; } }
         public static int frameCount { get { return Simulator.frame; } }
-        public static float timeScale = 1f;
     }
 
     public class YieldInstruction { }

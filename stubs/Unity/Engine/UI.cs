@@ -56,8 +56,7 @@ namespace UnityEngine.UI
         public class SubmitEvent : UnityEvent<string> { }
         public string text = string.Empty;
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public bool isFocused { get; private set; }
-        public void ActivateInputField() { isFocused = true; }
+        public void ActivateInputField() { }
     }
 
     public class ScrollRect : UIBehaviour

@@ -15,7 +15,6 @@ namespace UnityEngine.Networking
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
     public class DownloadHandler
@@ -43,7 +42,6 @@ namespace UnityEngine.Networking
         Task task;
         public DownloadHandler downloadHandler = new DownloadHandler();
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public bool isDone { get { return task != null && task.IsCompleted; } }
         public float downloadProgress { get { return isDone ? 1f : 0.5f; } }
 
@@ -70,15 +68,13 @@ namespace UnityEngine.Networking
                         if (!File.Exists(localFile) && !shipped) { error = "Cannot open " + localFile; return; }
                         downloadHandler.bytes = File.Exists(localFile) ? File.ReadAllBytes(localFile) : new byte[0];
                         onBytes?.Invoke(downloadHandler.bytes);
-                        responseCode = 200;
                         return;
                     }
                     HttpResponseMessage res = method == "POST"
                         ? await client.PostAsync(url, new FormUrlEncodedContent(form.fields))
                         : await client.GetAsync(url);
-                    responseCode = (long)res.StatusCode;
                     byte[] body = await res.Content.ReadAsByteArrayAsync();
-                    if (!res.IsSuccessStatusCode) { error = "HTTP/1.1 " + responseCode + " " + res.ReasonPhrase; }
+                    if (!res.IsSuccessStatusCode) { error = "HTTP/1.1 " + (int)res.StatusCode + " " + res.ReasonPhrase; }
                     else if (onBytes != null && !onBytes(body)) { error = "Failed to decompress data for the AssetBundle"; }
                     downloadHandler.bytes = body;
                 }
@@ -108,7 +104,6 @@ namespace UnityEngine.Networking
             };
             return www;
         }
-        public static UnityWebRequest GetAssetBundle(string uri, uint crc = 0) { return GetAssetBundle(uri, new CachedAssetBundle(uri, new Hash128()), crc); }
     }
 }
 

@@ -1,5 +1,5 @@
 // Stand-in for the unity-webview plug-in's WebViewObject: it fetches the page it is asked to load,
-// so a run shows what was loaded, and keeps its margins and visibility. Nothing is drawn.
+// so a run shows what was loaded. Nothing is drawn.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -11,8 +11,6 @@ public class WebViewObject : MonoBehaviour
     public string url { get; private set; }
     /// <summary>The text of the loaded page.</summary>
     public string text { get; private set; }
-    public bool visibility { get; private set; }
-    public int[] margins { get; private set; }
 
     public void Init(Callback cb, bool transparent = false, string ua = "")
     {
@@ -42,6 +40,6 @@ public class WebViewObject : MonoBehaviour
         if (callback != null) { callback(message); }
     }
 
-    public void SetMargins(int left, int top, int right, int bottom) { margins = new[] { left, top, right, bottom }; }
-    public void SetVisibility(bool v) { visibility = v; }
+    public void SetMargins(int left, int top, int right, int bottom) { }
+    public void SetVisibility(bool v) { }
 }

@@ -211,23 +211,22 @@ namespace PelroRex.Lib.Net {
 		/// added while there is room (maxProfiles). False when either had no room.
 		/// </summary>
 		protected IEnumerator ExchangeProfile(GameCall call) {
-			User user1 = (User)call.parameter[0];
-			User user2 = (User)call.parameter[1];
-			bool kept1 = keepprofile(user1, user2, true);
-			bool kept2 = keepprofile(user2, user1, true);
-			call.Invoke(kept1 && kept2);
-			yield break;
+			return keepprofiles(call, true);
 		}
 
 		/// <summary>
 		/// Replaces the profiles the two users already keep of each other; false when neither kept one.
 		/// </summary>
 		protected IEnumerator UpdateProfile(GameCall call) {
+			return keepprofiles(call, false);
+		}
+
+		private IEnumerator keepprofiles(GameCall call, bool add) {
 			User user1 = (User)call.parameter[0];
 			User user2 = (User)call.parameter[1];
-			bool kept1 = keepprofile(user1, user2, false);
-			bool kept2 = keepprofile(user2, user1, false);
-			call.Invoke(kept1 || kept2);
+			bool kept1 = keepprofile(user1, user2, add);
+			bool kept2 = keepprofile(user2, user1, add);
+			call.Invoke(add ? kept1 && kept2 : kept1 || kept2);
 			yield break;
 		}
 
