@@ -58,7 +58,13 @@ namespace Tests
 
             // DebugPanel2's kekkon sends a wedding to the linked toy.
             Do("click DebugButton", "click Tab2", "type CommandInput call kekkon", "click ExecButton", "wait 20", "click DebugButton");
-            Assert.Equal(0x16, SimulatedToy.received.Last()[76]);
+            byte[] wedding = SimulatedToy.received.Last();
+            Assert.Equal(0x16, wedding[76]);
+            Assert.Equal(39332 + 12 + PelroRex.Lib.Utils.ByteManagement.GetTamagoBmpBytes(new Texture2D(54, 72)).Length + 2, wedding.Length);
+            // visit_hutago1's gene pattern 3 gives a fixed child gene.
+            int[] gene = new int[8];
+            PelroRex.Lib.Utils.GeneManagement.getChildGene(3, ref gene);
+            Assert.Equal(gene.Select(g => (byte)g), wedding.Skip(165).Take(8));
 
             // Going home: the avatar goes to the toy, the player is a guest again.
             Do("click Close5", "wait 3", "change ToyLink", "wait 3", "click ReturnMix2", "click DialogYes", "click ReturnYes", "wait 20");
