@@ -178,7 +178,8 @@ namespace Example
             Toggle toggle = go.GetComponent<Toggle>();
             if (button != null)
             {
-                if (button.interactable) { button.onClick.Invoke(); } else { Console.WriteLine(go.name + " is not interactable"); }
+                if (!button.enabled) { Console.WriteLine(go.name + " is disabled"); }
+                else if (button.interactable) { button.onClick.Invoke(); } else { Console.WriteLine(go.name + " is not interactable"); }
             }
             else if (toggle != null) { toggle.isOn = !toggle.isOn; }
             else if (!ExecuteEvents.Execute<IPointerClickHandler>(go, null, (h, d) => h.OnPointerClick(new PointerEventData(null)))) { Console.WriteLine(go.name + " takes no click"); }

@@ -119,14 +119,26 @@ namespace Tests
         }
 
         [Fact]
-        public void SilentToyFailsThenRetryWorks()
+        public void ToyFailuresEndAtRetry()
         {
+            // A known toy: no confirm before the exchange.
+            var toys = new List<ToyData> { new ToyData { id = 1, uuid = SimulatedToy.Address, title = "toy" } };
+            PlayerPrefs.SetString("toyList", PelroRex.Lib.Utils.PlayerPrefsUtils.Serialize(toys));
             ToToyLink();
-            SimulatedToy.silent = true;
-            Do("click HelpClose", "click CallMix2", "click Tsushin", "wait 25");
-            Assert.True(Active("Retry"));
-            SimulatedToy.silent = false;
-            Do("click Retry", "wait 5", "click DialogYes", "wait 20");
+            Do("click HelpClose", "click CallMix2");
+            string action = "click Tsushin";
+            // Where the toy stops, and the failure each stop ends in.
+            string[][] stops = { new[] { "off", "bluetooth off" }, new[] { "hidden", "no peripheral answered" }, new[] { "noconnect", "connect timeout" }, new[] { "mute", "read1 timeout" } };
+            foreach (string[] stop in stops)
+            {
+                SimulatedToy.silent = stop[0];
+                Do(action, "wait 80");
+                Assert.True(Active("View8"), stop[0]);
+                Assert.Contains(stop[1], ((PelroRex.Title.DebugBehaviour)ManagerObject.instance.debug).panels[0].GetComponent<PelroRex.Title.DebugPanel1>().getLog());
+                action = "click Retry";
+            }
+            SimulatedToy.silent = null;
+            Do("click Retry", "wait 25");
             Assert.True(Active("View5"));
         }
     }
@@ -140,7 +152,7 @@ namespace Tests
         public FrameTests()
         {
             SimulatedToy.Reset();
-            SimulatedToy.silent = true;
+            SimulatedToy.silent = "noconnect";
             child = new GameObject("blethread").AddComponent<BLEReadChild>();
             child.ReadStart(0, 1, null, (ok, data) => answer = new[] { ok, data });
             Simulator.Run(0.1f);

@@ -2,8 +2,9 @@
 // named TMGC_meets. Calls raise the framework's events on later frames. The toy speaks the frame
 // protocol (f0 8d ... f0 cd acknowledged with f0 0c; f0 8e 0d answered with f0 0d and the length,
 // the payload in 20-byte chunks, f0 4d, then f0 0c), keeps what it is sent, and answers a visit
-// with its memory image (toy.bytes, ByteManagement's format). TOY_SILENT=1 (or SimulatedToy.silent)
-// makes it stop answering, so the timeout and failure paths can be tried.
+// with its memory image (toy.bytes, ByteManagement's format). TOY_SILENT (or SimulatedToy.silent)
+// names where it stops, so the timeout and failure paths can be tried: off (Bluetooth is off),
+// hidden (scans never find it), noconnect (found, never connects), mute (connects, answers no read).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,13 +45,13 @@ namespace BLEFramework.Unity
 
     public static class BLEController
     {
-        public static void InitBLEFramework() { SimulatedToy.Later(0, SimulatedToy.silent ? (Action)(() => BLEControllerEventHandler.InitializeError("bluetooth off")) : BLEControllerEventHandler.Initialized); }
+        public static void InitBLEFramework() { SimulatedToy.Later(0, SimulatedToy.silent == "off" ? (Action)(() => BLEControllerEventHandler.InitializeError("bluetooth off")) : BLEControllerEventHandler.Initialized); }
 
         public static void ScanForPeripherals()
         {
             SimulatedToy.Later(30, () =>
             {
-                if (SimulatedToy.silent) { BLEControllerEventHandler.ScanError("no peripheral answered"); return; }
+                if (SimulatedToy.silent == "hidden") { BLEControllerEventHandler.ScanError("no peripheral answered"); return; }
                 BLEControllerEventHandler.Scanned(new List<object> { SimulatedToy.Name }, new List<object> { SimulatedToy.Address });
             });
         }
@@ -58,7 +59,7 @@ namespace BLEFramework.Unity
         public static bool ConnectPeripheralAtIndex(int index)
         {
             if (index != 0) { return false; }
-            if (!SimulatedToy.silent) { SimulatedToy.Later(1, BLEControllerEventHandler.Connected); }
+            if (SimulatedToy.silent != "noconnect") { SimulatedToy.Later(1, BLEControllerEventHandler.Connected); }
             return true;
         }
 
@@ -93,7 +94,7 @@ namespace BLEFramework.Unity
     {
         public const string Name = "TMGC_meets";
         public const string Address = "7C:68:48:97:75:A6";
-        public static bool silent = Environment.GetEnvironmentVariable("TOY_SILENT") == "1";
+        public static string silent = Environment.GetEnvironmentVariable("TOY_SILENT");
         /// <summary>The frames the toy was sent (start and data frames), oldest first.</summary>
         public static readonly List<byte[]> received = new List<byte[]>();
         /// <summary>Everything sent with SendData, oldest first.</summary>
@@ -153,7 +154,7 @@ namespace BLEFramework.Unity
 
         internal static void Receive(byte[] data)
         {
-            if (silent) { return; }
+            if (silent == "noconnect") { return; }
             // A read (0x81) is answered with the toy's name.
             if (data.Length == 1 && data[0] == 0x81) { Send(1, System.Text.Encoding.ASCII.GetBytes(Name)); return; }
             if (data.Length == 2 && data[0] == 0xf0 && data[1] == 0x8d) { frame = new List<byte>(); return; }
@@ -168,6 +169,7 @@ namespace BLEFramework.Unity
             }
             if (data.Length == 3 && data[0] == 0xf0 && data[1] == 0x8e && data[2] == 0x0d)
             {
+                if (silent == "mute") { return; }
                 byte[] a = answer ?? new byte[] { 0xff };
                 Send(1, 0xf0, 0x0d, (byte)(a.Length & 0xff), (byte)(a.Length >> 8));
                 int n = 2;
@@ -200,7 +202,7 @@ namespace BLEFramework.Unity
         {
             received.Clear(); sent.Clear(); queue.Clear(); frame = null; answer = null;
             Simulator.frameHooks.Remove(Tick);
-            silent = Environment.GetEnvironmentVariable("TOY_SILENT") == "1";
+            silent = Environment.GetEnvironmentVariable("TOY_SILENT");
         }
     }
 }
