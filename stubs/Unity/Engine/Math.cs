@@ -138,7 +138,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
+        // A fixed seed until a script seeds it, so one input gives one output.
+        static System.Random rng = new System.Random(0);
         /// <summary>Seeds the generator, so a run can be repeated.</summary>
         public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>An int from min (inclusive) to max (exclusive); min when max is not above it.</summary>

@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<KeyValuePair<float, Object>> doomed = new List<KeyValuePair<float, Object>>();
-        // Requests in flight finish within the frame, so a run's simulated time doesn't depend on the network.
+        // Requests in flight finish at the next frame's start, so a run's simulated time doesn't depend on the network.
         internal static readonly List<System.Threading.Tasks.Task> inflight = new List<System.Threading.Tasks.Task>();
         // Native plug-ins' messages, delivered at the start of a frame.
         internal static readonly List<Action> frameHooks = new List<Action>();
@@ -218,6 +218,7 @@ namespace UnityEngine
             foreach (GameObject root in Roots()) { Kill(root); }
             live.Clear(); routines.Clear(); doomed.Clear(); inflight.Clear(); frameHooks.Clear(); tracked.Clear(); visible.Clear();
             SceneManager.Clear();
+            Random.InitState(0);
         }
     }
 
@@ -292,9 +293,10 @@ namespace UnityEngine
                 if (done) { return; }
                 object y = e.Current;
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
+                // As in Unity, whatever it yields, it goes on in a later frame.
                 waiting = y;
                 if (y is WaitForSeconds w) { until = Simulator.now + w.seconds; }
-                if (Waiting() || y == null || y is WaitForSeconds) { return; }
+                return;
             }
             Stop();
         }

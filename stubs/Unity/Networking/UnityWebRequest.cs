@@ -42,7 +42,9 @@ namespace UnityEngine.Networking
         Task task;
         public DownloadHandler downloadHandler = new DownloadHandler();
         public string error { get; private set; }
-        public bool isDone { get { return task != null && task.IsCompleted; } }
+        int sentFrame;
+        // Done at a frame boundary: from the frame after it was sent, whenever its thread finished.
+        public bool isDone { get { return task != null && task.IsCompleted && Simulator.frame > sentFrame; } }
         public float downloadProgress { get { return isDone ? 1f : 0.5f; } }
 
         public UnityWebRequest(string url)
@@ -57,6 +59,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation { check = () => isDone };
+            sentFrame = Simulator.frame;
             task = Task.Run(async () =>
             {
                 try
@@ -130,7 +133,10 @@ namespace UnityEngine
         internal static void Keep(string key, byte[] body)
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllBytes(Path(key), body);
+            // Written whole, then put in place: another request may be reading the cached copy.
+            string part = Path(key) + "." + Guid.NewGuid().ToString("N");
+            File.WriteAllBytes(part, body);
+            File.Move(part, Path(key), true);
         }
         public static bool IsVersionCached(CachedAssetBundle cachedBundle) { return File.Exists(Path(cachedBundle.name + "@" + cachedBundle.hash)); }
     }
