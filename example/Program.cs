@@ -18,7 +18,7 @@ namespace Example
 {
     public static class Program
     {
-        const string Help = "commands: click <object> | type <object> <text> | wait <seconds> | show | change <Scene> | back | call <Label> [args] | quit";
+        const string Help = "commands: click <object> | type <object> <text> | wait <seconds> | show | tap <object> | tap <x> <y> | drag <x1> <y1> <x2> <y2> | change <Scene> | back | call <Label> [args] | quit";
         static object last;
 
         public static void Main(string[] args)
@@ -66,6 +66,12 @@ namespace Example
                     case "show": Console.Write(Show()); break;
                     case "click": Click(Find(line.Substring(6).Trim())); break;
                     case "type": Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty); break;
+                    case "tap": Press(Point(line.Substring(4).Trim())); break;
+                    case "drag":
+                        float[] xy = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(float.Parse).ToArray();
+                        Vector3 from = new Vector3(xy[0], xy[1]), to = new Vector3(xy[2], xy[3]);
+                        Press(Enumerable.Range(0, 11).Select(i => Vector3.Lerp(from, to, i / 10f)).ToArray());
+                        break;
                     case "change": ManagerObject.instance.view.change(words[1]); break;
                     case "back": ManagerObject.instance.view.back(); break;
                     case "call": Call(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
@@ -183,6 +189,34 @@ namespace Example
             }
             else if (toggle != null) { toggle.isOn = !toggle.isOn; }
             else if (!ExecuteEvents.Execute<IPointerClickHandler>(go, null, (h, d) => h.OnPointerClick(new PointerEventData(null)))) { Console.WriteLine(go.name + " takes no click"); }
+        }
+
+        /// <summary>A screen point: "x y", or the screen point of an object (of its box collider, if it or a child has one).</summary>
+        static Vector3 Point(string at)
+        {
+            string[] xy = at.Split(' ');
+            if (xy.Length == 2 && float.TryParse(xy[0], out float x) && float.TryParse(xy[1], out float y)) { return new Vector3(x, y); }
+            GameObject go = Find(at);
+            BoxCollider box = go.GetComponentInChildren<BoxCollider>();
+            return Camera.main.WorldToScreenPoint(box != null ? box.transform.position + box.center : go.transform.position);
+        }
+
+        /// <summary>Presses the mouse at the first point, moves it through the others a frame each, and lets go.</summary>
+        static void Press(params Vector3[] points)
+        {
+            Input.mousePosition = points[0];
+            Input.buttons[0] = Input.down[0] = true;
+            Simulator.Frame();
+            Input.down[0] = false;
+            foreach (Vector3 p in points.Skip(1))
+            {
+                Input.mousePosition = p;
+                Simulator.Frame();
+            }
+            Input.buttons[0] = false;
+            Input.up[0] = true;
+            Simulator.Frame();
+            Input.up[0] = false;
         }
 
         static void Type(GameObject go, string text)

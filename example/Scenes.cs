@@ -255,7 +255,7 @@ namespace Example
             Set(charas.AddComponent<Clickcon>(), "handler", handler);
             CharaBehaviour c1 = Chara(name + "Chara1", charas, false), c2 = Chara(name + "Chara2", charas, false);
             c1.tag = c2.tag = "Chara";
-            foreach (CharaBehaviour c in new[] { c1, c2 }) { c.gameObject.AddComponent<Collider>(); c.gameObject.AddComponent<ColliderBehaviour>(); }
+            foreach (CharaBehaviour c in new[] { c1, c2 }) { Box(c.gameObject, new Vector3(0, 0.75f, 0), new Vector3(1, 1.5f, 0.4f)); c.gameObject.AddComponent<ColliderBehaviour>(); }
             Set(user.charaAct, "ch1", c1);
             Set(user.charaAct, "ch2", c2);
             for (int i = 1; i <= 2; i++)
@@ -311,7 +311,7 @@ namespace Example
 
             StampDialog stamps = windows[3].AddComponent<StampDialog>();
             Set(stamps, "handler", handler);
-            Set(stamps, "buttons", new[] { Button("LookFriend", windows[3], () => stamps.tapButton("lookfriend")).gameObject, Button("LookAll", windows[3], () => stamps.tapButton("lookall")).gameObject });
+            Set(stamps, "buttons", new[] { Button("LookAll", windows[3], () => stamps.tapButton("lookall")).gameObject, Button("LookFriend", windows[3], () => stamps.tapButton("lookfriend")).gameObject });
             for (int i = 1; i <= 14; i++)
             {
                 int id = i;
@@ -346,19 +346,25 @@ namespace Example
 
             GameObject mask = Obj("Mask", canvas);
             mask.AddComponent<Maskscript>().tamatikon = Obj("Tamatikon", mask);
-            mask.GetComponent<Maskscript>().tamatikon.AddComponent<global::town_objpush>().Mask = mask;
             CameraBehaviour cb = camera.gameObject.AddComponent<CameraBehaviour>();
             cb.handler = handler;
             cb.Cover = main.cover;
             cb.Mask = mask;
-            cb.arrowL = Obj("ArrowL", canvas, false, typeof(RectTransform), typeof(ChTouch));
-            cb.arrowR = Obj("ArrowR", canvas, false, typeof(RectTransform), typeof(ChTouch));
+            cb.arrowL = Obj("ArrowL", canvas, false, typeof(RectTransform), typeof(PelroRex.Town.ChTouch));
+            cb.arrowR = Obj("ArrowR", canvas, false, typeof(RectTransform), typeof(PelroRex.Town.ChTouch));
             cb.cam = camera;
             cb.tplayer = main.tplayer;
             GameObject gate = Obj("PartyGate", null, true, typeof(Transform));
             gate.transform.position = new Vector3(20, 0, -1);
             Set(cb, "partyGate", gate);
-            camera.gameObject.AddComponent<town_objpush>().Mask = mask;
+            // The world a tap reaches (layer 8): the street under the figures and the party house by its gate.
+            Box(Obj("Street", null, true, typeof(Transform)), new Vector3(0, -0.5f, -2), new Vector3(100, 1, 10)).tag = "Street";
+            Box(Obj("PartyHouse", null, true, typeof(Transform)), new Vector3(20, 2, 3), new Vector3(6, 4, 2)).tag = "House";
+            camera.transform.position = new Vector3(0, 1.46f, -10);
+            Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
+            PelroRex.Town.town_objpush push = camera.gameObject.AddComponent<PelroRex.Town.town_objpush>();
+            push.Mask = mask;
+            mask.GetComponent<Maskscript>().tamatikon.AddComponent<Button>().onClick.AddListener(push.tamatikonpush);
             camera.gameObject.AddComponent<PelroRex.Town.PostEffect>().wipeCircle = new Material { name = "WipeCircle" };
             Obj("UICamera", null, true, typeof(Transform), typeof(UIcamera));
             camera.gameObject.AddComponent<MainCamera_town>().mainCamera = camera;

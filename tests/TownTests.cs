@@ -86,7 +86,13 @@ namespace Tests
         public void StampDialogPartyHouseAndExit()
         {
             ToTown();
-            Do("click StampButton", "click LookAll", "click Stamp3", "wait 1");
+            // The button of the area chosen is off: friends first, then all.
+            Do("click StampButton", "click LookAll");
+            Assert.False(GameObject.Find("LookAll").GetComponent<UnityEngine.UI.Button>().interactable);
+            Do("click LookFriend");
+            Assert.True(GameObject.Find("LookAll").GetComponent<UnityEngine.UI.Button>().interactable);
+            Assert.False(GameObject.Find("LookFriend").GetComponent<UnityEngine.UI.Button>().interactable);
+            Do("click LookAll", "click Stamp3", "wait 1");
             Assert.False(Active("Window4"));
             Assert.Equal("stamp2", GameObject.Find("Player").transform.Find("PlayerCharas/Stamp").GetComponent<SpriteRenderer>().sprite.name);
             Do("click StampButton", "click StampErase", "wait 1");
@@ -97,11 +103,35 @@ namespace Tests
             Assert.True(Active("Alert3"));
             Do("click AlertClose");
             player.chara1 = new TamaChara(20);
-            Do("click PartyButton", "wait 12");
+            Do("tap PartyHouse", "wait 12");
             Assert.Equal("MachiCon", SceneManager.GetActiveScene().name);
 
             Do("change Town", "wait 8", "click HomeButton", "wait 3");
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void TapsAndDragsInTheWorld()
+        {
+            ToTown();
+            Do("tap Npc20", "wait 10");
+            Assert.True(Active("ProfileClose"));
+            Do("click ProfileClose", "wait 3");
+            Assert.False(Active("ProfileClose"));
+            Do("tap Player", "wait 1");
+            Assert.True(Active("Window4"));
+            Transform me = GameObject.Find("PlayerCharas").transform;
+            float at = me.position.x;
+            Do("click StampClose", "tap 600 400", "wait 3");
+            Assert.True(me.position.x > at + 1);
+
+            // Dragging to the left pans to the right.
+            Transform cam = Camera.main.transform;
+            float x = cam.position.x;
+            Do("drag 600 600 100 600", "wait 1");
+            Assert.True(cam.position.x > x);
+            Do("click Tamatikon", "wait 6");
+            Assert.True(cam.GetComponent<CameraBehaviour>().lockFlag);
         }
 
         [Fact]

@@ -86,6 +86,7 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
+        void OnEnable() { current = this; }
         /// <summary>Nothing is drawn, so a pointer hits no UI.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
     }

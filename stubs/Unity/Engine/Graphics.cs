@@ -1,5 +1,6 @@
 // Stand-in for Unity's graphics, animation, physics and input types: plain data that keeps what the
-// scripts set (sprites, pixels, renderer flags, animator triggers), nothing is drawn.
+// scripts set (sprites, pixels, renderer flags, animator triggers), nothing is drawn. Cameras map
+// world and screen points, and a ray finds the box colliders it passes.
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -80,18 +81,34 @@ namespace UnityEngine
             }
         }
         public float depth;
+        public bool orthographic;
+        public float fieldOfView = 60f;
         public float orthographicSize = 5f;
         public TransparencySortMode transparencySortMode;
         public Vector3 transparencySortAxis;
-        /// <summary>Plain: world units are screen pixels around the camera's position.</summary>
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position - transform.position + new Vector3(Screen.width / 2f, Screen.height / 2f, 0); }
-        public Ray ScreenPointToRay(Vector3 position) { return new Ray(position - new Vector3(Screen.width / 2f, Screen.height / 2f, 0) + transform.position, Vector3.forward); }
+        // Half the screen's height spans orthographicSize world units, or the half field of view at a distance of one.
+        float Scale(float depth) { return orthographic ? orthographicSize : depth * (float)Math.Tan(fieldOfView * Math.PI / 360); }
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Quaternion r = transform.rotation;
+            Vector3 p = new Quaternion(-r.x, -r.y, -r.z, r.w) * (position - transform.position);
+            float h = Screen.height / 2f, s = h / Scale(p.z);
+            return new Vector3(Screen.width / 2f + p.x * s, h + p.y * s, p.z);
+        }
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            float h = Screen.height / 2f, s = Scale(1) / h;
+            Vector3 p = new Vector3((position.x - Screen.width / 2f) * s, (position.y - h) * s, 0);
+            Quaternion r = transform.rotation;
+            if (orthographic) { return new Ray(transform.position + r * p, r * Vector3.forward); }
+            return new Ray(transform.position, (r * (p + Vector3.forward)).normalized);
+        }
     }
 
     public struct Ray
     {
         public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
     }
 }
 
@@ -114,6 +131,13 @@ namespace UnityEngine
         public Vector3 ClosestPointOnBounds(Vector3 position) { return transform.position; }
     }
 
+    /// <summary>A box around its center (from the object's position) of its size, unturned.</summary>
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
+
     public struct RaycastHit
     {
         public Transform transform;
@@ -122,11 +146,34 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>Nothing is drawn or placed in a physics world here, so a ray hits nothing.</summary>
+        /// <summary>The nearest active box on the mask's layers that the ray enters within maxDistance.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
-            return false;
+            float nearest = maxDistance;
+            foreach (BoxCollider box in Simulator.tracked.OfType<BoxCollider>())
+            {
+                if (box.destroyed || !box.enabled || !box.gameObject.activeInHierarchy || (layerMask & (1 << box.gameObject.layer)) == 0) { continue; }
+                Vector3 c = box.transform.position + box.center, o = ray.origin, d = ray.direction;
+                float[] lo = { c.x - box.size.x / 2, c.y - box.size.y / 2, c.z - box.size.z / 2 }, hi = { c.x + box.size.x / 2, c.y + box.size.y / 2, c.z + box.size.z / 2 };
+                float[] from = { o.x, o.y, o.z }, dir = { d.x, d.y, d.z };
+                float enter = 0, exit = float.MaxValue;
+                for (int i = 0; i < 3; i++)
+                {
+                    if (Math.Abs(dir[i]) < 1e-7f)
+                    {
+                        if (from[i] < lo[i] || from[i] > hi[i]) { exit = -1; }
+                        continue;
+                    }
+                    float a = (lo[i] - from[i]) / dir[i], b = (hi[i] - from[i]) / dir[i];
+                    enter = Math.Max(enter, Math.Min(a, b));
+                    exit = Math.Min(exit, Math.Max(a, b));
+                }
+                if (enter > exit || enter > nearest) { continue; }
+                nearest = enter;
+                hitInfo = new RaycastHit { transform = box.transform, point = o + d * enter };
+            }
+            return hitInfo.transform != null;
         }
     }
 

@@ -94,6 +94,7 @@ namespace UnityEngine
         internal SceneData scene;
         private bool mactive = true;
         public string tag = "Untagged";
+        public int layer;
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
@@ -164,6 +165,7 @@ namespace UnityEngine
             GameObject go = new GameObject(name);
             go.scene.roots.Remove(go);
             go.tag = tag;
+            go.layer = layer;
             go.mactive = mactive;
             map[this] = go;
             go.components.Clear();
