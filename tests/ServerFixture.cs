@@ -87,6 +87,9 @@ namespace Tests
 
         protected static string Text(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
 
+        /// <summary>What the debug window's log panel holds.</summary>
+        protected static string DebugLog() { return ((PelroRex.Title.DebugBehaviour)ManagerObject.instance.debug).panels[0].GetComponent<PelroRex.Title.DebugPanel1>().getLog(); }
+
         /// <summary>Title's start-up to Home, as the example runs it.</summary>
         protected void StartToHome()
         {

@@ -28,7 +28,7 @@ namespace Tests
             Do("wait 15");
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
             Assert.Equal("bgm01", GameObject.Find("BgmSource").GetComponent<AudioSource>().clip.name);
-            Assert.Contains("newasset load complete", ((PelroRex.Title.DebugBehaviour)ManagerObject.instance.debug).panels[0].GetComponent<PelroRex.Title.DebugPanel1>().getLog());
+            Assert.Contains("newasset load complete", DebugLog());
 
             // A new run finds the bundles cached and goes straight on.
             Simulator.Reset();

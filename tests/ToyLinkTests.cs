@@ -134,7 +134,7 @@ namespace Tests
                 SimulatedToy.silent = stop[0];
                 Do(action, "wait 80");
                 Assert.True(Active("View8"), stop[0]);
-                Assert.Contains(stop[1], ((PelroRex.Title.DebugBehaviour)ManagerObject.instance.debug).panels[0].GetComponent<PelroRex.Title.DebugPanel1>().getLog());
+                Assert.Contains(stop[1], DebugLog());
                 action = "click Retry";
             }
             SimulatedToy.silent = null;
