@@ -113,23 +113,29 @@ namespace Tests
         [Fact]
         public void TapsAndDragsInTheWorld()
         {
-            ToTown();
+            // A grown character: its face has a sprite, drawn while it stands in view.
+            StartToHome();
+            Do("click DebugButton", "click Tab2", "type CommandInput set chara 1 1,20,21,22,23,1,2,3,30", "click ExecButton", "click DebugButton", "change Town", "wait 8");
+            Assert.False(Active("ArrowL") || Active("ArrowR"));
             Do("tap Npc20", "wait 10");
             Assert.True(Active("ProfileClose"));
             Do("click ProfileClose", "wait 3");
             Assert.False(Active("ProfileClose"));
-            Do("tap Player", "wait 1");
-            Assert.True(Active("Window4"));
             Transform me = GameObject.Find("PlayerCharas").transform;
             float at = me.position.x;
-            Do("click StampClose", "tap 600 400", "wait 3");
+            Do("tap 600 400", "wait 3");
             Assert.True(me.position.x > at + 1);
+            Do("tap Player", "wait 1");
+            Assert.True(Active("Window4"));
+            Do("click StampClose");
 
             // Dragging to the left pans to the right.
             Transform cam = Camera.main.transform;
             float x = cam.position.x;
             Do("drag 600 600 100 600", "wait 1");
             Assert.True(cam.position.x > x);
+            Do("drag 600 600 100 600", "wait 1", "drag 600 600 100 600", "wait 1");
+            Assert.True(Active("ArrowL"));
             Do("click Tamatikon", "wait 6");
             Assert.True(cam.GetComponent<CameraBehaviour>().lockFlag);
         }

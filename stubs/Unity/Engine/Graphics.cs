@@ -45,7 +45,18 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        /// <summary>Drawn by the main camera: enabled, active, a sprite to draw, and in front of the camera within the screen.</summary>
+        public bool isVisible
+        {
+            get
+            {
+                SpriteRenderer s = this as SpriteRenderer;
+                Camera c = Camera.main;
+                if (!enabled || !gameObject.activeInHierarchy || (s != null && s.sprite == null) || c == null) { return false; }
+                Vector3 p = c.WorldToScreenPoint(transform.position);
+                return p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+            }
+        }
         public int sortingOrder;
         public string sortingLayerName = "Default";
     }
