@@ -78,17 +78,14 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        /// <summary>The first enabled camera tagged MainCamera in the loaded scenes, from the cameras the engine keeps.</summary>
         public static Camera main
         {
             get
             {
-                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
-                {
-                    Camera c = go.GetComponent<Camera>();
-                    if (c != null && c.enabled) { return c; }
-                }
-                return null;
+                var loaded = SceneManagement.SceneManager.Loaded();
+                return Simulator.tracked.OfType<Camera>().FirstOrDefault(c => !c.destroyed && c.enabled && c.gameObject.tag == "MainCamera"
+                    && c.gameObject.activeInHierarchy && loaded.Contains(c.transform.root.gameObject.scene));
             }
         }
         public float depth;
