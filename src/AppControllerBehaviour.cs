@@ -9,8 +9,8 @@ using System.Linq;
 
 /// <summary>
 /// Also serves as the script on each list-button prefab instance. There, buttonIndex and
-/// buttonTitle carry that row's data. The events are static, so a raise from any instance reaches
-/// the handlers of every enabled instance.
+/// buttonTitle carry that row's data. A row has no buttonPrefab: it neither starts the framework
+/// nor handles the events, which the screen's own instance alone does.
 /// </summary>
 public class AppControllerBehaviour: MonoBehaviour 
 {
@@ -49,6 +49,7 @@ public class AppControllerBehaviour: MonoBehaviour
 	 */
 	private void Awake()
 	{
+		if (buttonPrefab == null) return;
 		// Runs before Start requests initialization. Search stays disabled until
 		// OnBleDidInitializeEvent enables it, and an init error keeps it disabled.
 		searchBleDevicesButton.GetComponent<Button>().enabled = false;
@@ -56,6 +57,7 @@ public class AppControllerBehaviour: MonoBehaviour
 
 	private void Start()
 	{
+		if (buttonPrefab == null) return;
 		InitializeBLEFramework();
 
 		// Replaces any inspector-assigned field with the object found by the name "InputField".
@@ -95,6 +97,7 @@ public class AppControllerBehaviour: MonoBehaviour
 	 */
 	private void OnEnable()
 	{
+		if (buttonPrefab == null) return;
 		BleDevicesListButtonConnectEvent += HandleBleDevicesListButtonConnectEvent;
 
 		BLEControllerEventHandler.OnBleDidCompletePeripheralScanEvent += HandleOnBleDidCompletePeripheralScanEvent;

@@ -18,11 +18,21 @@ namespace Tests
             SceneManager.Load("BLESample");
             Do("wait 1");
             Assert.Equal("BleFramework initialization: SUCCESS", Text("Info Message"));
-            Do("click Search Button", "wait 2");
             string row = SimulatedToy.Name + "&" + SimulatedToy.Address;
-            Assert.Equal(row, Text("Device Title"));
-            Do("click " + row, "wait 1");
+            TextWriter console = System.Console.Out;
+            StringWriter log = new StringWriter();
+            System.Console.SetOut(log);
+            try
+            {
+                Do("click Search Button", "wait 2");
+                Assert.Equal(row, Text("Device Title"));
+                Do("click " + row, "wait 1");
+            }
+            finally { System.Console.SetOut(console); }
             Assert.Equal("Device did connect.", Text("Info Message"));
+            // The row neither starts the framework again nor connects a second time.
+            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.Single(log.ToString().Split('\n'), l => l.Contains("Calling connect peripheral"));
 
             Do("type InputField 5", "click PlaySpeech Button", "type InputField", "click PlaySpeech Button");
             Assert.Equal(new byte[] { 1, 4 }, SimulatedToy.sent[SimulatedToy.sent.Count - 2]);
