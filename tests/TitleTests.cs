@@ -81,6 +81,17 @@ namespace Tests
         }
 
         [Fact]
+        public void FailedDownloadShowsTheErrorScreen()
+        {
+            Start();
+            Do("click TapStart", "wait 5");
+            server.Stop();
+            Do("click ConfirmYes", "wait 15");
+            Assert.True(Active("SystemError"));
+            Assert.DoesNotContain("done(1/", DebugLog());
+        }
+
+        [Fact]
         public void DebugCommands()
         {
             Start();

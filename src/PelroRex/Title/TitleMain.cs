@@ -151,7 +151,7 @@ namespace PelroRex.Title
 
             // With the cache entry, a bundle already cached with this hash is not fetched again.
             CachedAssetBundle cab = new CachedAssetBundle(key, naHash);
-            var uwr = UnityWebRequestAssetBundle.GetAssetBundle(naUrl, cab, nacrc);
+            using var uwr = UnityWebRequestAssetBundle.GetAssetBundle(naUrl, cab, nacrc);
 
             Lib.ManagerObject.PutLog("downloading:" + newasset[0]+","+newasset[2] +"...",false);
             uwr.SendWebRequest();
@@ -163,6 +163,11 @@ namespace PelroRex.Title
               views[(int)ViewKind.FILE_DL-1].GetComponent<View3>().setProgress(progress);
               prevcnt = uwr.downloadProgress;
               yield return null;
+            }
+
+            if (uwr.error != null) {
+              vm.systemError("9", uwr.error);
+              yield break;
             }
 
             // Adds whatever progress came in the last frame before isDone.
