@@ -167,8 +167,8 @@ public class Macicon_controller : MonoBehaviour
     for (int i = 0; i < target_n_m.Length; i++)
     {
       //---指定者を決める---
-      target_n_m[i] = UnityEngine.Random.Range(0, 3);
-      target_n_w[i] = UnityEngine.Random.Range(0, 3);
+      target_n_m[i] = UnityEngine.Random.Range(0, 4);
+      target_n_w[i] = UnityEngine.Random.Range(0, 4);
 
       //---告白済みの判定---
       kokuflag[i] = false;

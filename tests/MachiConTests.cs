@@ -34,10 +34,12 @@ namespace Tests
             Assert.Equal(12, Count("walk_r"));
             Assert.True(Simulator.RunUntil(() => GameObject.Find("PhaseCount") != null && GameObject.Find("PhaseCount").GetComponent<Image>().sprite.name == "phasecount2", 120));
 
-            // The confessions: one fails (cry), one succeeds (the couple), then the closing.
+            // The confessions: one fails (cry), two succeed (the couples), then the closing. The
+            // fourth man is one of them: a woman may pick any of the four.
             Assert.True(Simulator.RunUntil(() => GameObject.Find("Closing") != null, 200));
             Assert.Equal(1, Count("cry"));
-            Assert.Equal(5, Count("fun"));
+            Assert.Equal(10, Count("fun"));
+            Assert.True(GameObject.Find("Guest4m").GetComponent<Animator>().triggerCounts.ContainsKey("fun"));
         }
     }
 }
