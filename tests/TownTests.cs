@@ -68,6 +68,12 @@ namespace Tests
             Do("click NotifyButton");
             Assert.True(Active("InfoItem1"));
 
+            // More than thirty queued at once: the oldest go, and the notices go on.
+            PelroRex.Town.Notification notices = GameObject.Find("Notification").GetComponent<PelroRex.Town.Notification>();
+            for (int i = 0; i < 35; i++) { notices.AddAction(1, 0, player); }
+            Do("wait 5");
+            Assert.NotEqual("", notices.Fukidashi.text);
+
             // Moving there: confirm, then Town again with that town's casts.
             Do("click InfoMove", "click MoveNo");
             Assert.False(Active("MoveYes"));

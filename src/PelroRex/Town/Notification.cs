@@ -56,8 +56,9 @@ public class Notification : MonoBehaviour {
 
 				// Trimming moves index back by the number removed, so pending messages stay
 				// pending. Example: 33 entries with index 31 becomes 30 entries with index 28.
+				// Removed messages not yet shown are dropped: index stops at 0.
 				if(list.Count > LIST_MAX){
-					index -= (list.Count - LIST_MAX);
+					index = Mathf.Max(0, index - (list.Count - LIST_MAX));
 					list.RemoveRange(0 , list.Count - LIST_MAX);
 				}
 
