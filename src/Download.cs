@@ -30,8 +30,8 @@ public class Download : MonoBehaviour {
         rotateAngle += speed;
         nowsin = Mathf.Sin(rotateAngle) * radius;
         Debug.Log(defsin - nowsin);
+        scale = Ch.localScale;
         if(defsin-nowsin <= 0){
-            scale = Ch.localScale;
             scale.x = -2;
         }else{
             scale.x = 2;

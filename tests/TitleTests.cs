@@ -23,8 +23,11 @@ namespace Tests
             Assert.Equal("Version.1.0.0", Text("VersionText"));
             Do("click TapStart", "wait 5");
             Assert.StartsWith("ファイルサイズ： ", Text("SizeText"));
+            // The figure on the download view walking left from its first frame keeps its height.
+            GameObject.Find("TitleCanvas").transform.Find("View3").GetComponent<Download>().speed = -0.05f;
             Do("click ConfirmYes", "wait 1");
             Assert.True(Active("View3"));
+            Assert.Equal(new Vector3(2, 1, 1), GameObject.Find("DownloadChara").transform.localScale);
             Do("wait 15");
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
             Assert.Equal("bgm01", GameObject.Find("BgmSource").GetComponent<AudioSource>().clip.name);
