@@ -25,11 +25,12 @@ public class Notification : MonoBehaviour
     }
 
     /// <summary>
-    /// Restarts the opening from a width of 2 and switches the icon on.
+    /// Restarts the opening from a width of 2 with the text hidden and switches the icon on.
     /// </summary>
     public void windowopen(){
         x = 2;
         rectTransform.sizeDelta = new Vector2(0, y);
+        textobj.SetActive(false);
         img.sprite = _on;
         openflag = true;
     }
@@ -38,11 +39,11 @@ public class Notification : MonoBehaviour
     {
         if(openflag)
         {
-            // The width doubles each frame: 4, 8, 16, and so on while x is at most max_x. After
-            // that the text appears.
-            if(max_x>=x)
+            // The width doubles each frame: 4, 8, 16, and so on up to max_x. After that the text
+            // appears.
+            if(max_x>x)
             {
-                x = x * 2;
+                x = Mathf.Min(x * 2, max_x);
                 rectTransform.sizeDelta = new Vector2(x, y);
             }else
             {

@@ -32,6 +32,9 @@ namespace Tests
             Assert.Equal("Home", SceneManager.GetActiveScene().name);
             Assert.Equal("bgm01", GameObject.Find("BgmSource").GetComponent<AudioSource>().clip.name);
             Assert.Contains("newasset load complete", DebugLog());
+            // Home's notice window opens to its width in the scene, then shows its text.
+            Assert.Equal(600, ((RectTransform)GameObject.Find("InfoWindow").transform).sizeDelta.x);
+            Assert.True(Active("InfoNoticeText"));
 
             // A new run finds the bundles cached and goes straight on.
             Simulator.Reset();
