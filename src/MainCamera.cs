@@ -2,8 +2,9 @@ using UnityEngine;
 
 public class MainCamera : MonoBehaviour
 {
-    float width = Screen.width;
-    float height = Screen.height;
+    // The screen the scene is laid out for (the town's UIcamera has the same 1334:750 aspect).
+    float width = 1334;
+    float height = 750;
 
     void Awake()
     {
@@ -13,8 +14,8 @@ public class MainCamera : MonoBehaviour
         camera.transparencySortMode = TransparencySortMode.CustomAxis;
         camera.transparencySortAxis = new Vector3(0.0f, 1.0f, 0.0f);
 
-        // Both ratios come from Screen, so orthographicSize only changes if the screen size
-        // differs between field initialisation and Awake.
+        // A screen narrower than the layout's aspect gets a larger orthographicSize, so the
+        // scene's width stays in view.
         float screenRate = this.width / this.height;
         float windowRate = (float)Screen.width / (float)Screen.height;
         float rate = windowRate / screenRate;

@@ -13,7 +13,7 @@ public class ResizeByPixel : MonoBehaviour
 	{
 		if(pixelSize >= 1)
 		{
-			var orthographicSize = screenHeight / pixelSize * 0.5f;
+			var orthographicSize = screenHeight * 0.5f / pixelSize;
 			Camera.main.orthographicSize = orthographicSize;
 		}
 		defaultSize = Mathf.Max(0.0001f, defaultSize);

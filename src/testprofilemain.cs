@@ -50,8 +50,8 @@ public class testprofilemain : MonoBehaviour, IReceiver
 			muser = manager.player;
 		}
 
-		// chara1's local position is captured before init and written back afterwards, so any move
-		// made by init is undone.
+		// Both characters' local positions are captured before init and written back afterwards, so
+		// any move made by init is undone.
 		Vector3 ch1p = chara1.transform.localPosition;
 		Vector3 ch2p = chara2.transform.localPosition;
 
@@ -71,6 +71,7 @@ public class testprofilemain : MonoBehaviour, IReceiver
 			textcn.text = muser.chara1.cname;
 		}
 		chara1.transform.localPosition = ch1p;
+		chara2.transform.localPosition = ch2p;
 		
 		AvatarBehaviour avc = avatar.GetComponent<AvatarBehaviour>();
 		avc.init(muser.avatar);

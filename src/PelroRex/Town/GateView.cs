@@ -108,6 +108,8 @@ public class GateView : MonoBehaviour {
 	}
 
 	public void chageChara(){
+		// The swap still under way would open the buttons over the new, closed guest.
+		StopAllCoroutines();
 		StartCoroutine(mchac());
 	}
 
