@@ -174,13 +174,15 @@ namespace Tests
 
                 Post("c", 17, "u", b.id, "z", b.z, "d", player.id + "," + answer + ",91000,2");
                 AskData[] asks = { new AskData { askIndex = 4, askUid = b.id, result = 1 }, new AskData { askIndex = 5, askUid = room.members[5].user.id, result = 0 } };
+                // A draw in which a rival of the player's pair passes its roll as well.
+                UnityEngine.Random.InitState(2);
                 PartyResultData result = (PartyResultData)Send("GetRoomResult", 1, asks, room.members)[1];
                 PartyResultData.AnsData mine = result.ansList.Single(a => a.firstIndex == 0);
                 if (answer == 1)
                 {
                     Assert.Equal(4, mine.targetIndex);
-                    // Stars both ways make 100: the pair always talks, unless a rival after it wins too.
-                    Assert.True(mine.successIndex == 0 || mine.rivalIndexs.Contains(mine.successIndex));
+                    // Stars both ways make 100, the most there is: the pair always talks.
+                    Assert.Equal(0, mine.successIndex);
                 }
                 else
                 {

@@ -48,9 +48,9 @@ namespace PelroRex.Lib.Net {
 			// 相手のアバター画像
 			Texture2D avatat_tex = null;
 			ManagerObject.PutLog("createavatar", true);
-			// The avatar sent to the toy comes from user1, and the character data comes from
-			// user2's chara at bkind2.
-			yield return createAvatarTexture(user1.avatar, (object tex)=> {
+			// The avatar and the character data sent to the toy both come from the partner, user2
+			// (the character at bkind2).
+			yield return createAvatarTexture(user2.avatar, (object tex)=> {
 				avatat_tex = (Texture2D) tex;
 			});
 			// 相手のキャラデータ
@@ -1914,10 +1914,11 @@ namespace PelroRex.Lib.Net {
 								continue;
 							}
 							// Random.Range(1,101) gives 1..100, so a point of 100 or more always
-							// wins. Every success overwrites adopt, so the last winner in
-							// descending order is kept. -1 means no match.
+							// wins. The first success in descending order is kept. -1 means no
+							// match.
 							if (UnityEngine.Random.Range(1,101) <= lp.point) {
 								adopt = lp.mc;
+								break;
 							}
 						}
 						ManagerObject.PutLog("---\nans:"+a+","+fid+","+mmembers.Length+","+adopt,true);
