@@ -190,6 +190,13 @@ namespace Tests
                     Assert.NotEqual(0, mine.successIndex);
                 }
             }
+
+            // The seat poll refused (the login code no longer holds): the error screen.
+            ManagerObject.instance.connect.send(new PelroRex.Lib.Events.GameCall("GetRoomInfo"));
+            Simulator.Run(0.5f);
+            ManagerObject.instance.app.loginCode = "refused";
+            Simulator.Run(2);
+            Assert.True(ErrorScreen().activeSelf);
         }
 
         [Fact]

@@ -467,7 +467,7 @@ namespace PelroRex.Lib.Net {
 					}
 				});
 				Dictionary<string, object> dictionary= (Dictionary<string, object>)Json.Deserialize(getjson);
-				Debug.Log(dictionary["ResultCode"]+","+dictionary["ResultDetail"]+","+dictionary["WaitTime"]);
+				Debug.Log(getjson);
 				if (!checkResult(dictionary)) {
 					yield break;
 				}
@@ -1593,6 +1593,7 @@ namespace PelroRex.Lib.Net {
 			param.c = (int) ConnectCode.c30;
 			param.u = ManagerObject.instance.app.userId;
 			param.z = ManagerObject.instance.app.loginCode;
+			getjson = null;
 			yield return iapi.exec(param,(bool ret, string res)=> {
 				if (ret) {
 					getjson = res;
@@ -1614,6 +1615,7 @@ namespace PelroRex.Lib.Net {
 			param.c = (int) ConnectCode.c46;
 			param.u = ManagerObject.instance.app.userId;
 			param.z = ManagerObject.instance.app.loginCode;
+			getjson = null;
 			yield return iapi.exec(param,(bool ret, string res)=> {
 				if (ret) {
 					getjson = res;
