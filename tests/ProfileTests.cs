@@ -20,10 +20,13 @@ namespace Tests
         {
             StartToHome();
             var b = ToyUser();
+            // Tops that this app's avatar list lacks: the avatar is drawn without them.
+            Post("c", 45, "u", b.id, "z", b.z, "b", 13, "a", "1,1101,1201,1301,1404,1501");
             OpenProfile(b.code);
             Assert.True(SceneManager.GetSceneByName("Profile_town").IsValid());
             Assert.Equal("たまご", Text("UserName"));
             Assert.Equal("あい と うえ", Text("CharaNames"));
+            Assert.True(GameObject.Find("ProfileAvatar").GetComponent<PelroRex.Lib.View.AvatarBehaviour>().ready);
 
             Do("click ProfileExchange", "wait 3");
             Assert.Equal("プロフィールを こうかん しました", Text("EndText"));

@@ -133,7 +133,8 @@ namespace PelroRex.Lib.View
 			{
 				if(fa[i] != null)
 				{
-					Sprite sp = mspa[fa[i]];
+					Sprite sp;
+					mspa.TryGetValue(fa[i], out sp);
 					if(sp != null)
 					{
 						SetLayer(i, sp);
@@ -234,6 +235,7 @@ namespace PelroRex.Lib.View
 		{
 			if (topsIndex < 0 || bottomsIndex < 0) {
 				Debug.LogError ("enabledBottomsAt parameter index >= 0", this);
+				return true;
 			}
 
 			int level = mtlevels [msex - 1] [topsIndex];
