@@ -57,10 +57,12 @@ namespace Tests
             TextWriter console = System.Console.Out;
             StringWriter log = new StringWriter();
             System.Console.SetOut(log);
-            try { Do("type CharaInput 1,20,21,22,23,1,2,3,0,30", "click ChangeChara", "wait 2", "type CharaInput 1,2", "click ChangeChara"); }
+            try { Do("type CharaInput 1,20,21,22,23,1,2,3,0,30", "click ChangeChara", "wait 2", "type CharaInput 1,20,20,20,23,1,2,3,0,30", "click ChangeChara", "wait 2", "type CharaInput 1,2", "click ChangeChara"); }
             finally { System.Console.SetOut(console); }
             Assert.Contains("GetTexture2D:chara/tg18/c0020,tg18_b0020_01", log.ToString());
             Assert.Contains("GetTexture2D:chara/tg18/c0021,tg18_m0021_01", log.ToString());
+            // The same b, m and a, not a pure pair for its sex: the m part is 15.
+            Assert.Contains("GetTexture2D:chara/tg18/c0015,tg18_m0015_01", log.ToString());
             Assert.True(GameObject.Find("TestChara").GetComponent<CharaBehaviour>().ready);
             // Fewer than ten values: the error is logged and the character stays.
             Assert.Contains("IndexOutOfRangeException", log.ToString());

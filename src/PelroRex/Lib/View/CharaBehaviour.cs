@@ -89,7 +89,7 @@ namespace PelroRex.Lib.View
             {
                 // Only grown characters (grow 4) whose b, m and a ids are all the same, and which
                 // are not a pure combination, swap the m part to id 15. The asset labels built
-                // below still use parts[1], not mmid.
+                // below use mmid.
                 mmid = 15;
             }
 
@@ -97,18 +97,19 @@ namespace PelroRex.Lib.View
             mlabels = new List<string>();
             string[] mms = new string[] {"b", "m", "a", "k"};
             string[] ts = new string[] {string.Empty, string.Empty, string.Empty, string.Empty};
+            int[] ids = new int[] {mbid, mmid, maid, mkid};
             for (int i = 0; i < 4; i++)
             {
                 string mverl;
                 string label;
                 // Low part ids for these versions come from separate asset folders, but their
                 // sprite key prefix stays tg16.
-                if (chara.parts[i] <= 11 && (mver == 15 || mver == 21))
+                if (ids[i] <= 11 && (mver == 15 || mver == 21))
                 {
                     mverl = "tg16_ani";
                     label = "tg16";
                 }
-                else if (chara.parts[i] <= 5 && (mver == 17 || mver == 22))
+                else if (ids[i] <= 5 && (mver == 17 || mver == 22))
                 {
                     mverl = "tg16_san";
                     label = "tg16";
@@ -126,7 +127,7 @@ namespace PelroRex.Lib.View
                 }
                 // Part ids are zero padded to four digits. For example, part 7 gives "c0007" and
                 // the key "tg16_b0007".
-                string b = string.Format("{0:0000}", chara.parts[i]);
+                string b = string.Format("{0:0000}", ids[i]);
                 ts[i] = label + "_" + mms[i] + b;
                 mlabels.Add("chara/" + mverl + "/c" + b);
             }
