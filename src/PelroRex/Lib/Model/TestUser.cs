@@ -14,9 +14,8 @@ namespace PelroRex.Lib.Model
 			//たまごっち1
 			chara1 = new TamaChara (cid1);
 			CharaJson cjson1 = new CharaJson ();//てすと
-            // Set before init only to be replaced by the version in the data, which is not set
-            // here.
-            chara1.version = type == UserType.MIX ? 10 : 30;
+            // Put in the data, so it survives init.
+            cjson1.version = type == UserType.MIX ? 10 : 30;
             cjson1.sex = sex;
 			cjson1.name = "たまごっち１";
 			cjson1.parts = new List<int>() { cid1, cid1, cid1, cid1 };
@@ -26,7 +25,7 @@ namespace PelroRex.Lib.Model
 			if(cid2 > 0){
 				chara2 = new TamaChara (cid2);
 				CharaJson cjson2 = new CharaJson ();//てすと
-                chara2.version = type == UserType.MIX ? 10 : 30;
+                cjson2.version = type == UserType.MIX ? 10 : 30;
                 cjson2.sex = sex;
 				cjson2.name = "たまごっち２";
 				cjson2.parts = new List<int>() { cid2, cid2, cid2, cid2 };

@@ -281,7 +281,7 @@ namespace PelroRex.Lib.Utils
 			Buffer.BlockCopy (pdata, 132, data, 132, 2);
 
 			lsb = System.BitConverter.GetBytes (0);
-			Buffer.BlockCopy (pdata, 134, data, 134, 2);
+			Buffer.BlockCopy (lsb, 0, data, 134, 2);
 
 			lsb = System.BitConverter.GetBytes ((UInt16)bkind);
 			Buffer.BlockCopy (lsb, 0, data, 136, 1);
