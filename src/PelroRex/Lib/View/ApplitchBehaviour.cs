@@ -44,14 +44,13 @@ namespace PelroRex.Lib.View
 			if(mlabel == label)
 				return;
 			
-			mlabel = label;
-
 			int index = labels.IndexOf(label);
 			if(index < 0)
 			{
 				Debug.LogError("not found label", this);
 				return;
 			}
+			mlabel = label;
 
 			for(int i = 0; i < mcList.Length; ++i)
 			{

@@ -186,6 +186,7 @@ namespace PelroRex.Lib.View
             if (!Animations.ContainsKey(anim_key))
             {
                 Debug.LogError(string.Format("Animation with key [{0}] not exists!", anim_key), this);
+                yield break;
             }
 
             AnimationFrame item = Animations[anim_key].Frames[frame_num];
@@ -220,6 +221,7 @@ namespace PelroRex.Lib.View
             if (!Animations.ContainsKey(anim_key))
             {
                 Debug.LogError(string.Format("Animation with key [{0}] not exists!", anim_key), this);
+                yield break;
             }
 
             mCurrentAnimation = anim_key;

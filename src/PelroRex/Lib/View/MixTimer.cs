@@ -62,9 +62,9 @@ namespace PelroRex.Lib.View
 		private void updatesprite()
 		{
 			// Rounds up so a partial minute still shows: 125 seconds left picks minList[3], and
-			// zero left picks minList[0].
+			// zero or less left picks minList[0].
 			float restMinutes = Mathf.Ceil((startCount-second)/60f);
-			minCount.GetComponent<Image>().sprite = minList[(int)restMinutes];
+			minCount.GetComponent<Image>().sprite = minList[Mathf.Max(0, (int)restMinutes)];
 		}
 	}
 }
