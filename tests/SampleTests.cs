@@ -19,20 +19,16 @@ namespace Tests
             Do("wait 1");
             Assert.Equal("BleFramework initialization: SUCCESS", Text("Info Message"));
             string row = SimulatedToy.Name + "&" + SimulatedToy.Address;
-            TextWriter console = System.Console.Out;
-            StringWriter log = new StringWriter();
-            System.Console.SetOut(log);
-            try
+            string log = Logged(() =>
             {
                 Do("click Search Button", "wait 2");
                 Assert.Equal(row, Text("Device Title"));
                 Do("click " + row, "wait 1");
-            }
-            finally { System.Console.SetOut(console); }
+            });
             Assert.Equal("Device did connect.", Text("Info Message"));
             // The row neither starts the framework again nor connects a second time.
-            Assert.DoesNotContain("Exception", log.ToString());
-            Assert.Single(log.ToString().Split('\n'), l => l.Contains("Calling connect peripheral"));
+            Assert.DoesNotContain("Exception", log);
+            Assert.Single(log.Split('\n'), l => l.Contains("Calling connect peripheral"));
 
             Do("type InputField 5", "click PlaySpeech Button", "type InputField", "click PlaySpeech Button");
             Assert.Equal(new byte[] { 1, 4 }, SimulatedToy.sent[SimulatedToy.sent.Count - 2]);
@@ -54,18 +50,14 @@ namespace Tests
         {
             SceneManager.Load("Test");
             Do("wait 5");
-            TextWriter console = System.Console.Out;
-            StringWriter log = new StringWriter();
-            System.Console.SetOut(log);
-            try { Do("type CharaInput 1,20,21,22,23,1,2,3,0,30", "click ChangeChara", "wait 2", "type CharaInput 1,20,20,20,23,1,2,3,0,30", "click ChangeChara", "wait 2", "type CharaInput 1,2", "click ChangeChara"); }
-            finally { System.Console.SetOut(console); }
-            Assert.Contains("GetTexture2D:chara/tg18/c0020,tg18_b0020_01", log.ToString());
-            Assert.Contains("GetTexture2D:chara/tg18/c0021,tg18_m0021_01", log.ToString());
+            string log = Logged(() => Do("type CharaInput 1,20,21,22,23,1,2,3,0,30", "click ChangeChara", "wait 2", "type CharaInput 1,20,20,20,23,1,2,3,0,30", "click ChangeChara", "wait 2", "type CharaInput 1,2", "click ChangeChara"));
+            Assert.Contains("GetTexture2D:chara/tg18/c0020,tg18_b0020_01", log);
+            Assert.Contains("GetTexture2D:chara/tg18/c0021,tg18_m0021_01", log);
             // The same b, m and a, not a pure pair for its sex: the m part is 15.
-            Assert.Contains("GetTexture2D:chara/tg18/c0015,tg18_m0015_01", log.ToString());
+            Assert.Contains("GetTexture2D:chara/tg18/c0015,tg18_m0015_01", log);
             Assert.True(GameObject.Find("TestChara").GetComponent<CharaBehaviour>().ready);
             // Fewer than ten values: the error is logged and the character stays.
-            Assert.Contains("IndexOutOfRangeException", log.ToString());
+            Assert.Contains("IndexOutOfRangeException", log);
         }
     }
 }

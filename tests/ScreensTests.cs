@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using PelroRex.Lib;
 using PelroRex.Lib.Model;
 using UnityEngine;
@@ -46,12 +45,7 @@ namespace Tests
             Assert.StartsWith(ManagerObject.instance.webUrl + "terms.html?f=Android&id=", web.url);
             Assert.Contains("terms.html", web.text);
 
-            TextWriter console = Console.Out;
-            StringWriter log = new StringWriter();
-            Console.SetOut(log);
-            try { web.CallFromJS("https://example.org/contact"); }
-            finally { Console.SetOut(console); }
-            Assert.Contains("Application.OpenURL: https://example.org/contact", log.ToString());
+            Assert.Contains("Application.OpenURL: https://example.org/contact", Logged(() => web.CallFromJS("https://example.org/contact")));
             Do("click HelpClose");
             Assert.False(Active("SettingHelp"));
         }

@@ -83,6 +83,17 @@ namespace Tests
             foreach (string c in commands) { Example.Program.Command(c); }
         }
 
+        /// <summary>What the program prints to the console while it runs.</summary>
+        protected static string Logged(Action run)
+        {
+            System.IO.TextWriter console = Console.Out;
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            Console.SetOut(log);
+            try { run(); }
+            finally { Console.SetOut(console); }
+            return log.ToString();
+        }
+
         protected static bool Active(string name) { return GameObject.Find(name) != null; }
 
         protected static string Text(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
