@@ -94,7 +94,7 @@ public class Macicon_controller : MonoBehaviour
   float posch = 10f;//参加者が並ぶポジションをマイナス分する
   int kokuhakuseikou;//告白成功の時に決める
   int[] cutinnum = new int[4];//カットインを行う時に決める
-  int cutincunt;//カットインを行う時にカウントする
+  int cutincount;//カットインを行う時にカウントする
 //---変数の初期化終わり---
 
 //---スタート---
@@ -309,13 +309,13 @@ public class Macicon_controller : MonoBehaviour
       if(jkcount <= 7)
       {
         GameObject tag;
-        Vector3 voktag;
+        Vector3 backpos;
         Animator anim;
 
         if(jkcount <= 3)
         {
           tag = ch_m[i];
-          voktag = ch_m_pos[i];
+          backpos = ch_m_pos[i];
           anim = ch_manim[i];
 
           anim.SetTrigger("walk_r");
@@ -323,7 +323,7 @@ public class Macicon_controller : MonoBehaviour
         else
         {
           tag = ch_w[i - 4];
-          voktag = ch_w_pos[i - 4];
+          backpos = ch_w_pos[i - 4];
           anim = ch_wanim[i - 4];
 
           anim.SetTrigger("walk_r");
@@ -341,7 +341,7 @@ public class Macicon_controller : MonoBehaviour
 
         tag.transform.DOMove
         (
-          voktag, 2
+          backpos, 2
         ).OnComplete(() =>
           {
             jikoshoukai(jkcount);
@@ -417,12 +417,12 @@ public class Macicon_controller : MonoBehaviour
   //---告白フェール---
   public void kokuhaku()
   {
-    int cunt = 0;
+    int count = 0;
     for (int i = 0; i < kokuflag.Length; i++)
     {
       if(kokuflag[i] == true)
       {
-        cunt = cunt + 1;
+        count = count + 1;
       }
       else
       {
@@ -430,7 +430,7 @@ public class Macicon_controller : MonoBehaviour
       }
     }
 
-    if(cunt == 4)
+    if(count == 4)
     {
       evendscript.sippai();
     }
@@ -482,15 +482,15 @@ public class Macicon_controller : MonoBehaviour
                         if(target_n_m[kokuhakucount] == target_n_m[i])
                         {
                           kokuflag[i] = true;
-                          cutinnum[cutincunt] = i;
-                          cutincunt++;
+                          cutinnum[cutincount] = i;
+                          cutincount++;
                         }
                       }
                     }
                   }
-                  Debug.Log("kekka" + cutincunt);
+                  Debug.Log("kekka" + cutincount);
 
-                  if(cutincunt == 0)
+                  if(cutincount == 0)
                   {
                     kekka();
                   }
@@ -511,7 +511,7 @@ public class Macicon_controller : MonoBehaviour
   /// </summary>
   public void cutinstart(int[] i)
   {
-      if(cutincunt > lopcount)
+      if(cutincount > lopcount)
       {
         matta_n = i[lopcount];
 
@@ -568,24 +568,24 @@ public class Macicon_controller : MonoBehaviour
     //告白した女の子が指名した男の子と告白者が一致したら
     if(target_n_w[kokuhakuseikou] == kokuhakucount)
     {
-      GameObject lovept_obj = Instantiate(loveobj, new Vector3(ch_w_kpos[kokuhakuseikou].x + 23, ch_w_kpos[kokuhakuseikou].y + 3, ch_w_kpos[kokuhakuseikou].z), Quaternion.identity);//---ハートを出現する
-      GameObject loveobj_inst = Instantiate(lovept, new Vector3(ch_w_kpos[kokuhakuseikou].x + 23, ch_w_kpos[kokuhakuseikou].y + 3, ch_w_kpos[kokuhakuseikou].z), Quaternion.identity);//---ハートを出現する
+      GameObject loveobj_inst = Instantiate(loveobj, new Vector3(ch_w_kpos[kokuhakuseikou].x + 23, ch_w_kpos[kokuhakuseikou].y + 3, ch_w_kpos[kokuhakuseikou].z), Quaternion.identity);//---ハートを出現する
+      GameObject lovept_inst = Instantiate(lovept, new Vector3(ch_w_kpos[kokuhakuseikou].x + 23, ch_w_kpos[kokuhakuseikou].y + 3, ch_w_kpos[kokuhakuseikou].z), Quaternion.identity);//---ハートを出現する
 
       // The particle object is parented to the heart so it travels with it. Sorting orders 15 and
       // 2 keep the heart drawn over its particles.
-      loveobj_inst.transform.parent = lovept_obj.transform;
-      lovept_obj.name = "Lovept";
-
-      if(lovept_obj.GetComponent<SpriteRenderer>())
-      {
-        rend = lovept_obj.GetComponent<SpriteRenderer>();
-        rend.sortingOrder = 5 + 10;
-      }
+      lovept_inst.transform.parent = loveobj_inst.transform;
+      loveobj_inst.name = "Lovept";
 
       if(loveobj_inst.GetComponent<SpriteRenderer>())
       {
         rend = loveobj_inst.GetComponent<SpriteRenderer>();
-        rend.sortingOrder = 1+1;
+        rend.sortingOrder = 15;
+      }
+
+      if(lovept_inst.GetComponent<SpriteRenderer>())
+      {
+        rend = lovept_inst.GetComponent<SpriteRenderer>();
+        rend.sortingOrder = 2;
       }
 
       float range = Mathf.Floor(Vector3.Distance(ch_w_kpos[kokuhakuseikou], ch_m_kpos[kokuhakucount]));
@@ -593,7 +593,7 @@ public class Macicon_controller : MonoBehaviour
 
       Debug.Log("Distance:" + range);
 
-      loveparticle = loveobj_inst.GetComponent<ParticleSystem>();
+      loveparticle = lovept_inst.GetComponent<ParticleSystem>();
       loveparticle.Stop();
 
       DOVirtual.DelayedCall(range / 100, () =>
@@ -601,7 +601,7 @@ public class Macicon_controller : MonoBehaviour
         loveparticle.Play();
       });
 
-      lovept_obj.transform.DOMove
+      loveobj_inst.transform.DOMove
       (
         new Vector3(ch_m_kpos[kokuhakucount].x - 16, ch_m_kpos[kokuhakucount].y + 3, ch_m_kpos[kokuhakucount].z), range
       ).SetEase(Ease.Linear).OnComplete(() =>//---生成されたハートが時間経過で移動
@@ -610,14 +610,14 @@ public class Macicon_controller : MonoBehaviour
         // finishes first.
         DOVirtual.DelayedCall(5.1f, () =>
         {
-          Destroy(lovept_obj);
+          Destroy(loveobj_inst);
           seikou();
         });
 
         ch_manim[kokuhakucount].SetTrigger("fun"); // 男キャラクターをfunに
         loveparticle.Stop(true, ParticleSystemStopBehavior.StopEmitting);
 
-        lovept_obj.transform.DOScale(Vector3.zero, 1);//---ハートを消す
+        loveobj_inst.transform.DOScale(Vector3.zero, 1);//---ハートを消す
     });
     }
     else

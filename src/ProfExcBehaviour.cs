@@ -69,7 +69,7 @@ public class ProfExcBehaviour : MonoBehaviour, IReceiver,IEventSystemHandler
         user2 = mparam[1] as User;
         // Mode and depth are optional: missing entries mean exchange and depth 2. Entries that are
         // present must be boxed ints, or the cast throws.
-        int mode1 = mparam.Length >= 3 ? (int)mparam[2] : 0;
+        int mode = mparam.Length >= 3 ? (int)mparam[2] : 0;
         int depth =  mparam.Length >= 4 ? (int)mparam[3] : 2;
         // Cameras with higher depth render on top, so this decides how the scene layers over
         // others.
@@ -78,7 +78,7 @@ public class ProfExcBehaviour : MonoBehaviour, IReceiver,IEventSystemHandler
         GameCall call;
 
         // プロフ更新
-        if (mode1 == 1) {
+        if (mode == 1) {
             call = new GameCall("UpdateProfile", new object[] { user1, user2 });
             endText.text = "プロフィールを こうしん しました";
         }

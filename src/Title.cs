@@ -14,7 +14,7 @@ public class Title : MonoBehaviour {
     private Macicon_controller Macicon;
     public static bool titleLight = false;
     private Animator title_animator;
-    private float countTime2;
+    private float stepTime;
     private bool startflag;
 
 	// Use this for initialization
@@ -40,9 +40,9 @@ public class Title : MonoBehaviour {
 
             // Each step lasts just over 1 s of scaled time while the ring fills at 1/countTime per
             // second. Sprites go 9 down to 1, then 0.
-            if (countTime2 <= 1)
+            if (stepTime <= 1)
             {
-                countTime2 += Time.deltaTime;
+                stepTime += Time.deltaTime;
                 UIobj.fillAmount += 1 / countTime * Time.deltaTime;
             } else
             if (count == 1)
@@ -61,7 +61,7 @@ public class Title : MonoBehaviour {
             }
             else
             {
-                countTime2 = 0;
+                stepTime = 0;
                 count--;
                 UIobj.fillAmount = 0;
                 countimg.sprite = sprite[count];
