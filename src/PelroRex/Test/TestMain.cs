@@ -75,7 +75,7 @@ namespace PelroRex.Test
 		/// </summary>
 		public void changechara()
 		{
-			CharaBehaviour t1 = chara.GetComponent<CharaBehaviour> ();
+			CharaBehaviour cb = chara.GetComponent<CharaBehaviour> ();
 			string[] vals = idin1.text.Split (',');
 			CharaJson chara1;
 			chara1 = new CharaJson ();
@@ -94,34 +94,32 @@ namespace PelroRex.Test
 			chara1.palettes = c;
 			chara1.accesory = int.Parse(vals[8]);
 			chara1.version = int.Parse(vals[9]);
-			TamaChara t2 = new TamaChara (1);
-			t2.init (chara1);
-			t1.init (t2);
+			TamaChara tama = new TamaChara (1);
+			tama.init (chara1);
+			cb.init (tama);
 		}
 
 		public void playjingle(int id)
 		{
-			SoundManager t9 = (SoundManager)ManagerObject.instance.sound;
-			t9.playJingle (id);
+			ManagerObject.instance.sound.playJingle (id);
 		}
 
 		public void playse(int id)
 		{
-			SoundManager t9 = (SoundManager)ManagerObject.instance.sound;
-			t9.playSe (id);
+			ManagerObject.instance.sound.playSe (id);
 		}
 
 		public void changepet()
 		{
-			PetBehaviour t6 = pet.GetComponent<PetBehaviour> ();
+			PetBehaviour pb = pet.GetComponent<PetBehaviour> ();
 			// idin3 must hold a single integer pet id; empty text throws FormatException.
-			t6.init (new TamaPet (int.Parse (idin3.text)));
+			pb.init (new TamaPet (int.Parse (idin3.text)));
 		}
 
 		public void changePetLabel(string label)
 		{
-			PetBehaviour t6 = pet.GetComponent<PetBehaviour> ();
-			t6.gotoAndPlay (label, true);
+			PetBehaviour pb = pet.GetComponent<PetBehaviour> ();
+			pb.gotoAndPlay (label, true);
 		}
 
 		public void payindexes()
@@ -130,44 +128,41 @@ namespace PelroRex.Test
 
 		public void changeLabel(string label)
 		{
-			CharaBehaviour t1 = chara.GetComponent<CharaBehaviour> ();
-			t1.gotoAndPlay (label, true);
+			CharaBehaviour cb = chara.GetComponent<CharaBehaviour> ();
+			cb.gotoAndPlay (label, true);
 		}
 
 		public void changeavatar()
 		{
-			SoundManager t9 = (SoundManager)ManagerObject.instance.sound;
-			t9.playSe (1);
-			AvatarBehaviour t1 = avatar.GetComponent<AvatarBehaviour> ();
-			int t3;
-			int t4;
-			int t5;
-			int t6;
-			int t7;
-			int t8;
+			ManagerObject.instance.sound.playSe (1);
+			AvatarBehaviour ab = avatar.GetComponent<AvatarBehaviour> ();
+			int sex;
+			int body;
+			int hair;
+			int face;
+			int top;
+			int bottom;
 			// The integer Random.Range excludes its upper bound: (1,3) gives 1 or 2, (1,4) gives 1
 			// to 3, and (1,5) gives 1 to 4.
-			t3 = UnityEngine.Random.Range (1, 3);
-			t4 = UnityEngine.Random.Range (1, 4);
-			t5 = UnityEngine.Random.Range (1, 5);
-			t6 = UnityEngine.Random.Range (1, 3);
-			t7 = UnityEngine.Random.Range (1, 5);
-			t8 = UnityEngine.Random.Range (1, 5);
-			// t6 goes third and t5 fourth, so the third slot gets 1 or 2 and the fourth gets 1 to
-			// 4.
-			t1.change (t3, t4, t6, t5, t7, t8);
+			sex = UnityEngine.Random.Range (1, 3);
+			body = UnityEngine.Random.Range (1, 4);
+			hair = UnityEngine.Random.Range (1, 5);
+			face = UnityEngine.Random.Range (1, 3);
+			top = UnityEngine.Random.Range (1, 5);
+			bottom = UnityEngine.Random.Range (1, 5);
+			ab.change (sex, body, face, hair, top, bottom);
 		}
 
 
 		public void playpause(int index)
 		{
-			CharaBehaviour t1 = chara.GetComponent<CharaBehaviour> ();
+			CharaBehaviour cb = chara.GetComponent<CharaBehaviour> ();
 			// Any positive index plays the animation; zero or a negative index stops it.
 			if (index > 0) {
-				t1.play (true);
+				cb.play (true);
 			}
 			else {
-				t1.stop ();
+				cb.stop ();
 			}
 		}
 
@@ -216,21 +211,17 @@ namespace PelroRex.Test
 			user.toyuser.chara1.name = "きゃら１";
 			user.toyuser.chara1.grow = 4;
 			user.toyuser.chara1.sex = 0;
-			// The ref locals write straight into user.toyuser.chara1, so the lists land on the
-			// stored value even if CharaJson is a struct. ch2 also points at chara1.
-			ref CharaJson ch1 = ref user.toyuser.chara1;
 			var c = new List<int> ();
 			c.Add (16);
 			c.Add (16);
 			c.Add (16);
 			c.Add (16);
-			ch1.parts = c;
-			ref CharaJson ch2 = ref user.toyuser.chara1;
+			user.toyuser.chara1.parts = c;
 			c = new List<int> ();
 			c.Add (0);
 			c.Add (3);
 			c.Add (0);
-			ch2.palettes = c;
+			user.toyuser.chara1.palettes = c;
 			user.toyuser.chara1.accesory = 16055;
 
 			// chara2 is fully filled in but flagged as disabled.
@@ -239,31 +230,27 @@ namespace PelroRex.Test
 			user.toyuser.chara2.name = "きゃら２";
 			user.toyuser.chara2.grow = 4;
 			user.toyuser.chara2.sex = 0;
-			ref CharaJson ch3 = ref user.toyuser.chara2;
 			c = new List<int> ();
 			c.Add (18);
 			c.Add (18);
 			c.Add (18);
 			c.Add (18);
-			ch3.parts = c;
-			ref CharaJson ch4 = ref user.toyuser.chara2;
+			user.toyuser.chara2.parts = c;
 			c = new List<int> ();
 			c.Add (1);
 			c.Add (1);
 			c.Add (1);
-			ch4.palettes = c;
+			user.toyuser.chara2.palettes = c;
 
 			user.toyuser.enabledPet = true;
 			user.toyuser.pet.id = 701;
-			ref PetJson p1 = ref user.toyuser.pet;
 			c = new List<int> ();
 			c.Add (701);
 			c.Add (701);
-			p1.parts = c;
-			ref PetJson p2 = ref user.toyuser.pet;
+			user.toyuser.pet.parts = c;
 			c = new List<int> ();
 			c.Add (6);
-			p2.palettes = c;
+			user.toyuser.pet.palettes = c;
 
 			ManagerObject.instance.player = new Player (1);
 			ManagerObject.instance.player.init (user);
@@ -334,20 +321,20 @@ namespace PelroRex.Test
 			});
 			ManagerObject.instance.connect.send (gc);
 
-			// "as TextAsset" yields null if the resource is missing, and t6.bytes below then
+			// "as TextAsset" yields null if the resource is missing, and visit.bytes below then
 			// throws NullReferenceException.
-			TextAsset t6 = Resources.Load ("visit_hutago1") as TextAsset;
-			User t10 = ManagerObject.instance.player;
-			t10.linkToyId = 1;
+			TextAsset visit = Resources.Load ("visit_hutago1") as TextAsset;
+			User player = ManagerObject.instance.player;
+			player.linkToyId = 1;
 
 			TestUser user2 = new TestUser (1, UserKind.ANOTHER, UserType.MIX2, 1, 17, 17, 0, 1);
-			user2.binVisit = t6.bytes;
-			GameCall ccccc = new GameCall ("BLEKekkon", 0, t10, (int)0, user2, (int)0);
-			ccccc.AddListener ((bool success, object data) => {
+			user2.binVisit = visit.bytes;
+			GameCall kekkon = new GameCall ("BLEKekkon", 0, player, 0, user2, 0);
+			kekkon.AddListener ((bool success, object data) => {
 				Debug.Log(success + "," + data);
 
 			});
-			ManagerObject.instance.connect.send (ccccc);
+			ManagerObject.instance.connect.send (kekkon);
 
 			Debug.Log ("player name = " + ManagerObject.instance.player.nickname);
 		}

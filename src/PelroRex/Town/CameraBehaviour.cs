@@ -172,8 +172,8 @@ public class CameraBehaviour : MonoBehaviour {
 		if(mchact.GetReady()){
 			lockFlag = true;
 			followChara = true;
-			mchact.rockmotion("glad1");
-			mpchact.rockmotion("glad1");
+			mchact.lockmotion("glad1");
+			mpchact.lockmotion("glad1");
 			
 			// Unsubscribed in closeProfile only when that label arrives.
 			GameEventHandler.OnRemoveSceneEvent += closeProfile;
@@ -197,7 +197,7 @@ public class CameraBehaviour : MonoBehaviour {
 		Cover.SetActive(true);
 		lockFlag = true;
 		followChara = true;
-		mpchact.rockmotion("glad1");
+		mpchact.lockmotion("glad1");
 		// The mask goes 5.5 → 1 over 1.75 s, then after 1.2 s shrinks to zero over 1 s. ExitTown
 		// is sent only after both finish, about 3.95 s in.
 		Mask.transform.localScale = new Vector3(5.5f,5.5f,5.5f);
@@ -220,8 +220,8 @@ public class CameraBehaviour : MonoBehaviour {
 		if (label == "Profile_town"){
 	        GameEventHandler.OnRemoveSceneEvent -= closeProfile;
 			lockFlag = false;
-			mchact.unrockmotion();
-			mpchact.unrockmotion();
+			mchact.unlockmotion();
+			mpchact.unlockmotion();
 			mchact = null;
 			manager.view.delete("Profile_town");
 		}
@@ -246,7 +246,7 @@ public class CameraBehaviour : MonoBehaviour {
 		{
 			// Any world hit releases a previously picked character first.
 			if(mchact != null){
-				mchact.unrockmotion();
+				mchact.unlockmotion();
 				mchact = null;
 			}
 			if(hit.transform.tag == "Street"){
@@ -259,7 +259,7 @@ public class CameraBehaviour : MonoBehaviour {
 				if((hit.transform.parent).gameObject.name != "PlayerCharas"){//自分以外のキャラはタップOK
 					mchact = (hit.transform.parent).gameObject.GetComponent<CharaAct>();
 					if(!mchact.GetReady())return;
-					mchact.rockmotion("shy1");
+					mchact.lockmotion("shy1");
 					float offset = mchact.getToPos();
 					Vector3 pos = hit.transform.parent.position;
 					// The player stops getToPos() units from the target. The side flips by the

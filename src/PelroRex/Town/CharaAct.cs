@@ -212,7 +212,7 @@ public class CharaAct : MonoBehaviour {
 		
 	}
 
-    public void rockmotion(string label){
+    public void lockmotion(string label){
 		if(!mready)return;
 
 		state = 2;
@@ -223,7 +223,7 @@ public class CharaAct : MonoBehaviour {
 		if(!playerFlag)StopCoroutine("simpleai");
 	}
 
-	public void unrockmotion(){
+	public void unlockmotion(){
 		if(!mready)return;
 
 		state = 0;

@@ -51,7 +51,7 @@ public class GateView : MonoBehaviour {
 
 		
 
-		yield return mchac();
+		yield return mchangechara();
 
 	}
 
@@ -107,16 +107,16 @@ public class GateView : MonoBehaviour {
 		return mchara;
 	}
 
-	public void chageChara(){
+	public void changeChara(){
 		// The swap still under way would open the buttons over the new, closed guest.
 		StopAllCoroutines();
-		StartCoroutine(mchac());
+		StartCoroutine(mchangechara());
 	}
 
 	/// <summary>
 	/// Shows closed for 1 s, then opens. btn2 becomes usable 0.5 s after btn1 and btn3.
 	/// </summary>
-	private IEnumerator mchac () {
+	private IEnumerator mchangechara () {
 		btn1.interactable = false;
 		btn2.interactable = false;
 		btn3.interactable = false;

@@ -38,7 +38,7 @@ namespace PelroRex.Town
     {
       // Plays the button sound and asks the view for another character.
       ManagerObject.instance.sound.playSe(11);
-      mview.chageChara();
+      mview.changeChara();
     }
 
     /// <summary>

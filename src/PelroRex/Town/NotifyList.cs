@@ -46,7 +46,7 @@ namespace PelroRex.Town
             // child.
             for (int i = list.Count - 1; i >= 0; i--)
             {
-                var pref = (GameObject)Instantiate(InfoItemPrefab, new Vector3(0, 2f, 0), Quaternion.identity);
+                var pref = Instantiate(InfoItemPrefab, new Vector3(0, 2f, 0), Quaternion.identity);
                 pref.name = "InfoItem" + counter;
                 pref.GetComponent<InfoAct>().init(target, list[i]);
                 // false keeps the prefab's local layout values instead of its world position.

@@ -169,8 +169,8 @@ namespace PelroRex.Town {
         }
 
         //ゆれ
-        public void rockmotion(string label) {
-            // State 2 stops both walking and pushes until unrockmotion restores state 0 and
+        public void lockmotion(string label) {
+            // State 2 stops both walking and pushes until unlockmotion restores state 0 and
             // restarts following.
             state = 2;
             if(ppv.nowlabel != label) {
@@ -178,7 +178,7 @@ namespace PelroRex.Town {
             }
             StopCoroutine("petai");
         }
-        public void unrockmotion() {
+        public void unlockmotion() {
             state = 0;
             if(ppv.nowlabel != "idle") {
                 ppv.gotoAndPlay("idle", true);

@@ -345,7 +345,7 @@ namespace PelroRex.Town {
 			u.toyuser.chara1.sex = (int)npclist.sheets[0].list[j].c1sex;
 			u.toyuser.chara1.grow = TamaChara.GetGrow(u.toyuser.chara1.id);
 			u.toyuser.chara1.age = 1;
-			u.toyuser.chara1.we = (string)npclist.sheets[0].list[j].wend;
+			u.toyuser.chara1.we = npclist.sheets[0].list[j].wend;
 			u.toyuser.chara1.ws = "";
 			u.toyuser.chara1.bm = 1;
 			u.toyuser.chara1.bd = 1;

@@ -42,7 +42,7 @@ namespace PelroRex.ToyLink {
 
         public void receive(params object[] parameter) {
             // Stored until Start, which replaces a null with an empty array.
-            mparam = (object[])parameter;
+            mparam = parameter;
 		}
 
         /// <summary>
@@ -348,7 +348,7 @@ namespace PelroRex.ToyLink {
                 changeview(8);
             } else {
                 changeview(5);
-                views[4].GetComponent<View5>().init((User)ManagerObject.instance.player);
+                views[4].GetComponent<View5>().init(ManagerObject.instance.player);
                 retrycmd = null;
             }
         }
@@ -366,7 +366,7 @@ namespace PelroRex.ToyLink {
                 adderr(4);
             } else {
                 changeview(5);
-                views[4].GetComponent<View5>().init((User)ManagerObject.instance.player);
+                views[4].GetComponent<View5>().init(ManagerObject.instance.player);
             }
         }
         private void mreturntoy(bool success, object data) {
