@@ -23,7 +23,6 @@ namespace PelroRex.Propose
             this.gameObject.transform.position = new Vector3(-120 + random_x,_mypos.y + random_y,_mypos.z);
             float random_scale = UnityEngine.Random.Range(0.0f,0.5f);
             this.gameObject.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
-            Vector3 ganma = this.gameObject.transform.localScale;
             this.gameObject.transform.localScale = new Vector3(1.0f + random_scale,1.0f + random_scale,1.0f + random_scale);
         }
 	}

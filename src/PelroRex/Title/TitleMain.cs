@@ -21,7 +21,7 @@ namespace PelroRex.Title
 		[SerializeField]
     private GameObject[] views;
 
-		private bool mkiyakuFkag;
+		private bool mkiyakuFlag;
 		private bool minitFlag;
 		private bool mCheckNewFileFlag;
 		private int mvid;
@@ -34,7 +34,7 @@ namespace PelroRex.Title
 		private void Awake()
 		{
 			minitFlag = false;
-			mkiyakuFkag = false;
+			mkiyakuFlag = false;
 			mCheckNewFileFlag = false;
 		}
 
@@ -64,8 +64,8 @@ namespace PelroRex.Title
       yield return new WaitForSeconds(0.1f);
 
       // 規約
-      mkiyakuFkag = true;
-      while (!mkiyakuFkag) yield return new WaitForSeconds(0.2f);
+      mkiyakuFlag = true;
+      while (!mkiyakuFlag) yield return new WaitForSeconds(0.2f);
 
       // たっぷすたーと
       minitFlag = false;
@@ -245,7 +245,7 @@ namespace PelroRex.Title
           }
           break;
         case "doui":
-          mkiyakuFkag = true;
+          mkiyakuFlag = true;
           removeview((int)ViewKind.EULA);
           break;
       }
