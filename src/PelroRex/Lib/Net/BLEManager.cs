@@ -17,7 +17,7 @@ namespace PelroRex.Lib.Net
 		public GameObject childprefab;
 		//スキャン完了
 		private int minitble;
-		private int mgetperiperals;
+		private int mgetperipherals;
 		private int mget_byte;
 		private byte[] byteData;
 		private string errmsg;
@@ -78,13 +78,13 @@ namespace PelroRex.Lib.Net
 					pJsons.Add (p);
 				}
 			}
-			mgetperiperals = 1;
+			mgetperipherals = 1;
 		}
 		//失敗
 		void HandleOnBleDidCompletePeripheralScanErrorEvent(string errorCode)
 		{
 			ManagerObject.PutLog("HandleOnBleDidCompletePeripheralScanErrorEvent:" + errorCode, true);
-			mgetperiperals = 9;
+			mgetperipherals = 9;
 			errmsg = errorCode;
 		}
 
@@ -111,13 +111,13 @@ namespace PelroRex.Lib.Net
 			muuid = null;
 			var retry = 0;
 			while (true) {
-				mgetperiperals = 0;
+				mgetperipherals = 0;
 				BLEController.ScanForPeripherals ();
-				while (mgetperiperals == 0) {
+				while (mgetperipherals == 0) {
 					yield return null;
 				}
 				//失敗
-				if (mgetperiperals == 9) {
+				if (mgetperipherals == 9) {
 					// Retry is checked before it is incremented, so failure is reported only once
 					// retry reaches 6, that is on the seventh failed scan.
 					if (retry > 5) {
@@ -126,7 +126,7 @@ namespace PelroRex.Lib.Net
 					}
 				}
 				//成功
-				if (mgetperiperals == 1) {
+				if (mgetperipherals == 1) {
 					break;
 				}
 				retry++;
@@ -147,20 +147,20 @@ namespace PelroRex.Lib.Net
 			uuidcheck = -1;
 			var cnt = 0;
 			while (true) {
-				mgetperiperals = 0;
+				mgetperipherals = 0;
 				BLEController.ScanForPeripherals ();
-				while (mgetperiperals == 0) {
+				while (mgetperipherals == 0) {
 					yield return null;
 				}
 				//失敗
-				if (mgetperiperals == 9 || uuidcheck < 0) {
+				if (mgetperipherals == 9 || uuidcheck < 0) {
 					if (cnt > 5) {
 						callback (false, "scan retry max error");
 						yield break;
 					}
 					cnt++;
 					yield return new WaitForSeconds (1);
-				} else if (mgetperiperals == 1 && uuidcheck >= 0) {
+				} else if (mgetperipherals == 1 && uuidcheck >= 0) {
 					break;
 				}
 			}
@@ -197,7 +197,7 @@ namespace PelroRex.Lib.Net
 			callback (true, byteData);
 		}
 
-		public IEnumerator backhome(string uuid,Texture2D avatat_tex,UnityAction<bool,System.Object> callback)
+		public IEnumerator backhome(string uuid,Texture2D avatarTex,UnityAction<bool,System.Object> callback)
 		{
 			yield return new WaitForSeconds (0.2f);
 			muuid = uuid;
@@ -210,7 +210,7 @@ namespace PelroRex.Lib.Net
 			mget_byte = 0;
 			// Command 2 reads element 0 as an int and element 1 as a Texture2D, so order and types
 			// must match.
-			object[] param = new object[]{0,avatat_tex};
+			object[] param = new object[]{0,avatarTex};
 			child = Instantiate (childprefab, Vector3.zero, Quaternion.identity);
 			child.name = "blethread";
 			child.transform.parent = this.gameObject.transform;

@@ -363,14 +363,14 @@ namespace PelroRex.Lib.Net
 		/// <summary>
 		/// Starts at 210, whose next step resets mretry and then connects.
 		/// </summary>
-		public void ReadStart(int index,int command,object[] paramms,UnityAction<bool,System.Object> callback)
+		public void ReadStart(int index,int command,object[] parameters,UnityAction<bool,System.Object> callback)
 		{
 			ManagerObject.PutLog ("command " + command + " start", true);
 			mstate = 210;
 			mindex = index;
 			ansbytes = null;
 			mcommand = command;
-			mparams = paramms;
+			mparams = parameters;
 			mcallback = callback;
 		}
 
@@ -380,11 +380,11 @@ namespace PelroRex.Lib.Net
 			yield return new WaitForSeconds (0.5f);
 			//0xf08eのコマンドを送る
 			byte[] readDataCommand = new byte[3];
-			readDataCommand [0] = (byte)0xf0;
+			readDataCommand [0] = 0xf0;
 			// Read request f0 8e 0d; the device answers f0 0d with the length, data chunks, then
 			// f0 4d.
-			readDataCommand [1] = (byte)0x8e; 
-			readDataCommand [2] = (byte)0x0d; 
+			readDataCommand [1] = 0x8e; 
+			readDataCommand [2] = 0x0d; 
 
 			BLEController.SendData(readDataCommand);
 		}

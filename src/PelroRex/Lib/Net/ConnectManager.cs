@@ -46,12 +46,12 @@ namespace PelroRex.Lib.Net {
 			TamaChara uchara1 = user1.GetCharaAt(bkind1);
 			TamaChara uchara2 = user2.GetCharaAt(bkind2);
 			// 相手のアバター画像
-			Texture2D avatat_tex = null;
+			Texture2D avatarTex = null;
 			ManagerObject.PutLog("createavatar", true);
 			// The avatar and the character data sent to the toy both come from the partner, user2
 			// (the character at bkind2).
 			yield return createAvatarTexture(user2.avatar, (object tex)=> {
-				avatat_tex = (Texture2D) tex;
+				avatarTex = (Texture2D) tex;
 			});
 			// 相手のキャラデータ
 			ManagerObject.PutLog("createcharadata", true);
@@ -59,7 +59,7 @@ namespace PelroRex.Lib.Net {
 			yield return createCharaData(uchara2, (object data)=> {
 				charadata = (byte[]) data;
 			});
-			yield return mblecon.kekkon(linktoy.uuid,uchara1.sex,pkind,bkind1,user2.binVisit,charadata,avatat_tex, (bool success, object data) => {
+			yield return mblecon.kekkon(linktoy.uuid,uchara1.sex,pkind,bkind1,user2.binVisit,charadata,avatarTex, (bool success, object data) => {
 				if (!success) {
 					errmsg = (string)data;
 				}
@@ -611,13 +611,13 @@ namespace PelroRex.Lib.Net {
 			}
 			string uuid = ManagerObject.instance.app.toys[index].uuid;
 			string errmsg = null;
-			Texture2D avatat_tex = null;
+			Texture2D avatarTex = null;
 			User user = ManagerObject.instance.player;
 			// アバター文字列取得
 			yield return createAvatarTexture(user.avatar,(object tex)=> {
-				avatat_tex = (Texture2D) tex;
+				avatarTex = (Texture2D) tex;
 			});
-			yield return mblecon.backhome(uuid,avatat_tex,(bool success, object data)=> {
+			yield return mblecon.backhome(uuid,avatarTex,(bool success, object data)=> {
 				if (!success) {
 					errmsg = (string)data;
 				}
@@ -889,14 +889,14 @@ namespace PelroRex.Lib.Net {
 				var actions = (Dictionary<string, object>)dictionary["CastList"];
 				setcastlist(actions,ref adlist);
 			}
-			string teset = (string)dictionary["PartyAsset"];
+			string partyAsset = (string)dictionary["PartyAsset"];
 			// The TOWNASSET debug flag swaps the server's asset name for "debug".
 			if ((ManagerObject.instance.app.debugCode & (int)DebugFlag.TOWNASSET) == (int)DebugFlag.TOWNASSET) {
-				teset = "debug";
+				partyAsset = "debug";
 			}
 			// Started by name so that ExitTown can stop it with StopCoroutine("loopgettown").
 			base.StartCoroutine("loopgettown");
-			call.Invoke(true,new object[]{adlist,teset});
+			call.Invoke(true,new object[]{adlist,partyAsset});
 		}
 		private void setcastlist(Dictionary<string, object> castList, ref List<TownActionData> list) {
 			foreach (string key in castList.Keys) {

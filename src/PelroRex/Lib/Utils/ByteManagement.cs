@@ -559,12 +559,12 @@ namespace PelroRex.Lib.Utils
 			pet.name = "???";
 
 			List<int> parts = new List<int> ();
-			parts.Add ((int)petid);
-			parts.Add ((int)petacc);
+			parts.Add (petid);
+			parts.Add (petacc);
 			pet.parts = parts;
 
 			List<int> palettes = new List<int> ();
-			palettes.Add((int)petcol);
+			palettes.Add(petcol);
 			pet.palettes = palettes;
 
 			return pet;
@@ -590,7 +590,7 @@ namespace PelroRex.Lib.Utils
 			if (kind == 1) {
 				offstatuspos = offextpos2;
 			} else {
-				offstatuspos = offextpos2+(int)16;
+				offstatuspos = offextpos2+16;
 			}
 			buffer = new byte[8];
 			Buffer.BlockCopy (data, offstatuspos, buffer, 0, buffer.Length);
@@ -607,12 +607,12 @@ namespace PelroRex.Lib.Utils
 			short lhandids = System.BitConverter.ToInt16(data,offstatuspos);
 
 			// get chara data
-			uint acc = System.BitConverter.ToUInt32 (data, offextpos2+(int)36);
+			uint acc = System.BitConverter.ToUInt32 (data, offextpos2+36);
 			uint offstatuspos2 = System.BitConverter.ToUInt32 (data, 208);
 
 			int offstatuspos3 = (int)offstatuspos2 + sizeof(int) * 3;
 			//dbexpos
-			int count = (int)offstatuspos3;
+			int count = offstatuspos3;
 
 			ushort sex = data [count];
 			count++;
@@ -692,10 +692,10 @@ namespace PelroRex.Lib.Utils
 			chara.accesory = (int)acc;
 
 			List<int> parts = new List<int> ();
-			parts.Add ((int)faceids);
-			parts.Add ((int)bodyids);
-			parts.Add ((int)rhandids);
-			parts.Add ((int)lhandids);
+			parts.Add (faceids);
+			parts.Add (bodyids);
+			parts.Add (rhandids);
+			parts.Add (lhandids);
 			chara.parts = parts;
 
 			List<int> palettes = new List<int> ();
@@ -915,9 +915,8 @@ namespace PelroRex.Lib.Utils
 		/// <param name="data">Data byte array</param>
 		public static string listput(byte[] data){
 			string rtn = string.Empty;
-			foreach (var str in data) {
-				byte convert = (byte)str;
-				rtn += convert.ToString("X2")+string.Empty;
+			foreach (var b in data) {
+				rtn += b.ToString("X2");
 			}
 			Debug.Log ("ByteManagement:listput:"+rtn);
 			return rtn;
