@@ -9,7 +9,7 @@ namespace PelroRex.Lib.Utils
     /// </summary>
     public class GeneManagement
     {
-        private const int DNA_PATTERN_NOTMAL = 0;
+        private const int DNA_PATTERN_NORMAL = 0;
         private const int DNA_PATTERN_TOKU_1_1 = 1;
         private const int DNA_PATTERN_TOKU_1_2 = 2;
 
@@ -39,7 +39,7 @@ namespace PelroRex.Lib.Utils
 
         private const int DNA_PATTERN_MAX = 15;
 
-        private static List<T_DNA_PATTERN> tblDNA_Pattern_Nomal; //パターン
+        private static List<T_DNA_PATTERN> tblDNA_Pattern_Normal; //パターン
 
         private static List<T_DNA_PATTERN> tblDNA_Pattern_Kakusei; //パターン
 
@@ -170,10 +170,10 @@ namespace PelroRex.Lib.Utils
             // exactly one row-and-table pair.
             if (kind == 0)
             {
-                for (i = 0; i < 4; i++) DNA_Kekkon_PatternData[i] = tblDNA_Pattern_Nomal[childDnaPattern].Omote[i];
+                for (i = 0; i < 4; i++) DNA_Kekkon_PatternData[i] = tblDNA_Pattern_Normal[childDnaPattern].Omote[i];
 
                 for (i = 0; i < 4; i++)
-                    DNA_Kekkon_PatternData[4 + i] = tblDNA_Pattern_Nomal[childDnaPattern].Ura[i];
+                    DNA_Kekkon_PatternData[4 + i] = tblDNA_Pattern_Normal[childDnaPattern].Ura[i];
             }
             else if (kind == 1)
             {
@@ -249,7 +249,7 @@ namespace PelroRex.Lib.Utils
             tblDNA_Pattern1.Add(new T_DNA_PATTERN(new[] {8, 1, 2, DNA_PATTERN_TOKU_3_1},
                 new[] {0, 9, DNA_PATTERN_TOKU_2_6, 3}));
 
-            tblDNA_Pattern_Nomal = tblDNA_Pattern1;
+            tblDNA_Pattern_Normal = tblDNA_Pattern1;
 
             tblDNA_Pattern1 = new List<T_DNA_PATTERN>();
 
