@@ -77,12 +77,12 @@ namespace PelroRex.Lib.Sounds
         void OnEnable()
         {
             // Reapplies mixer volumes whenever the app settings change.
-            GameEventHandler.OnAppUpdateEvent += new GameEventHandler.OnAppUpdateEventDelegate(this.onAppUpdate);
+            GameEventHandler.OnAppUpdateEvent += onAppUpdate;
         }
 
         void OnDisable()
         {
-            GameEventHandler.OnAppUpdateEvent -= new GameEventHandler.OnAppUpdateEventDelegate(this.onAppUpdate);
+            GameEventHandler.OnAppUpdateEvent -= onAppUpdate;
         }
 
         private void onAppUpdate()

@@ -74,12 +74,12 @@ namespace PelroRex.Lib.View
 
 				//webviewのサイズ変更
 				//仮想解像度にスケール変更してsetmarginに渡す
-				float ky = Screen.width/2048f;//横スケール
-				float kx = Screen.height/1024f;//縦スケール
+				float kx = Screen.width/2048f;//横スケール
+				float ky = Screen.height/1024f;//縦スケール
 
 				float marginLeft, marginTop, marginRight;
-				marginLeft = (((Screen.width)-1152*kx)/2);
-				marginTop = (((Screen.height)-662*kx)/2);
+				marginLeft = (((Screen.width)-1152*ky)/2);
+				marginTop = (((Screen.height)-662*ky)/2);
 				marginRight = marginTop/8;//tだけ上下見切れさせて要素が真ん中になるようにするため
 
 				webviewobject.SetMargins(
