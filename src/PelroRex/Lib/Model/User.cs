@@ -46,13 +46,12 @@ namespace PelroRex.Lib.Model
             // four, e.g. "1234567" becomes "123-4567".
             get {
                 // A null code throws on Length here, so code must be set before this is read.
-                string gcode = code;
                 // Codes of any other length are returned unchanged, so only seven-character codes
                 // get the hyphen.
-                if (gcode.Length != 7) {
-                    return gcode;
+                if (code.Length != 7) {
+                    return code;
                 }
-                return gcode.Insert(3, "-");
+                return code.Insert(3, "-");
             }
         }
 
@@ -133,9 +132,9 @@ namespace PelroRex.Lib.Model
 			ftrees = new List<FamilyTree>();
 			if (data.ftrees != null) {
 				foreach (var json in data.ftrees) {
-					FamilyTree trr = new FamilyTree ();
-					trr.init (json);
-					ftrees.Add (trr);
+					FamilyTree tree = new FamilyTree ();
+					tree.init (json);
+					ftrees.Add (tree);
 				}
 			}
             binVisit = data.binData;

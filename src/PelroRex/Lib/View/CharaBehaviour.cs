@@ -482,10 +482,10 @@ namespace PelroRex.Lib.View
             if (p0l < 0)
                 p0l = 0;
             yellow = new Color(1.0f, 1.0f, 0.0f, 1.0f);
-            Color markerx = new Color(originalSource[p0x].r, originalSource[p0x].g, originalSource[p0x].b, originalSource[p0x].a);
-            Color markery = new Color(originalSource[p0y].r, originalSource[p0y].g, originalSource[p0y].b, originalSource[p0y].a);
-            Color markerz = new Color(originalSource[p0z].r, originalSource[p0z].g, originalSource[p0z].b, originalSource[p0z].a);
-            Color markerl = new Color(originalSource[p0l].r, originalSource[p0l].g, originalSource[p0l].b, originalSource[p0l].a);
+            Color markerx = originalSource[p0x];
+            Color markery = originalSource[p0y];
+            Color markerz = originalSource[p0z];
+            Color markerl = originalSource[p0l];
 
             var cache = ColorManagement.GetColorPallet(0, pallete);
 

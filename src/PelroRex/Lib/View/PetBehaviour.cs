@@ -158,8 +158,8 @@ namespace PelroRex.Lib.View
 			// these.
 			int begin1index = pixels.Length - tex2d.width;
 			int begin2index = pixels.Length - tex2d.width + 2;
-			Color begincolor1 = new Color(pixels[begin1index].r ,pixels[begin1index].g,pixels[begin1index].b,pixels[begin1index].a);
-			Color begincolor2 = new Color(pixels[begin2index].r ,pixels[begin2index].g,pixels[begin2index].b,pixels[begin2index].a);
+			Color begincolor1 = pixels[begin1index];
+			Color begincolor2 = pixels[begin2index];
 			List<Color> colorpallet = ColorManagement.GetColorPallet (0,pallete);
 			int index2 = 0;
 			for(int i=0;i<pixels.Length;i++)
