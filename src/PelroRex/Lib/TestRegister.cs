@@ -72,7 +72,7 @@ namespace PelroRex.Lib
                 json.uname = "ぷれいやぁ";
                 json.uplace = 1;
                 json.ucode = string.Empty;
-                json.utype = 4;
+                json.utype = (int)UserType.MIX2;
 
                 json.avatar.sex = 1;
                 json.avatar.body = 1101;

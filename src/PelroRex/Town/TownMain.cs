@@ -324,7 +324,7 @@ namespace PelroRex.Town {
 			u.uid = (int)npclist.sheets[0].list[j].uid;
 			u.uname = npclist.sheets[0].list[j].uname;
 			u.uplace = (int)npclist.sheets[0].list[j].birthplace;
-			u.utype = 4;
+			u.utype = (int)UserType.MIX2;
 			u.avatar.sex = (int)npclist.sheets[0].list[j].asex;
 			u.avatar.body = (int)npclist.sheets[0].list[j].abase;
 			u.avatar.face = (int)npclist.sheets[0].list[j].aface;

@@ -660,7 +660,7 @@ namespace PelroRex.Lib.Net {
 			param.z = ManagerObject.instance.app.loginCode;
 			// Kind 0 with empty data clears the saved characters on the server. The player then
 			// drops to GEST locally.
-			param.k = 0;
+			param.k = (int) UserType.GEST;
 			param.d = string.Empty;
 			string getjson = null;
 			yield return iapi.exec(param,(bool ret, string res)=> {
