@@ -509,15 +509,15 @@ public class Macicon_controller : MonoBehaviour
   /// Plays queued rivals one per call, indexed by lopcount; cutinend advances lopcount and calls
   /// back here. When the queue is used up, the result plays.
   /// </summary>
-  public void cutinstart(int[] i)
+  public void cutinstart(int[] cutins)
   {
       if(cutincount > lopcount)
       {
-        matta_n = i[lopcount];
+        matta_n = cutins[lopcount];
 
-        ch_m[i[lopcount]].transform.DOLocalJump
+        ch_m[cutins[lopcount]].transform.DOLocalJump
         (
-          new Vector3(ch_m_kpos[i[lopcount]].x, ch_m_kpos[i[lopcount]].y, ch_m_kpos[i[lopcount]].z), 10, 2, 0.6f
+          ch_m_kpos[cutins[lopcount]], 10, 2, 0.6f
         ).SetDelay(1).SetEase(Ease.Linear).OnComplete(() =>
           {
             cutinscript.cutin();
@@ -746,7 +746,7 @@ void chendmove(int t)
           chact(i, 0);
           ch_m[i].transform.DOMove
           (
-            new Vector3(ch_m_endpos[i].x, ch_m_endpos[i].y, ch_m_endpos[i].z), 1
+            ch_m_endpos[i], 1
           ).SetEase(Ease.Linear).OnComplete(() =>
             {
 
@@ -763,7 +763,7 @@ void chendmove(int t)
           chact(i, 1);
           ch_w[i].transform.DOMove
           (
-            new Vector3(ch_w_endpos[i].x, ch_w_endpos[i].y, ch_w_endpos[i].z), 1
+            ch_w_endpos[i], 1
           ).SetEase(Ease.Linear).OnComplete(() =>
             {
 
