@@ -62,7 +62,7 @@ public class CharaAct : MonoBehaviour {
 	}
 
 	public bool isCameraVisible(){
-		return chv1.gameObject.GetComponent<CharaBehaviour>().isCameraVisible();
+		return chv1.isCameraVisible();
 	}
 	public Vector3 charaPosition(){
 		return chv1.gameObject.transform.position;
@@ -236,12 +236,12 @@ public class CharaAct : MonoBehaviour {
 		return mtopos;
 	}
 
-    public void move(Vector3 mosepos,UnityEngine.Events.UnityAction<bool> callback = null){
+    public void move(Vector3 mousepos,UnityEngine.Events.UnityAction<bool> callback = null){
 		if(!mready)return;
 
 		state = 1;
 		// Keeps the group's own y. Replaces any previous callback.
-		this.targetpos = new Vector3(mosepos.x,this.gameObject.transform.position.y,mosepos.z);
+		this.targetpos = new Vector3(mousepos.x,this.gameObject.transform.position.y,mousepos.z);
 		this.endpoint = callback;
 	}
 
